@@ -1,0 +1,42 @@
+using System;
+
+namespace JaltaBex.Shared.Dto.Entity
+{
+    /// <summary>
+    /// Timed action with its progress and reward.
+    /// </summary>
+    [Serializable]
+    public class Action
+    {
+        public ActionType Type;
+        public string SourceId;
+        public ObjectPack Reward;
+        public double Progress;
+        public ActionSourceState State;
+
+
+        public DateTime StartTime;
+        public DateTime EndTime;
+    }
+
+    /// <summary>
+    /// Starts at 1, so a default 0 matches no member.
+    /// </summary>
+    public enum ActionSourceState
+    {
+        Disabled = 1,
+        Enabled,
+        Processed,
+        Completed
+    }
+
+    /// <summary>
+    /// Starts at 1, so a default 0 matches no member.
+    /// </summary>
+    public enum ActionType
+    {
+        BuildingUpgrade = 1,
+        Production,
+        ActionBooster
+    }
+}

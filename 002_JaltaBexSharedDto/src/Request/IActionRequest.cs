@@ -1,0 +1,10 @@
+namespace JaltaBex.Shared.Dto.Request
+{
+    /// <summary>
+    /// Request that names an action.
+    /// </summary>
+    public interface IActionRequest
+    {
+        string ActionId { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace JaltaBex.Shared.Dto.Response
+{
+    /// <summary>
+    /// Only Done is defined.
+    /// </summary>
+    public enum AssetListOperationState
+    {
+        Done
+    }
+}

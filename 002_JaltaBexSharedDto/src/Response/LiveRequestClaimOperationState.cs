@@ -1,0 +1,11 @@
+namespace JaltaBex.Shared.Dto.Response
+{
+    /// <summary>
+    /// Result of a lives request claim.
+    /// </summary>
+    public enum LiveRequestClaimOperationState
+    {
+        Done,
+        ClaimNotFound
+    }
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Assets.Match3.Scripts.Utilities
+{
+    class AParameter
+    {
+        public string name;
+
+        public AParameter(string name)
+        {
+            this.name = name;
+        }
+        public virtual void exec(Animator animation)
+        {
+            // Trigger stays set until an animator transition consumes it.
+            animation.SetTrigger(name);
+        }
+    }
+}

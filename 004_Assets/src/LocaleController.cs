@@ -1,0 +1,33 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using JaltaBex.Client;
+
+public class LocaleController : MonoBehaviour
+{
+    public BaseWindowController WindowController;
+    private LocaleFormat _localeManager;
+
+    public string Key = "No key";
+
+    // Use this for initialization
+    void Start()
+    {
+        // Needs a TextMeshProUGUI on the same object; the text is set once at Start.
+        gameObject.GetComponent<TextMeshProUGUI>().text = GetLocale();
+    }
+
+    string GetLocale() {
+        string result;
+        // With a window set, Key is used as a format string over the window's manager object
+        // instead of as a locale key.
+        if (WindowController) {
+            _localeManager = new LocaleFormat(WindowController.ManagerObject);
+            result = string.Format(Key, _localeManager);
+        }
+        else {
+            result = LocaleManager.InstanceGetString(Key);
+        }
+        return result;
+    }
+}

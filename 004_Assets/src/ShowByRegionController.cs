@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ShowByRegionController : MonoBehaviour
+{
+    private void Awake()
+    {
+    }
+}

@@ -1,0 +1,68 @@
+using UnityEngine;
+
+public class SimpleTimer : BaseTimer
+{
+    public float endDateTime;
+    public Timers.OnTimerHandler endAction;
+
+    protected float progressValue;
+    protected float duration;
+
+    /// <summary>
+    /// endDateTime is passed in as a duration in seconds and stored as an absolute game time.
+    /// </summary>
+    public SimpleTimer
+    (
+        float endDateTime,
+        Timers.OnTimerHandler endAction = null,
+        Timers.OnTimerHandler secondAction = null,
+        Timers.OnTimerProgressHandler updateAction = null
+    ) : base(updateAction, secondAction)
+    {
+        duration = endDateTime;
+        this.endDateTime = Time.time + endDateTime;
+        this.endAction = endAction;
+    }
+
+    #region implemented abstract members of baseTimer
+
+    public override bool complete
+    {
+        get { return Time.time > endDateTime; }
+    }
+
+    #endregion
+
+    #region implemented abstract members of BaseTimer
+
+    protected override bool updateImp()
+    {
+        if (complete)
+        {
+            progressValue = 1;
+
+            if (endAction != null)
+            {
+                Timers.resetTime("updateImp");
+
+                endAction(sender);
+
+                Timers.getTime("updateImp", 10, sender.GetType().Name);
+            }
+
+            return true;
+        }
+
+        // Progress is the fraction of the duration elapsed since the first update.
+        progressValue = (Time.time - startTime) / duration;
+
+        return false;
+    }
+
+    protected override float progress()
+    {
+        return progressValue;
+    }
+
+    #endregion
+}

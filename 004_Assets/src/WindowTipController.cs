@@ -1,0 +1,40 @@
+using DG.Tweening;
+using JaltaBex.Client;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public class WindowTipController : BaseWindowController, IPointerClickHandler
+{
+    public TextMeshProUGUI TipText;
+    private TipsController _tipsController;
+
+    public void OnPointerClick(PointerEventData eventData)
+    {
+        // The tip controller is re-armed before this window closes, so any click anywhere on the
+        // tip dismisses it.
+        _tipsController.ReInit();
+        Close();
+    }
+
+    public void Init(TipsController tipsController)
+    {
+        _tipsController = tipsController;
+    }
+
+    /// <summary>
+    /// Sets the text from the locale table; the one-argument overload leaves whatever text the
+    /// prefab already holds.
+    /// </summary>
+    public void Init(TipsController tipsController, string tipId)
+    {
+        _tipsController = tipsController;
+        TipText.text = LocaleManager.InstanceGetString(tipId);
+    }
+
+    public override void Dispose()
+    {
+        _tipsController = null;
+    }
+}
