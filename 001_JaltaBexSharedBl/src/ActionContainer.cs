@@ -47,7 +47,7 @@ namespace JaltaBex.Shared.Bl
 
         public IEnumerable<Action> SelectBySourceObject(string objectId)
         {
-            return _actions.Where(x => x.ObjectId == objectId);
+            return _actions.Where(x => x.SourceId == objectId);
         }
 
         public IEnumerable<Action> SelectCompleted(DateTime onTime)

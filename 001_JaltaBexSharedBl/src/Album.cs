@@ -190,7 +190,7 @@ namespace JaltaBex.Shared.Bl
             // The flag is set only after the objects are handed over, and the command is
             // registered last for the server to replay.
             _data.IsRewardTaked = true;
-            _commandRegistrator.RegisterCommand(CommandNames.TakeAlbumReward, new AlbumTakeRewardArgs()
+            _commandRegistrator.RegisterCommand(CommandNames.AlbumTakeReward, new AlbumTakeRewardArgs()
             {
                 AlbumId = _data.Id
             });

@@ -128,7 +128,7 @@ namespace JaltaBex.Shared.Bl
 				steward.TakeObjectPack(Reward);
 			}
 			_data.IsRewardTaked = true;
-			_commandRegistrator.RegisterCommand(CommandNames.TakeAlleyReward, new AlleyTakeRewardArgs()
+			_commandRegistrator.RegisterCommand(CommandNames.AlleyTakeReward, new AlleyTakeRewardArgs()
 			{
 				AlleyId = Id,
 				ParkId = _park.Id

@@ -158,7 +158,7 @@ namespace JaltaBex.Shared.Bl
             }
             else
             {
-                actionBooster = Action.Create(guid, ActionType.Boost, serverTime, staticBooster.Duration, boosterId);
+                actionBooster = Action.Create(guid, ActionType.ActionBooster, serverTime, staticBooster.Duration, boosterId);
                 _actionContainer.Add(actionBooster);
 
                 Dto.Entity.Booster boosterEntity = new Dto.Entity.Booster

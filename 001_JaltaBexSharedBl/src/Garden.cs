@@ -51,7 +51,7 @@ namespace JaltaBex.Shared.Bl
         /// every slot.
         /// </summary>
         public bool IsNeedsWatering => _data.GardenSlots.Any(x => x.Phase != GardenSlotPhases.Empty && x.NeedWatering);
-        public bool IsNeedsGrowing => _data.GardenSlots.Any(x => x.Phase == GardenSlotPhases.Plot);
+        public bool IsNeedsGrowing => _data.GardenSlots.Any(x => x.Phase == GardenSlotPhases.Plotlet);
 
         public Garden(Dto.Entity.Garden data, IStaticStorage staticStorage, Garden previes, ITimeReader timerReader, ICommandRegistrator commandRegistrator)
         {
@@ -105,7 +105,7 @@ namespace JaltaBex.Shared.Bl
         /// Counts as completed only when every slot, locked ones included, has reached Grow; this
         /// is what unlocks the next garden.
         /// </summary>
-        public bool IsCompleted => _data.GardenSlots.All(x => x.Phase == GardenSlotPhases.Grow);
+        public bool IsCompleted => _data.GardenSlots.All(x => x.Phase == GardenSlotPhases.Plant);
 
         public bool IsAvailable => _previesGarden is null || _previesGarden.IsCompleted;
 
@@ -139,7 +139,7 @@ namespace JaltaBex.Shared.Bl
 
             // The event fires before the command is registered, so handlers see the new phase
             // before it is recorded.
-            slot.Data.Phase = GardenSlotPhases.Plot;
+            slot.Data.Phase = GardenSlotPhases.Plotlet;
 
             OnPlanted?.Invoke(this, EventArgs.Empty);
             _commandRegistrator.RegisterCommand(CommandNames.GardenPlant, new GardenPlantArgs { GardenId = Id, SlotNumber = slotNumber });
@@ -172,8 +172,8 @@ namespace JaltaBex.Shared.Bl
         public void Grow(int slotNumber, ObjectPack rewards = null, string plantId = null)
         {
             GardenSlot slot = this[slotNumber];
-            if (slot.Phase != GardenSlotPhases.Plot)
-                throw new InvalidOperationException($"Can't grow in slot {slotNumber} in garden {_data.Id}. Current phase is {slot.Phase}. Need to be {GardenSlotPhases.Plot}");
+            if (slot.Phase != GardenSlotPhases.Plotlet)
+                throw new InvalidOperationException($"Can't grow in slot {slotNumber} in garden {_data.Id}. Current phase is {slot.Phase}. Need to be {GardenSlotPhases.Plotlet}");
 
             if (plantId is null)
             {
@@ -186,7 +186,7 @@ namespace JaltaBex.Shared.Bl
                 slot.Data.PlotId = plantId;
             }
 
-            slot.Data.Phase = GardenSlotPhases.Grow;
+            slot.Data.Phase = GardenSlotPhases.Plant;
             // An empty pack that is passed in is kept as it is; only null causes a fresh roll.
             rewards ??= GenerateRewards(1);
             slot.Data.Reward = rewards;
@@ -202,7 +202,7 @@ namespace JaltaBex.Shared.Bl
         public bool TakeAward()
         {
 
-           if (Slots.All(x=>x.Phase==GardenSlotPhases.Grow))
+           if (Slots.All(x=>x.Phase==GardenSlotPhases.Plant))
            {
                _commandRegistrator.RegisterCommand(CommandNames.GardenAward, new GardenAwardArgs { GardenId = Id });
                return true;

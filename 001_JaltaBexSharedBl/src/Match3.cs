@@ -91,7 +91,7 @@ namespace JaltaBex.Shared.Bl
             steward.Spend(LivesPackPrice);
             Lives = _staticMatch3Data.MaxLivesCount;
             _data.TimeToNextLive = null;
-            _commandRegistrator.RegisterCommand(CommandNames.Match3SetFullLives, CommandArgs.Empty);
+            _commandRegistrator.RegisterCommand(CommandNames.Match3RefilLives, CommandArgs.Empty);
         }
 
         public bool InGame

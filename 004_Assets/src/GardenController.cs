@@ -115,7 +115,7 @@ public class GardenController : MonoBehaviour
                 StartCoroutine(PauseScroll());
                 break;
             
-            case GardenSlotPhases.NeedsWatering:
+            case GardenSlotPhases.Plotlet:
                 _blGardener.Grow(_blGarden, gardenSlot.Number);
                 GlobalsController.Instance.AnalyticService.SendEvent("GardenGrow");
                 // The reward is read and shown before TakeReward is called.
@@ -124,7 +124,7 @@ public class GardenController : MonoBehaviour
                 gardenSlot.Watering();
                 break;
             
-            case GardenSlotPhases.Grown:
+            case GardenSlotPhases.Plant:
                 // A grown slot acts only when it needs watering; otherwise the click is ignored.
                 if (gardenSlot.BlSlot.NeedWatering)
                 {

@@ -137,7 +137,7 @@ public class GardenSlotController : MonoBehaviour, IPointerClickHandler
                 }
                 break;
 
-            case GardenSlotPhases.NeedsWatering:
+            case GardenSlotPhases.Plotlet:
                 // Every NeedsWatering slot uses the same shared Plotlet art. Grown slots load art
                 // by PlotId.
                 AssetsLoader.LoadAsset("gardens", "Plotlet", prefab =>
@@ -150,7 +150,7 @@ public class GardenSlotController : MonoBehaviour, IPointerClickHandler
                 });
                 break;
 
-            case GardenSlotPhases.Grown:
+            case GardenSlotPhases.Plant:
                 AssetsLoader.LoadAsset("gardens", _blSlot.PlotId, prefab =>
                 {
                     if (prefab != null)

@@ -76,7 +76,7 @@ public class GardenUiController : MonoBehaviour
     private void RecalculateProgress()
     {
         float progressFillAmount = 0f;
-        List<GardenSlot> grownSlots = _blGarden.Slots.FindAll(slot => slot.Phase == GardenSlotPhases.Grow);
+        List<GardenSlot> grownSlots = _blGarden.Slots.FindAll(slot => slot.Phase == GardenSlotPhases.Plant);
         if (grownSlots.Count > 0)
         {
             // Share of grown slots, e.g. 3 grown of 12 slots gives 0.25; the guard keeps an empty

@@ -9,7 +9,7 @@ namespace JaltaBex.Shared.Bl.Actions
         {
             switch (type)
             {
-                case ActionType.Boost:
+                case ActionType.ActionBooster:
                     return new ActionBoost();
                 default:
                     // Only Boost has a dispatcher; every other type throws.

@@ -59,7 +59,7 @@ namespace JaltaBex.Shared.Bl.Characters
             _steward.TakeObjectPack(_dto.Reward);
             _dto.Reward = null;
 
-            _commandRegistrator.RegisterCommand(CommandNames.TakeCharacterReward,
+            _commandRegistrator.RegisterCommand(CommandNames.CharacterTakeReward,
                 new CharacterArgs
                 {
                     CharacterId = _dto.Id

@@ -8,6 +8,7 @@ namespace JaltaBex.Shared.Dto.Entity
     [Serializable]
     public class Action
     {
+        public string Guid;
         public ActionType Type;
         public string SourceId;
         public ObjectPack Reward;
@@ -16,7 +17,22 @@ namespace JaltaBex.Shared.Dto.Entity
 
 
         public DateTime StartTime;
-        public DateTime EndTime;
+        /// <summary>
+        /// In seconds; the action ends at StartTime plus Duration.
+        /// </summary>
+        public float Duration;
+
+        public static Action Create(string guid, ActionType type, DateTime startTime, float duration, string sourceId)
+        {
+            return new Action
+            {
+                Guid = guid,
+                Type = type,
+                StartTime = startTime,
+                Duration = duration,
+                SourceId = sourceId
+            };
+        }
     }
 
     /// <summary>
