@@ -8,6 +8,7 @@ using JaltaBex.Shared.Dto.Entity;
 using JaltaBex.Shared.StaticData;
 using BaseObject = JaltaBex.Shared.StaticData.BaseObject;
 using CardCollection = JaltaBex.Shared.Dto.Entity.CardCollection;
+using AmountObject = JaltaBex.Shared.Dto.Entity.AmountObject;
 
 namespace JaltaBex.Shared.Bl
 {

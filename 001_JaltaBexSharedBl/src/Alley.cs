@@ -7,7 +7,6 @@ using JaltaBex.Shared.Dto.Commands;
 using JaltaBex.Shared.StaticData;
 using ObjectPack = JaltaBex.Shared.Dto.Entity.ObjectPack;
 using Action = JaltaBex.Shared.Dto.Entity.Action;
-using Object = JaltaBex.Shared.Dto.Entity.Object;
 
 
 namespace JaltaBex.Shared.Bl

@@ -5,6 +5,7 @@ using JaltaBex.Shared.Bl.Extensions;
 using JaltaBex.Shared.Dto.Commands;
 using JaltaBex.Shared.Dto.Entity;
 using JaltaBex.Shared.StaticData;
+using ObjectPack = JaltaBex.Shared.Dto.Entity.ObjectPack;
 // ReSharper disable ForCanBeConvertedToForeach
 
 namespace JaltaBex.Shared.Bl

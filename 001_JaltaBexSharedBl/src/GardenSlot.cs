@@ -2,6 +2,7 @@ using System;
 using JaltaBex.Shared.Bl.Extensions;
 using JaltaBex.Shared.Dto.Entity;
 using JaltaBex.Shared.StaticData;
+using ObjectPack = JaltaBex.Shared.Dto.Entity.ObjectPack;
 
 namespace JaltaBex.Shared.Bl
 {

@@ -7,6 +7,8 @@ using Garden = JaltaBex.Shared.Bl.Garden;
 using System.Collections.ObjectModel;
 using JaltaBex.Shared.Bl.Extensions;
 using JaltaBex.Shared.Dto.Commands;
+using ObjectPack = JaltaBex.Shared.Dto.Entity.ObjectPack;
+using PricePack = JaltaBex.Shared.Dto.Entity.PricePack;
 
 namespace JaltaBex.Shared.Bl
 {

@@ -6,6 +6,10 @@ using JaltaBex.Shared.Dto.Commands;
 using JaltaBex.Shared.Dto.Entity;
 using JaltaBex.Shared.StaticData;
 using JaltaBex.Shared.StaticData.Types;
+using Action = System.Action;
+using AmountObject = JaltaBex.Shared.Dto.Entity.AmountObject;
+using ObjectPack = JaltaBex.Shared.Dto.Entity.ObjectPack;
+using PricePack = JaltaBex.Shared.Dto.Entity.PricePack;
 
 namespace JaltaBex.Shared.Bl
 {

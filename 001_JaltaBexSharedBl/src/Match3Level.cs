@@ -1,5 +1,6 @@
 using JaltaBex.Shared.Dto.Entity;
 using JaltaBex.Shared.StaticData;
+using ILevel = JaltaBex.Shared.Dto.Entity.ILevel;
 
 
 namespace JaltaBex.Shared.Bl

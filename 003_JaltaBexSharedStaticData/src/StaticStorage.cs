@@ -4,6 +4,7 @@ using System.IO;
 using System.Reflection;
 using System.Xml.Serialization;
 using JaltaBex.Shared.StaticData.Attributes;
+using JaltaBex.Shared.StaticData.Types;
 
 namespace JaltaBex.Shared.StaticData
 {
@@ -50,6 +51,11 @@ namespace JaltaBex.Shared.StaticData
                 var objects = value as BaseObject[] ?? (value is BaseObject single ? new[] { single } : new BaseObject[0]);
                 foreach (var staticObject in objects)
                 {
+                    // XmlSerializer sets an absent list attribute to null instead of keeping the
+                    // empty default that the constructors give.
+                    staticObject.Subtypes = staticObject.Subtypes ?? new StaticSubtypes[0];
+                    if (staticObject is Emotion emotion)
+                        emotion.Actors = emotion.Actors ?? new string[0];
                     _objects.Add(staticObject.Id, staticObject);
                 }
             }

@@ -24,6 +24,7 @@ namespace JaltaBex.Tests
             Assert.True(storage.Get<Booster>("Metio4Booster").IsSubtypeOf(StaticSubtypes.BoosterGrow));
             Assert.Same(storage.StaticData.Gardener, storage.Get<Gardener>(storage.StaticData.Gardener.Id));
             Assert.IsType<Match3Level>(storage.StaticData.Match3.Levels[0]);
+            Assert.Empty(storage.Get<Resource>("Gold").Subtypes);
             Assert.Equal("Gold", storage.GetChangeNicknamePrice().Resources[0].ObjectId);
         }
 

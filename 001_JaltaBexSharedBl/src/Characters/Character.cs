@@ -66,6 +66,41 @@ namespace JaltaBex.Shared.Bl.Characters
                 });
         }
 
+        /// <summary>
+        /// A paid feed adds a random fullness for the price given, or for FeedPrice when none is
+        /// given; a feed with feedPercent tops fullness up to that share of MaxFullness and costs
+        /// only the price given. A feed that leaves the character full takes a lucky-box chance.
+        /// </summary>
+        public void Feed(DateTime time, PricePack price = null, int? feedPercent = null)
+        {
+            int fullness;
+            if (feedPercent.HasValue)
+            {
+                fullness = (int) Math.Max(0, Math.Ceiling(Fullnessmeter.MaxFullness * feedPercent.Value / 100 - Fullnessmeter.Fullness));
+            }
+            else
+            {
+                price = price ?? FeedPrice;
+                fullness = (int) _characterLuckyBox.GetFullnessAmount();
+            }
+
+            // Paid first, so a feed that can't be paid changes nothing.
+            if (price != null)
+                _steward.Spend(price);
+
+            _metabolism.Feed(fullness);
+            var luckyBoxChance = Fullnessmeter.IsFullness ? _characterLuckyBox.TakeChance(time) : null;
+
+            _commandRegistrator.RegisterCommand(CommandNames.CharacterFeed,
+                new CharacterFeedArgs
+                {
+                    CharacterId = _dto.Id,
+                    Fullness = fullness,
+                    Price = price,
+                    LuckyBoxChance = luckyBoxChance
+                });
+        }
+
         public void Actualize(double secondsSpend)
         {
             // Negative elapsed time is rejected here as well as in Metabolism.TimeSpend.

@@ -74,6 +74,14 @@ namespace JaltaBex.Shared.Bl.Characters
             }
         }
 
+        /// <summary>
+        /// The greatest fullness: the maximum of the green stage.
+        /// </summary>
+        public double MaxFullness
+        {
+            get { return _fullnessScale.Green.MaxValue; }
+        }
+
         public FullnessmeterStage Stage { get; private set; }
         public bool IsFullness { get { return _character.IsFullness; } }
 

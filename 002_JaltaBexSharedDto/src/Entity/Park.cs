@@ -12,5 +12,10 @@ namespace JaltaBex.Shared.Dto.Entity
         public string Id;
         public List<Alley> Alleys;
         public bool IsRewardTaked;
+
+        public Park()
+        {
+            Alleys = new List<Alley>();
+        }
     }
 }
