@@ -26,6 +26,8 @@ namespace UnityEngine.UI
         [SerializeField] private Sprite _sprite;
 
         public Sprite sprite { get => _sprite; set => _sprite = value; }
+
+        public float fillAmount { get; set; } = 1;
     }
 
     public class Text : MaskableGraphic

@@ -377,7 +377,7 @@ namespace UnityEngine
             {
                 foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!field.IsInitOnly && !field.IsNotSerialized && (field.IsPublic || field.IsDefined(typeof(SerializeField), false)))
+                    if (!field.IsInitOnly && !field.IsDefined(typeof(NonSerializedAttribute), false) && (field.IsPublic || field.IsDefined(typeof(SerializeField), false)))
                         yield return field;
                 }
             }
@@ -413,7 +413,7 @@ namespace UnityEngine
                     return Activator.CreateInstance(value.GetType());
                 default:
                     var type = value.GetType();
-                    if (type.IsValueType || !type.IsSerializable || type.GetConstructor(Type.EmptyTypes) == null)
+                    if (type.IsValueType || !type.IsDefined(typeof(SerializableAttribute), false) || type.GetConstructor(Type.EmptyTypes) == null)
                         return value;
                     var copy = Activator.CreateInstance(type);
                     CopySerializedFields(value, copy, map);
@@ -424,7 +424,8 @@ namespace UnityEngine
         /// <summary>
         /// A blank asset that the art would hold: an object, outside the scene, with the component
         /// asked for; its serialized fields that hold a component or game object get blank child
-        /// objects of their own, lists come empty and strings blank.
+        /// objects of their own, those that hold an asset a blank asset, lists come empty and
+        /// strings blank.
         /// </summary>
         internal static Object Placeholder(Type type, string name)
         {
@@ -475,7 +476,9 @@ namespace UnityEngine
                         value = component;
                     }
                 }
-                else if (!type.IsValueType && !typeof(Object).IsAssignableFrom(type) && !type.IsAbstract && type.IsSerializable && type.GetConstructor(Type.EmptyTypes) != null && depth < PlaceholderDepth)
+                else if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract)
+                    value = Placeholder(type, field.Name);
+                else if (!type.IsValueType && !typeof(Object).IsAssignableFrom(type) && !type.IsAbstract && type.IsDefined(typeof(SerializableAttribute), false) && type.GetConstructor(Type.EmptyTypes) != null && depth < PlaceholderDepth)
                 {
                     value = Activator.CreateInstance(type);
                     Fill(value, depth + 1);

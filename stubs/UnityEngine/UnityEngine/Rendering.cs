@@ -104,6 +104,11 @@ namespace UnityEngine
 
         public Vector2 mainTextureOffset { get; set; }
 
+        /// <summary>
+        /// The colour's alpha, which tweens fade.
+        /// </summary>
+        internal float alpha { get; set; } = 1;
+
         public void SetFloat(string name, float value) => _floats[name] = value;
     }
 
@@ -420,6 +425,10 @@ namespace UnityEngine
     }
 
     public class AssetBundle : Object
+    {
+    }
+
+    public class AssetBundleRequest : AsyncOperation
     {
     }
 
