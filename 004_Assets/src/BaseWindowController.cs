@@ -1,5 +1,6 @@
 using System;
 using JaltaBex.Client;
+using IAnalyticService = JaltaBex.Shared.IAnalyticService;
 using TMPro;
 using UnityEngine;
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using JaltaBex.Client;
+using IAnalyticService = JaltaBex.Shared.IAnalyticService;
 using JaltaBex.Shared.Bl.Versions;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;

@@ -50,13 +50,13 @@ public class NetBundleManager
 		switch (platform)
 		{
 			case "Android" : 
-				return Platform.ANDROID;
+				return Platform.Android;
 			case "iOS" : 
-				return Platform.IOS;
+				return Platform.Ios;
 			case "Windows" : 
-				return Platform.WINDOWS;
+				return Platform.Windows;
 			default :
-				return Platform.WINDOWS;
+				return Platform.Windows;
 		}
 	}
 

@@ -214,8 +214,8 @@ public class NetManager
         // state.
         Debug.Log($"GetEntryPointCompleteHandler error:{ans.IsError}; status:{ans.StatusCode}; data:{ans.ResponseData}; state:{(ans.ResponseData != null ? (int)ans.ResponseData.OperationState : (int)-1000)}");
 
-        if (!ans.IsError && ans.StatusCode == 200 && ans.ResponseData != null &&
-            ans.ResponseData.OperationState == EntryPointOperationState.Ok)
+        if (!ans.IsError && (int)ans.StatusCode == 200 && ans.ResponseData != null &&
+            ans.ResponseData.OperationState == EntryPointOperationState.Done)
         {
             handlers.SuccessHandler(ans);
         }
@@ -257,7 +257,7 @@ public class NetManager
 
         // The Ok check reads OperationState before CheckNetResponse confirms the transport
         // succeeded; the state is compared only, so a failed response just takes the error branch.
-        if (ans.OperationState == StaticDataGetOperationState.Ok && CheckNetResponse(ans))
+        if (ans.OperationState == StaticDataGetOperationState.Done && CheckNetResponse(ans))
         {
             // Stored only on success; GetStaticData downloads from whatever URL was saved last, so
             // this call must complete first.
@@ -300,7 +300,7 @@ public class NetManager
 
         // Unlike the other commands, any state other than Invalid counts as success here, so new
         // non-Invalid states are accepted without change.
-        if (CheckNetResponse(ans) && ans.OperationState != LocaleDataGetOperationState.Invalid)
+        if (CheckNetResponse(ans) && ans.OperationState != LocaleDataGetOperationState.FatalNoLocales)
         {
             // GetLocaleData downloads from this field, so GetLocaleUrl must succeed before it;
             // until then the URL is null.
@@ -440,7 +440,7 @@ public class NetManager
         var ans = new SignInGuestNetResponse();
         ans.FromData(response);
 
-        if (ans.OperationState == GuestSignInOperationState.Ok && CheckNetResponse(ans))
+        if (ans.OperationState == GuestSignInOperationState.Done && CheckNetResponse(ans))
         {
             // The token is stored and pushed to the controller before the success callback, so any
             // request the callback sends already carries the new token.
@@ -485,7 +485,7 @@ public class NetManager
         var ans = new SignInSocialNetResponse();
         ans.FromData(response);
 
-        if (ans.OperationState == SocialSignInOperationState.Ok && CheckNetResponse(ans))
+        if (ans.OperationState == SocialSignInOperationState.Done && CheckNetResponse(ans))
         {
             // Same ordering as guest sign-in: the new signature becomes the active token before
             // callers are told.
@@ -530,7 +530,7 @@ public class NetManager
         var ans = new BindSocialNetResponse();
         ans.FromData(response);
 
-        if (ans.OperationState == SocialBindOperationState.Ok && CheckNetResponse(ans))
+        if (ans.OperationState == SocialBindOperationState.Done && CheckNetResponse(ans))
         {
             handlers.SuccessHandler(ans);
         }
@@ -571,7 +571,7 @@ public class NetManager
         var ans = new UnbindSocialNetResponse();
         ans.FromData(response);
 
-        if (ans.OperationState == SocialUnbindOperationState.Ok && CheckNetResponse(ans))
+        if (ans.OperationState == SocialUnbindOperationState.Done && CheckNetResponse(ans))
         {
             handlers.SuccessHandler(ans);
         }
@@ -602,7 +602,7 @@ public class NetManager
         var ans = new GetServerTimeNetResponse();
         ans.FromData(response);
 
-        if (ans.OperationState == ServerTimeOperationState.Ok && CheckNetResponse(ans))
+        if (ans.OperationState == ServerTimeOperationState.Done && CheckNetResponse(ans))
         {
             handlers.SuccessHandler(ans);
         }
@@ -631,7 +631,7 @@ public class NetManager
         var ans = new GetProfileDataNetResponse();
         ans.FromData(response);
 
-        if (ans.OperationState == ProfileGetOperationState.Ok && CheckNetResponse(ans))
+        if (ans.OperationState == ProfileGetOperationState.Done && CheckNetResponse(ans))
         {
             handlers.SuccessHandler(ans);
         }
@@ -674,7 +674,7 @@ public class NetManager
         var ans = new BulkCommandNetResponse();
         ans.FromData(response);
 
-        if (ans.OperationState == BulkCommandOperationState.Ok && CheckNetResponse(ans))
+        if (ans.OperationState == BulkCommandOperationState.Done && CheckNetResponse(ans))
         {
             handlers.SuccessHandler(ans);
         }
@@ -713,7 +713,7 @@ public class NetManager
         var ans = new GetAssetListNetResponse();
         ans.FromData(response);
 
-        if (ans.OperationState == AssetListOperationState.Ok && CheckNetResponse(ans))
+        if (ans.OperationState == AssetListOperationState.Done && CheckNetResponse(ans))
         {
             handlers.SuccessHandler(ans);
         }
@@ -751,7 +751,7 @@ public class NetManager
         var ans = new SetPaymentNetResponse();
         ans.FromData(response);
 
-        if (ans.OperationState == PaymentOperationState.Ok && CheckNetResponse(ans))
+        if (ans.OperationState == PaymentOperationState.Done && CheckNetResponse(ans))
         {
             handlers.SuccessHandler(ans);
         }
@@ -789,7 +789,7 @@ public class NetManager
         var ans = new GetTreeInWorldRatingStorageNetResponse();
         ans.FromData(response);
 
-        if (ans.OperationState == PersonalRatingOperationState.Ok && CheckNetResponse(ans))
+        if (ans.OperationState == PersonalRatingOperationState.Done && CheckNetResponse(ans))
         {
             handlers.SuccessHandler(ans);
         }
@@ -825,7 +825,7 @@ public class NetManager
         var ans = new GetTreeInCityRatingStorageNetResponse();
         ans.FromData(response);
 
-        if (ans.OperationState == CityRatingOperationState.Ok && CheckNetResponse(ans))
+        if (ans.OperationState == CityRatingOperationState.Done && CheckNetResponse(ans))
         {
             handlers.SuccessHandler(ans);
         }
@@ -859,7 +859,7 @@ public class NetManager
         var ans = new GetCityInWorldRatingStorageNetResponse();
         ans.FromData(response);
 
-        if (ans.OperationState == WorldRatingOperationState.Ok && CheckNetResponse(ans))
+        if (ans.OperationState == WorldRatingOperationState.Done && CheckNetResponse(ans))
         {
             handlers.SuccessHandler(ans);
         }
@@ -892,7 +892,7 @@ public class NetManager
         var ans = new ChangeNicknameResponseNetResponse();
         ans.FromData(response);
 
-        if (ans.OperationState == ChangeNicknameOperationState.Ok && CheckNetResponse(ans))
+        if (ans.OperationState == ChangeNicknameOperationState.Done && CheckNetResponse(ans))
         {
             handlers.SuccessHandler(ans);
         }
@@ -926,7 +926,7 @@ public class NetManager
         var ans = new ChangeCountryResponseNetResponse();
         ans.FromData(response);
 
-        if (ans.OperationState == ChangeCountryOperationState.Ok && CheckNetResponse(ans))
+        if (ans.OperationState == ChangeCountryOperationState.Done && CheckNetResponse(ans))
         {
             handlers.SuccessHandler(ans);
         }
@@ -960,7 +960,7 @@ public class NetManager
         var ans = new ChangeCityResponseNetResponse();
         ans.FromData(response);
 
-        if (ans.OperationState == ChangeCityOperationState.Ok && CheckNetResponse(ans))
+        if (ans.OperationState == ChangeCityOperationState.Done && CheckNetResponse(ans))
         {
             handlers.SuccessHandler(ans);
         }
@@ -999,7 +999,7 @@ public class NetManager
         var ans = new GetCitiesByCountryResponseNetResponse();
         ans.FromData(response);
 
-        if (ans.OperationState == CitiesByCountryOperationState.Ok && CheckNetResponse(ans))
+        if (ans.OperationState == CitiesByCountryOperationState.Done && CheckNetResponse(ans))
         {
             handlers.SuccessHandler(ans);
         }
@@ -1037,7 +1037,7 @@ public class NetManager
         var ans = new CountryResponseNetResponse();
         ans.FromData(response);
 
-        if (ans.OperationState == CountryOperationState.Ok && CheckNetResponse(ans))
+        if (ans.OperationState == CountryOperationState.Done && CheckNetResponse(ans))
         {
             handlers.SuccessHandler(ans);
         }
@@ -1076,7 +1076,7 @@ public class NetManager
         var ans = new GetAdViewNetResponse();
         ans.FromData(response);
 
-        if (ans.OperationState == AdViewOperationState.Ok && CheckNetResponse(ans))
+        if (ans.OperationState == AdViewOperationState.Done && CheckNetResponse(ans))
         {
             handlers.SuccessHandler(ans);
         }
@@ -1110,7 +1110,7 @@ public class NetManager
         var ans = new GetAugmentRealityNetResponse();
         ans.FromData(response);
 
-        if (ans.OperationState == AgumentRealityOperationState.Ok && CheckNetResponse(ans))
+        if (ans.OperationState == AgumentRealityOperationState.Done && CheckNetResponse(ans))
         {
             handlers.SuccessHandler(ans);
         }
@@ -1142,7 +1142,7 @@ public class NetManager
         var ans = new TryAugmentRealityNetResponse();
         ans.FromData(response);
 
-        if (ans.OperationState == AgumentRealityTryOperationState.Ok && CheckNetResponse(ans))
+        if (ans.OperationState == AgumentRealityTryOperationState.Done && CheckNetResponse(ans))
         {
             handlers.SuccessHandler(ans);
         }
@@ -1175,7 +1175,7 @@ public class NetManager
         var ans = new ClaimAugmentRealityNetResponse();
         ans.FromData(response);
 
-        if (ans.OperationState == AgumentRealityClaimOperationState.Ok && CheckNetResponse(ans))
+        if (ans.OperationState == AgumentRealityClaimOperationState.Done && CheckNetResponse(ans))
         {
             handlers.SuccessHandler(ans);
         }
@@ -1207,7 +1207,7 @@ public class NetManager
         var ans = new DiscardAugmentRealityNetResponse();
         ans.FromData(response);
 
-        if (ans.OperationState == AgumentRealityDiscardOperationState.Ok && CheckNetResponse(ans))
+        if (ans.OperationState == AgumentRealityDiscardOperationState.Done && CheckNetResponse(ans))
         {
             handlers.SuccessHandler(ans);
         }
@@ -1231,7 +1231,7 @@ public class NetManager
         {
             ans = false;
         }
-        else if (netResponse.StatusCode != 200)
+        else if ((int)netResponse.StatusCode != 200)
         {
             ans = false;
         }

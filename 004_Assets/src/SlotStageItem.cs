@@ -4,7 +4,6 @@ using JaltaBex.Shared.Dto;
 using JaltaBex.Shared.StaticData;
 using UnityEngine;
 using UnityEngine.UI;
-using PackDto = JaltaBex.Shared.Dto.PackDto;
 
 public class SlotStageItem : MonoBehaviour
 {

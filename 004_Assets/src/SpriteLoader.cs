@@ -51,7 +51,7 @@ public class SpriteLoader
             var localImage = image;
             // Bundle and asset names are lowercased here, but the Resources path keeps its
             // original case.
-            _bundleManager.LoadAssetToMemory(bundleName.ToLower(), objectId.ToLower(),
+            _bundleManager.LoadAssetToMemory<Sprite>(bundleName.ToLower(), objectId.ToLower(),
                 //success
                 (sprite) =>
                 {
@@ -83,7 +83,7 @@ public class SpriteLoader
         else
         {
             // A failed bundle load is ignored, so setAction is never called in that case.
-            _bundleManager.LoadAssetToMemory(bundleName.ToLower(), objectId.ToLower(),
+            _bundleManager.LoadAssetToMemory<Sprite>(bundleName.ToLower(), objectId.ToLower(),
                //success
                (s) =>
                {

@@ -93,7 +93,7 @@ public class SynchServerManager : QueueManager
 
     private Action _singInSuccessHandler;
     private Action<string> _singInErrorHandler;
-    public void SignIn(Action success, Action<string> error)
+    public void SignIn(Action success, Action<string> error = null)
     {
         _singInSuccessHandler = success;
         _singInErrorHandler = error;
@@ -299,7 +299,7 @@ public class SynchServerManager : QueueManager
 
                 if (!response.IsError)
                 {
-                    if (operationState != EntryPointOperationState.Ok)
+                    if (operationState != EntryPointOperationState.Done)
                     {
                         WindowsStorage.OpenWindowError(WindowErrorController.ErrorText.ServerUnavailable);
                     }
@@ -384,7 +384,7 @@ public class SynchServerManager : QueueManager
                 isComplete = false;
                 SetState(SynchState.GET_TOKEN_ERROR);
 
-                if (response.OperationState == GuestSignInOperationState.ClientIncorrect)
+                if (response.OperationState == GuestSignInOperationState.VersionNotSupported)
                 {
                     WindowsStorage.OpenWindowErrorUpdateApp();
                 }
@@ -424,7 +424,7 @@ public class SynchServerManager : QueueManager
                 // client the sequence halts. On any other failure the commands are dropped.
                 if (response.OperationState != BulkCommandOperationState.ServerException)
                 {
-                    if(response.OperationState == BulkCommandOperationState.ClientIncorrect)
+                    if(response.OperationState == BulkCommandOperationState.ClientVersionNotSupported)
                     {
                         isComplete = false;
                         WindowsStorage.OpenWindowErrorUpdateApp();
@@ -460,7 +460,7 @@ public class SynchServerManager : QueueManager
             {
                 // NoData is treated as "keep the local version", so static data is loaded from the
                 // cache.
-                if (response.OperationState == StaticDataGetOperationState.NoData)
+                if (response.OperationState == StaticDataGetOperationState.NotModified)
                 {
                     _targetVersion = _localStaticDataManager.GetVersion(_gameManager.localManager.DataFormat);
                 }
@@ -725,7 +725,7 @@ public class SynchServerManager : QueueManager
         {
             operationState = response.ResponseData.OperationState;
         }
-        if (operationState != EntryPointOperationState.Ok)
+        if (operationState != EntryPointOperationState.Done)
         {
             // Here the error window quits the application when closed.
             WindowsStorage.OpenWindowError(WindowErrorController.ErrorText.ServerUnavailable, Application.Quit);

@@ -18,7 +18,7 @@ public class WindowConnectionController : MonoBehaviour
 	public event EventListener OnConnectComplete = delegate { };
 
 	private Canvas _canvas;
-	private Func _retryAction;
+	private System.Action _retryAction;
 	private Dictionary<SynchState,string> _stateTextByState;
 	private Dictionary<SynchState,string> _stateTextByStateError;
 	private SynchServerManager _synchServerManager;

@@ -7,6 +7,7 @@ namespace JaltaBex.Shared.Dto.Entity
     public enum AdRewardType
     {
         Match3Live = 1,
-        Gold
+        Gold,
+        Bonus
     }
 }

@@ -6,6 +6,7 @@ namespace JaltaBex.Shared.Dto.Request
     public enum DataFormat
     {
         Xml,
-        Json
+        Json,
+        Binary
     }
 }

@@ -8,6 +8,7 @@ namespace JaltaBex.Shared.Dto.Response
         Done = 0,
         SyncError,
         StaticVersionChanged,
-        ClientVersionNotSupported
+        ClientVersionNotSupported,
+        ServerException
     }
 }

@@ -557,6 +557,8 @@ namespace UnityEngine
                     Stop();
                     return;
                 }
+                if (done)
+                    return;
                 if (!moved)
                 {
                     _stack.Pop();

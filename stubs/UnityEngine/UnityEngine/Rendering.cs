@@ -362,11 +362,28 @@ namespace UnityEngine
     {
     }
 
+    /// <summary>
+    /// There is no sound device here: a source keeps its clip and plays nothing.
+    /// </summary>
     public class AudioSource : Behaviour
     {
         public bool mute { get; set; }
 
         public float volume { get; set; } = 1;
+
+        public AudioClip clip { get; set; }
+
+        public void Play()
+        {
+        }
+
+        public void Stop()
+        {
+        }
+
+        public void PlayOneShot(AudioClip clip)
+        {
+        }
     }
 
     public class ParticleSystem : Component

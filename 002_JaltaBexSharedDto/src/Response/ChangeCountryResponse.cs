@@ -1,0 +1,12 @@
+using System;
+
+namespace JaltaBex.Shared.Dto.Response
+{
+    /// <summary>
+    /// The country changed.
+    /// </summary>
+    [Serializable]
+    public class ChangeCountryResponse : ResponseData
+    {
+    }
+}
