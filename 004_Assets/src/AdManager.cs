@@ -6,6 +6,8 @@ using JaltaBex.Shared.Bl.Extensions;
 using JaltaBex.Shared.Dto.Entity;
 using JaltaBex.Shared.StaticData;
 using UnityEngine;
+using Action = System.Action;
+using Player = JaltaBex.Shared.Bl.Player;
 
 public class AdManager {
     private readonly NetManager _netManager;

@@ -6,6 +6,7 @@ using JaltaBex.Client;
 using JaltaBex.Shared.Dto.Entity;
 using Facebook.Unity;
 using UnityEngine;
+using Action = System.Action;
 
 public class AppodealController : MonoBehaviour, IRewardedVideoAdListener
 {

@@ -30,6 +30,7 @@ public class GeneralSettings : ScriptableObject
     [SerializeField] private bool _loadBundlesFromStreamingAssets;
     [SerializeField] private string _baseUrl;
     [SerializeField] private string _assetBundlesUrl;
+    [SerializeField] private string _pingAddress;
 
     public static bool IsServerDisabled { get { return Asset._isServerDisabled; } }
     public static bool IsAssetBundlesDisabled { get { return false; } }
@@ -38,6 +39,11 @@ public class GeneralSettings : ScriptableObject
     public static bool OverrideProgress { get { return true; } }
     public static bool LoadBundlesFromStreamingAssets { get { return Asset._loadBundlesFromStreamingAssets; } }
     public static string AssetBundlesUrl { get { return Asset._assetBundlesUrl; } }
+
+    /// <summary>
+    /// The address that the connection check pings.
+    /// </summary>
+    public static string PingAddress { get { return Asset._pingAddress; } }
     public static string BaseUrl { get { return Asset._baseUrl; } }
     /// <summary>
     /// Paths are appended to BaseUrl, so a BaseUrl ending in "/" gives "//api".

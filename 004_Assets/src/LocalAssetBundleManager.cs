@@ -6,6 +6,7 @@ using JaltaBex.Shared.Bl;
 using JaltaBex.Shared.Bl.Tools;
 using JaltaBex.Shared.Dto.Entity;
 using UnityEngine;
+using Action = System.Action;
 
 /// <summary>
 /// Keeps downloaded asset bundles, the zipped bundles waiting to be unpacked and the JSON lists of

@@ -44,7 +44,7 @@ public class PingController : MonoBehaviour
 
 public class PingListenerData
 {
-    const string _pingUrl = "8.8.8.8";
+    static string _pingUrl => GeneralSettings.PingAddress;
 
     /// <summary>
     /// Seconds of frame time before a ping is abandoned and reported as infinity.

@@ -27,6 +27,8 @@ public class DownloadManager
 
     public bool IsDownloadError { get; private set; }
 
+    public bool IsDownloadComplete => _done;
+
     /// <summary>
     /// Writes the file under the destination folder; with overwrite, an existing file is replaced.
     /// </summary>
