@@ -6,6 +6,8 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using Shop = JaltaBex.Shared.Bl.Shop;
+using AmountObject = JaltaBex.Shared.Dto.Entity.AmountObject;
 
 /// <summary>
 /// A bonus toggle for a match-three level; it shows amount or unlock level and opens the shop when

@@ -5,6 +5,7 @@ using JaltaBex.Shared.Bl;
 using JaltaBex.Shared.StaticData;
 using JaltaBex.Shared.StaticData.Constants;
 using UnityEngine;
+using Types = JaltaBex.Shared.StaticData.Types;
 
 /// <summary>
 /// Spawns a figure for each tracked booster and turns finished ones into rewards.

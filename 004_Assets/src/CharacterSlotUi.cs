@@ -10,6 +10,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
+using Character = JaltaBex.Shared.Bl.Characters.Character;
 
 /// <summary>
 /// Shows random emotions for the character in one slot: text on click, an icon or text on feeding.

@@ -539,7 +539,7 @@ public class DisplayCell : DisplayObject {
         }
 
         if (cell.nativeCollectableItem == null || _collectableIcon != cell.nativeCollectableItem.icon) {
-            if (_collectableIcon != null && _collectableIcon.parent == _collectableContainer)
+            if (_collectableIcon != null && _collectableIcon.parent == _collectableContainer.gameObject)
                 _collectableContainer.removeChild(_collectableIcon);
 
             if (cell.nativeCollectableItem != null ) {

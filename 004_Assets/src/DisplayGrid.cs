@@ -356,7 +356,7 @@ public class DisplayGrid : DisplayObject
             var posX = cell.posX;
             var tileBackSprite = ((cell.posY * level.sizeX + posX) % 2 > 0 ? tileBackSprite0 : tileBackSprite1);
 
-            cell.setBack(true, tileBackSprite);
+            cell.setBack(true, tileBackSprite == tileBackSprite0);
         };
 
 

@@ -6,6 +6,7 @@ using JaltaBex.Shared.StaticData;
 using JaltaBex.Shared.StaticData.Constants;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using GardenSlot = JaltaBex.Shared.Bl.GardenSlot;
 
 /// <summary>
 /// Single garden slot view: its icons, plant art and click forwarding.

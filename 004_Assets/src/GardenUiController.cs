@@ -13,6 +13,9 @@ using TMPro;
 
 using UnityEngine;
 using UnityEngine.UI;
+using Action = System.Action;
+using Garden = JaltaBex.Shared.Bl.Garden;
+using GardenSlot = JaltaBex.Shared.Bl.GardenSlot;
 
 public class GardenUiController : MonoBehaviour
 {

@@ -5,6 +5,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using AmountObject = JaltaBex.Shared.Dto.Entity.AmountObject;
 
 /// <summary>
 /// One inventory cell; a tap opens the info window for its item.

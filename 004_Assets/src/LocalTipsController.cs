@@ -52,6 +52,15 @@ public class LocalTipsController : MonoBehaviour
         if (_currentTip >= _tips.Count) ShuffleTips();
     }
 
+    /// <summary>
+    /// Starts the tips over in a new order.
+    /// </summary>
+    public void ReInit()
+    {
+        ShuffleTips();
+        ShowTip();
+    }
+
     private void ShuffleTips()
     {
         _currentTip = 0;

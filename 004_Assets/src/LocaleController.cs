@@ -17,6 +17,20 @@ public class LocaleController : MonoBehaviour
         gameObject.GetComponent<TextMeshProUGUI>().text = GetLocale();
     }
 
+    /// <summary>
+    /// Shows the text of another key.
+    /// </summary>
+    public void setReference(string reference)
+    {
+        Key = reference;
+        gameObject.GetComponent<TextMeshProUGUI>().text = GetLocale();
+    }
+
+    public string getReference()
+    {
+        return Key;
+    }
+
     string GetLocale() {
         string result;
         // With a window set, Key is used as a format string over the window's manager object

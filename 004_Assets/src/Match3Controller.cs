@@ -16,6 +16,10 @@ using JaltaBex.Shared.Dto.Entity;
 using JaltaBex.Shared.StaticData;
 using JaltaBex.Shared.StaticData.Types;
 using UnityEngine.SceneManagement;
+using Match3 = JaltaBex.Shared.Bl.Match3;
+using ObjectPack = JaltaBex.Shared.Dto.Entity.ObjectPack;
+using Player = JaltaBex.Shared.Bl.Player;
+using PricePack = JaltaBex.Shared.Dto.Entity.PricePack;
 
 public class Match3Controller : MonoBehaviour, IItemsBridge, ILocaleBridge {
     private Player _player;

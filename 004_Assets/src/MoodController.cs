@@ -7,6 +7,7 @@ using Newtonsoft.Json;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using Player = JaltaBex.Shared.Bl.Player;
 
 /// <summary>
 /// Opens the boosters window on tap and tracks booster value changes.

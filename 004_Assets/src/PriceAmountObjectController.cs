@@ -3,6 +3,7 @@ using System.Linq;
 using JaltaBex.Shared.Bl;
 using JaltaBex.Shared.Dto.Entity;
 using JaltaBex.Client;
+using Action = System.Action;
 
 public class PriceAmountObjectController : AmountObjectController
 {

@@ -27,6 +27,12 @@ public static class SoundManager
         return PlayerPrefs.HasKey(MutedKey) && PlayerPrefs.GetInt(MutedKey) == 1;
     }
 
+    public static void SetSoundMuted(bool muted)
+    {
+        PlayerPrefs.SetInt(MutedKey, muted ? 1 : 0);
+        PlayerPrefs.Save();
+    }
+
     public static float GetSoundVolume()
     {
         return GetSoundMuted() ? 0 : 1;

@@ -101,7 +101,7 @@ public class Stage : DisplayObject
     /// Creates an empty GameObject with the given component, optionally parented without keeping
     /// world position.
     /// </summary>
-    public T createDisplayObject<T>(DisplayObject parent) where T : DisplayObject
+    public T createDisplayObject<T>(DisplayObject parent = null) where T : DisplayObject
     {
         var obj = new GameObject();
         if (parent != null)

@@ -44,7 +44,8 @@ namespace JaltaBex.Client
     public enum RateUsStates
     {
         None,
-        Later
+        Later,
+        Rated
     }
 
     public delegate void EventListener(object sender = null, object data = null);

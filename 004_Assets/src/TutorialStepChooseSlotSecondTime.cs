@@ -11,7 +11,7 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class TutorialStepChooseSlotSecondTime : TutorialStep
 {
-    private Slot _blSlot = null;
+    private JaltaBex.Shared.Bl.Slot _blSlot = null;
 
     public TutorialStepChooseSlotSecondTime(bool isComplete)
         : base("TutorialStepChooseSlotSecondTime", isComplete, TutorialButtonTypes.ChooseHillSlot)

@@ -8,7 +8,7 @@ using System.Linq;
 /// </summary>
 public class TutorialStepDestroyPinata : TutorialStep
 {
-    private Hill _blHill = null;
+    private JaltaBex.Shared.Bl.Hill _blHill = null;
 
     public TutorialStepDestroyPinata(bool isComplete)
         : base("TutorialStepDestroyPinata", isComplete, TutorialButtonTypes.DestroyPinata)

@@ -8,7 +8,7 @@ using System.Linq;
 /// </summary>
 public class TutorialStepFeedCharacter : TutorialStep
 {
-    private Slot _blSlot = null;
+    private JaltaBex.Shared.Bl.Slot _blSlot = null;
 
     public TutorialStepFeedCharacter(bool isComplete)
         : base("TutorialStepFeedCharacter", isComplete, TutorialButtonTypes.Empty)

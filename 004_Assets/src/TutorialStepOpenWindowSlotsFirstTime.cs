@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class TutorialStepOpenWindowSlotsFirstTime: TutorialStep
 {
-    private Slot _blSlot = null;
+    private JaltaBex.Shared.Bl.Slot _blSlot = null;
 
     public TutorialStepOpenWindowSlotsFirstTime(bool isComplete)
         : base("TutorialStepOpenWindowSlotsFirstTime", isComplete, TutorialButtonTypes.OpenHillSlotsWindow)

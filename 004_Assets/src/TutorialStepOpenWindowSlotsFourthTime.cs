@@ -9,7 +9,7 @@ using System.Linq;
 /// </summary>
 public class TutorialStepOpenWindowSlotsFourthTime: TutorialStep
 {
-    private Slot _blSlot = null;
+    private JaltaBex.Shared.Bl.Slot _blSlot = null;
 
     public TutorialStepOpenWindowSlotsFourthTime(bool isComplete)
         : base("TutorialStepOpenWindowSlotsFourthTime", isComplete, TutorialButtonTypes.OpenHillSlotsWindow)

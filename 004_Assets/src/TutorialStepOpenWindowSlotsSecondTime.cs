@@ -9,7 +9,7 @@ using System.Linq;
 /// </summary>
 public class TutorialStepOpenWindowSlotsSecondTime: TutorialStep
 {
-    private Slot _blSlot = null;
+    private JaltaBex.Shared.Bl.Slot _blSlot = null;
 
     public TutorialStepOpenWindowSlotsSecondTime(bool isComplete)
         : base("TutorialStepOpenWindowSlotsSecondTime", isComplete, TutorialButtonTypes.OpenHillSlotsWindow)

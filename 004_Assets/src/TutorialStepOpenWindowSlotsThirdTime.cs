@@ -8,7 +8,7 @@ using System.Linq;
 /// </summary>
 public class TutorialStepOpenWindowSlotsThirdTime: TutorialStep
 {
-    private Slot _blSlot = null;
+    private JaltaBex.Shared.Bl.Slot _blSlot = null;
 
     public TutorialStepOpenWindowSlotsThirdTime(bool isComplete)
         : base("TutorialStepOpenWindowSlotsThirdTime", isComplete, TutorialButtonTypes.OpenHillSlotsWindow)

@@ -8,7 +8,7 @@ using System.Linq;
 /// </summary>
 public class TutorialStepSwipeToFirstHill : TutorialStep
 {
-    private Hill _blHill;
+    private JaltaBex.Shared.Bl.Hill _blHill;
 
     public TutorialStepSwipeToFirstHill(bool isComplete) : base("TutorialStepSwipeToFirstHill", isComplete, TutorialButtonTypes.None)
     {

@@ -1,6 +1,7 @@
 using System;
 using JaltaBex.Shared.Dto.Entity;
 using UnityEngine;
+using Action = System.Action;
 
 public class WindowGardenGatherInfo : AnimWindowController
 {

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 public class WindowTipController : BaseWindowController, IPointerClickHandler
 {
     public TextMeshProUGUI TipText;
-    private TipsController _tipsController;
+    private LocalTipsController _tipsController;
 
     public void OnPointerClick(PointerEventData eventData)
     {
@@ -18,7 +18,7 @@ public class WindowTipController : BaseWindowController, IPointerClickHandler
         Close();
     }
 
-    public void Init(TipsController tipsController)
+    public void Init(LocalTipsController tipsController)
     {
         _tipsController = tipsController;
     }
@@ -27,7 +27,7 @@ public class WindowTipController : BaseWindowController, IPointerClickHandler
     /// Sets the text from the locale table; the one-argument overload leaves whatever text the
     /// prefab already holds.
     /// </summary>
-    public void Init(TipsController tipsController, string tipId)
+    public void Init(LocalTipsController tipsController, string tipId)
     {
         _tipsController = tipsController;
         TipText.text = LocaleManager.InstanceGetString(tipId);

@@ -19,7 +19,7 @@ public class WindowUpgradeSlotController : AnimWindowController
     public DialoguesPanel DialoguesPanelController;
     
     private List<SlotStageItem> _slotStageItems;
-    private Slot _slot;
+    private JaltaBex.Shared.Bl.Slot _slot;
     private SlotStage _slotStage;
     private Hill _hill;
     private Action _callBack;
@@ -43,7 +43,7 @@ public class WindowUpgradeSlotController : AnimWindowController
         DialoguesPanelController.Init(_slotStage.TaskDialogs);
     }
 
-    private Slot GetSlot()
+    private JaltaBex.Shared.Bl.Slot GetSlot()
     {
         return GameManager.Instance.playerBl.ParkManager.GetHillById(_hill.StaticId).CurrentSlot;
     }

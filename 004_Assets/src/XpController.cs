@@ -6,6 +6,7 @@ using JaltaBex.Shared.StaticData.Types;
 using UnityEngine;
 using UnityEngine.UI;
 using JaltaBex.Shared.StaticData;
+using Alley = JaltaBex.Shared.Bl.Alley;
 
 /// <summary>
 /// Fills the progress line with the current alley's completion.

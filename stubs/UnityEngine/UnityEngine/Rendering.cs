@@ -150,6 +150,23 @@ namespace UnityEngine
 
         public Color[] GetPixels() => (Color[]) _pixels.Clone();
 
+        /// <summary>
+        /// The block's rows from the bottom up, each from left to right.
+        /// </summary>
+        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
+        {
+            var block = new Color[blockWidth * blockHeight];
+            for (var row = 0; row < blockHeight; row++)
+                Array.Copy(_pixels, (y + row) * width + x, block, row * blockWidth, blockWidth);
+            return block;
+        }
+
+        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
+        {
+            for (var row = 0; row < blockHeight; row++)
+                Array.Copy(colors, row * blockWidth, _pixels, (y + row) * width + x, blockWidth);
+        }
+
         public void SetPixels(Color[] colors) => _pixels = (Color[]) colors.Clone();
 
         public void SetPixels32(Color32[] colors) => _pixels = colors.Select(x => (Color) x).ToArray();

@@ -37,7 +37,7 @@ namespace Math3Bridge.DataManagers {
             return staticObject.getIcon(level, parent);
         }
 
-        public GameObject getTargetIcon(GameObject parent) {
+        public GameObject getTargetIcon(GameObject parent = null) {
             return staticObject.getTargetIcon(parent);
         }
 

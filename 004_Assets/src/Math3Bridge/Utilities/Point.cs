@@ -50,7 +50,7 @@ namespace Math3Bridge.Utilities {
         /// Rounds each axis to the given number of decimal places, e.g. (1.236, 2.5) with precision
         /// 2 gives (1.24, 2.5).
         /// </summary>
-        public Point round(int precision) {
+        public Point round(int precision = 0) {
             return new Point((float) Math.Round(x, precision), (float) Math.Round(y, precision));
         }
 

@@ -9,7 +9,7 @@ namespace Assets.Match3.Scripts.Managers
         public Cell to;
         public System.Collections.Generic.List<Cell> matches;
 
-        public CheckMatchResult(Cell from, Cell to, System.Collections.Generic.List<Cell> matches)
+        public CheckMatchResult(Cell from, Cell to = null, System.Collections.Generic.List<Cell> matches = null)
         {
             this.from = from;
             this.to = to;

@@ -1259,7 +1259,7 @@ namespace Assets.Match3.Scripts.Managers
               {
                 var bombItem = getNewBomb();
                 bombItem.cell.setNewItem(bombItem);
-                bombItem.cell.activateLater();
+                bombItem.cell.activateLater(new List<CellItemData>());
                 bombItem.appear(true, EffectType.APPEAR.init(bombItem.data));
                 Transition.execute(null, finalEvent);
               }
@@ -1769,7 +1769,7 @@ namespace Assets.Match3.Scripts.Managers
 
       if (cell1.move(cell2, oneSide))
       {
-        cell1.moveAside(cell2);
+        cell1.moveAside(cell2, false);
         cell2.moveAside(cell1, !oneSide);
       }
       else
@@ -1921,8 +1921,8 @@ namespace Assets.Match3.Scripts.Managers
         {
 
           cell2.move(cell1, true);
-          cell1.moveAside(cell2);
-          cell2.moveAside(cell1);
+          cell1.moveAside(cell2, false);
+          cell2.moveAside(cell1, false);
           Transition.execute();
         }
       }
@@ -2255,7 +2255,7 @@ namespace Assets.Match3.Scripts.Managers
         var completeEvent = new UnityEvent();
         UnityAction completeEventHandler = delegate
           {
-            cell.destroy();
+            cell.destroy(CrackType.CRACK);
             completeEvent = new UnityEvent();
             completeEvent.AddListener(updateField);
             Transition.execute(null, completeEvent);
@@ -3019,7 +3019,7 @@ namespace Assets.Match3.Scripts.Managers
     /// </summary>
     /// <param name="item"></param>
     /// <returns>true if it is place to be picked up or false when it just disappear</returns>
-    public bool addCompleteItem(GameItem item, bool test)
+    public bool addCompleteItem(GameItem item, bool test = false)
     {
       bool result = false;
 

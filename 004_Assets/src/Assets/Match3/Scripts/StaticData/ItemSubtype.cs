@@ -52,5 +52,17 @@ namespace Assets.Match3.Scripts.StaticData
         public const int COLLECTABLE_FREE_ACTOR = 50;
         //animation
         public const int ITEM_NOT_ANIMATED = 60;
+
+        // The names that the level logic reads: codes above, or group and kind codes of their own.
+        public const int GROUND = ITEM_JOIN;
+        public const int STEP = ITEM_STEPS_ADD;
+        public const int TIMER = ITEM_TIME_ADD;
+        public const int FINISHER = ITEM_FINISHER;
+        public const int COIN = ITEM_COINS_ADD;
+        public const int EXPANDER = ITEM_AUTO_EXPANTION;
+        public const int TARGET = 45;
+        public const int FORCE = 46;
+        public const int BOMB = 47;
+        public const int PROMO_BOMB = 48;
     }
 }

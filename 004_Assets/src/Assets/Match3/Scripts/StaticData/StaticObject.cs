@@ -125,7 +125,7 @@ namespace Assets.Match3.Scripts.StaticData
             return assetItems[level - 1].resourceNames;
         }
 
-        public GameObject getTargetIcon(GameObject parent)
+        public GameObject getTargetIcon(GameObject parent = null)
         {
             return GraphicCache.getTargetIcon(this, parent);
         }

@@ -97,7 +97,7 @@ namespace Assets.Match3.Scripts.Utilities
             transit(true, nullObject, null, delayCompleteHandler, null, null, null, null, null, 0.01, 0.01, null, null, true);
         }
 
-		public static void setSecondState(DisplayObject displayObject, bool state, bool queue)
+		public static void setSecondState(DisplayObject displayObject, bool state = true, bool queue = false)
 		{
 			// With no time or delay given, this state change does not hold its group open.
 			transit(true, displayObject, parameter: new AParameter<bool>("SecondDefault", state), queue: queue);
@@ -346,7 +346,7 @@ namespace Assets.Match3.Scripts.Utilities
 
         public static void targetReceive(
             DisplayObject displayObject,
-            EffectType effect,
+            EffectType effect = null,
             UnityEvent completeHandler = null,
             UnityEvent startHandler = null
             )

@@ -6,6 +6,7 @@ using DG.Tweening;
 using Assets.Match3.Scripts.Managers;
 using UnityEngine.EventSystems;
 using Assets.Match3.Scripts.StaticData;
+using Math3Bridge.Utilities;
 
 namespace Assets.Match3.Scripts.Utilities.Tutorial
 {
@@ -25,7 +26,7 @@ namespace Assets.Match3.Scripts.Utilities.Tutorial
         [SerializeField] private GameObject _screenBorder;
         [SerializeField] private GameObject _targetMask;
         [SerializeField] private DisplayObject _areaMask;     
-        [SerializeField] private LocaleManager _textField;
+        [SerializeField] private LocaleController _textField;
         private Vector3 _bubblePos;
         private Vector3 _arrowPos;
         private Vector3 _arrowRot;
