@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -427,14 +428,23 @@ namespace UnityEngine
         /// objects of their own, those that hold an asset a blank asset, lists come empty and
         /// strings blank.
         /// </summary>
-        internal static Object Placeholder(Type type, string name)
+        /// <summary>
+        /// A blank asset of the type; a prefab's file may name, under "components", the engine or
+        /// game types that its object carries beside the one asked for.
+        /// </summary>
+        internal static Object Placeholder(Type type, string name, string prefabFile = null)
         {
-            if (type == typeof(GameObject))
-                return new GameObject(name, true);
-            if (typeof(Component).IsAssignableFrom(type))
+            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 var go = new GameObject(name, true);
-                var component = go.AddComponent(type);
+                if (prefabFile != null && JsonDocument.Parse(File.ReadAllText(prefabFile)).RootElement.TryGetProperty("components", out var names))
+                {
+                    foreach (var typeName in names.EnumerateArray().Select(x => x.GetString()))
+                        Fill(go.AddComponent(AppDomain.CurrentDomain.GetAssemblies().Select(x => x.GetType(typeName)).First(x => x != null)), 0);
+                }
+                if (type == typeof(GameObject))
+                    return go;
+                var component = go.GetComponent(type) ?? go.AddComponent(type);
                 Fill(component, 0);
                 return component;
             }

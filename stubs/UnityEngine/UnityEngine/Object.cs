@@ -88,6 +88,11 @@ namespace UnityEngine
             return Engine.SceneObjects().Where(x => x.activeInHierarchy).SelectMany(x => x.components).OfType<T>().FirstOrDefault(x => !IsNull(x));
         }
 
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            return Engine.SceneObjects().Where(x => x.activeInHierarchy).SelectMany(x => x.components).OfType<T>().Where(x => !IsNull(x)).ToArray();
+        }
+
         public static T Instantiate<T>(T original) where T : Object
         {
             return Instantiate(original, null, false);
@@ -226,6 +231,12 @@ namespace UnityEngine
         /// <summary>
         /// Calls the method of that name on every script of this object that has it.
         /// </summary>
+        public void SendMessage(string methodName)
+        {
+            foreach (var behaviour in components.OfType<MonoBehaviour>().ToList())
+                Engine.Send(behaviour, methodName);
+        }
+
         public void SendMessage(string methodName, object value)
         {
             foreach (var behaviour in components.OfType<MonoBehaviour>().ToList())

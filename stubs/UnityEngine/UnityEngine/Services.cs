@@ -177,7 +177,8 @@ namespace UnityEngine
 
     /// <summary>
     /// Loads from the Resources folder of the data path: a file as a TextAsset, a ScriptableObject
-    /// from its serialized fields in JSON, anything else as a blank placeholder. An asset is
+    /// from its serialized fields in JSON, anything else as a blank placeholder, a prefab with the
+    /// components that its file names. An asset is
     /// loaded once.
     /// </summary>
     public static class Resources
@@ -226,7 +227,7 @@ namespace UnityEngine
                 Engine.Fill(asset, 0);
             }
             else
-                asset = Engine.Placeholder(type, name);
+                asset = Engine.Placeholder(type, name, file);
 
             Loaded[(path, type)] = asset;
             return asset;
