@@ -131,6 +131,7 @@ namespace UnityEngine
             QuitRequested = false;
             SceneManagement.SceneManager.ResetScene();
             Resources.Clear();
+            PlayerPrefs.Reload();
         }
 
         internal static void AtNextFrame(System.Action action)

@@ -1,0 +1,79 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using JaltaBex.Server;
+using UnityEngine;
+using Xunit;
+
+namespace JaltaBex.Tests
+{
+    /// <summary>
+    /// The engine reset for one test: the client's Resources, with the settings pointed at a server
+    /// stand-in that this test run starts on a free port, and a new saved-data folder.
+    /// </summary>
+    internal static class Client
+    {
+        public static readonly string Root = FindRoot();
+
+        /// <summary>
+        /// The data folder: the client's Resources, their settings pointed at the server.
+        /// </summary>
+        private static readonly Lazy<string> DataPath = new Lazy<string>(() =>
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint) listener.LocalEndpoint).Port;
+            listener.Stop();
+
+            var data = Temp();
+            var resources = Path.Combine(Root, "004_Assets", "Resources");
+            foreach (var file in Directory.GetFiles(resources, "*", SearchOption.AllDirectories))
+            {
+                var copy = Path.Combine(data, "Resources", Path.GetRelativePath(resources, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.WriteAllText(copy, File.ReadAllText(file).Replace("127.0.0.1:5180", "127.0.0.1:" + port));
+            }
+            new GameServer(Root, port).Start();
+            return data;
+        });
+
+        public static void Reset()
+        {
+            Engine.Reset();
+            Engine.DataPath = DataPath.Value;
+            Engine.PersistentDataPath = Temp();
+        }
+
+        public static void RunUntil(Func<bool> done)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!done())
+            {
+                Assert.True(clock.Elapsed < TimeSpan.FromSeconds(30), "timed out");
+                Engine.Frame();
+                System.Threading.Thread.Sleep(1);
+            }
+        }
+
+        private static string Temp()
+        {
+            var path = Path.Combine(Path.GetTempPath(), "JaltaBex.Tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(path);
+            return path;
+        }
+
+        private static string FindRoot()
+        {
+            var dir = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "JaltaBex.sln")))
+                dir = Path.GetDirectoryName(dir);
+            return dir;
+        }
+    }
+
+    [CollectionDefinition("Engine", DisableParallelization = true)]
+    public class EngineCollection
+    {
+    }
+}
