@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using JaltaBex.Server;
 using UnityEngine;
 using Xunit;
@@ -41,6 +42,8 @@ namespace JaltaBex.Tests
         public static void Reset()
         {
             Engine.Reset();
+            // The match-3 controller initialises once a process, as it does once a launch.
+            typeof(Match3Controller).GetField("_isInit", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             Engine.DataPath = DataPath.Value;
             Engine.PersistentDataPath = Temp();
         }

@@ -114,7 +114,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Destroys every object and clears time, so a test starts from an empty engine.
+        /// Destroys every object, clears time and seeds Random again, so a test starts from the same
+        /// empty engine.
         /// </summary>
         public static void Reset()
         {
@@ -132,6 +133,7 @@ namespace UnityEngine
             SceneManagement.SceneManager.ResetScene();
             Resources.Clear();
             PlayerPrefs.Reload();
+            Random.Reset(0);
         }
 
         internal static void AtNextFrame(System.Action action)
@@ -430,30 +432,43 @@ namespace UnityEngine
         /// strings blank.
         /// </summary>
         /// <summary>
-        /// A blank asset of the type; a prefab's file may name, under "components", the engine or
-        /// game types that its object carries beside the one asked for.
+        /// A blank asset of the type. A prefab's file may name, under "components", the engine or
+        /// game types that its object carries beside the one asked for, and under "children", by
+        /// field name, what the objects that those fields hold carry in turn.
         /// </summary>
         internal static Object Placeholder(Type type, string name, string prefabFile = null)
         {
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 var go = new GameObject(name, true);
-                if (prefabFile != null && JsonDocument.Parse(File.ReadAllText(prefabFile)).RootElement.TryGetProperty("components", out var names))
-                {
-                    foreach (var typeName in names.EnumerateArray().Select(x => x.GetString()))
-                        Fill(go.AddComponent(AppDomain.CurrentDomain.GetAssemblies().Select(x => x.GetType(typeName)).First(x => x != null)), 0);
-                }
-                if (type == typeof(GameObject))
-                    return go;
-                var component = go.GetComponent(type) ?? go.AddComponent(type);
-                Fill(component, 0);
-                return component;
+                Component component = null;
+                if (type != typeof(GameObject))
+                    Fill(component = go.AddComponent(type), 0);
+                if (prefabFile != null)
+                    Build(go, JsonDocument.Parse(File.ReadAllText(prefabFile)).RootElement);
+                return component ?? (Object) go;
             }
             if (type.IsAbstract)
                 return null;
             var obj = (Object) Activator.CreateInstance(type, true);
             obj.name = name;
             return obj;
+        }
+
+        private static void Build(GameObject go, JsonElement prefab)
+        {
+            if (prefab.TryGetProperty("components", out var names))
+            {
+                foreach (var typeName in names.EnumerateArray().Select(x => x.GetString()))
+                    Fill(go.AddComponent(AppDomain.CurrentDomain.GetAssemblies().Select(x => x.GetType(typeName)).First(x => x != null)), 0);
+            }
+            if (!prefab.TryGetProperty("children", out var children))
+                return;
+            foreach (var child in children.EnumerateObject())
+            {
+                var value = go.components.Select(x => SerializedFields(x.GetType()).FirstOrDefault(f => f.Name == child.Name)?.GetValue(x)).First(x => x != null);
+                Build(value as GameObject ?? ((Component) value).gameObject, child.Value);
+            }
         }
 
         private const int PlaceholderDepth = 3;
@@ -473,8 +488,12 @@ namespace UnityEngine
                     value = Array.CreateInstance(type.GetElementType(), 0);
                 else if (typeof(IList).IsAssignableFrom(type) && type.IsGenericType && !type.IsInterface)
                     value = Activator.CreateInstance(type);
-                else if (owner != null && depth < PlaceholderDepth && (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) && !type.IsAbstract)
+                else if (owner != null && depth < PlaceholderDepth && (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
                 {
+                    // An abstract type such as TMP_Text gets the first concrete type of its assembly.
+                    type = type.IsAbstract ? type.Assembly.GetTypes().FirstOrDefault(x => !x.IsAbstract && type.IsAssignableFrom(x)) : type;
+                    if (type == null)
+                        continue;
                     var child = new GameObject(field.Name, true);
                     child.transform.parentField = owner.transform;
                     owner.transform.children.Add(child.transform);

@@ -262,7 +262,9 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static readonly System.Random Rng = new System.Random();
+        private static System.Random Rng = new System.Random();
+
+        internal static void Reset(int seed) => Rng = new System.Random(seed);
 
         /// <summary>
         /// Both ends included.

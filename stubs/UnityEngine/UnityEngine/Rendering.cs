@@ -161,10 +161,15 @@ namespace UnityEngine
             return block;
         }
 
+        /// <summary>
+        /// The part of the block that lies outside the texture is left out.
+        /// </summary>
         public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
         {
-            for (var row = 0; row < blockHeight; row++)
-                Array.Copy(colors, row * blockWidth, _pixels, (y + row) * width + x, blockWidth);
+            var left = Math.Max(0, -x);
+            var copied = Math.Min(blockWidth, width - x) - left;
+            for (var row = Math.Max(0, -y); row < Math.Min(blockHeight, height - y) && copied > 0; row++)
+                Array.Copy(colors, row * blockWidth + left, _pixels, (y + row) * width + x + left, copied);
         }
 
         public void SetPixels(Color[] colors) => _pixels = (Color[]) colors.Clone();
