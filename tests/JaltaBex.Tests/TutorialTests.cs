@@ -45,8 +45,9 @@ namespace JaltaBex.Tests
             Assert.False(WindowsStorage.IsShowing<WindowIntro>());
             Assert.True(TutorialController.IsStepComplete(TutorialStepNames.Intro));
             Assert.True(TutorialController.GetStepById(TutorialStepNames.PreStartMatch3FirstTime).IsReady);
-            Assert.Equal(GameManager.Instance.playerBl.Id, (string) Saved()["UserId"]);
-            Assert.True((bool) Saved()["CompleteSteps"][TutorialStepNames.Intro]);
+            var saved = Saved();
+            Assert.Equal(GameManager.Instance.playerBl.Id, (string) saved["UserId"]);
+            Assert.True((bool) saved["CompleteSteps"][TutorialStepNames.Intro]);
         }
 
         [Fact]

@@ -83,14 +83,19 @@ namespace UnityEngine
                 go.transform.root.gameObject.dontDestroyOnLoad = true;
         }
 
+        private static IEnumerable<T> Found<T>() where T : Object
+        {
+            return Engine.SceneObjects().Where(x => x.activeInHierarchy).SelectMany(x => x.components).OfType<T>().Where(x => !IsNull(x));
+        }
+
         public static T FindObjectOfType<T>() where T : Object
         {
-            return Engine.SceneObjects().Where(x => x.activeInHierarchy).SelectMany(x => x.components).OfType<T>().FirstOrDefault(x => !IsNull(x));
+            return Found<T>().FirstOrDefault();
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object
         {
-            return Engine.SceneObjects().Where(x => x.activeInHierarchy).SelectMany(x => x.components).OfType<T>().Where(x => !IsNull(x)).ToArray();
+            return Found<T>().ToArray();
         }
 
         public static T Instantiate<T>(T original) where T : Object
@@ -233,14 +238,18 @@ namespace UnityEngine
         /// </summary>
         public void SendMessage(string methodName)
         {
-            foreach (var behaviour in components.OfType<MonoBehaviour>().ToList())
-                Engine.Send(behaviour, methodName);
+            Send(methodName);
         }
 
         public void SendMessage(string methodName, object value)
         {
+            Send(methodName, value);
+        }
+
+        private void Send(string methodName, params object[] args)
+        {
             foreach (var behaviour in components.OfType<MonoBehaviour>().ToList())
-                Engine.Send(behaviour, methodName, value);
+                Engine.Send(behaviour, methodName, args);
         }
 
         public static GameObject Find(string name)
