@@ -50,8 +50,7 @@ namespace JaltaBex.Start
                     Debug.Log($"Reached {SceneManager.GetActiveScene().name} as player {GameManager.Instance.playerBl.Id}");
                     return 0;
                 }
-                PlayGateClips();
-                Engine.Frame();
+                Frame();
                 System.Threading.Thread.Sleep(1);
             }
             Debug.LogError(error != null ? $"Sign-in failed: {error}" : "The city scene was not reached in time");
@@ -86,6 +85,15 @@ namespace JaltaBex.Start
             globals.IapTree = go.AddComponent<IAPTree>();
             go.SetActive(true);
             return globals;
+        }
+
+        /// <summary>
+        /// One frame, with the gate's clips played as the engine would play them.
+        /// </summary>
+        public static void Frame()
+        {
+            PlayGateClips();
+            Engine.Frame();
         }
 
         /// <summary>

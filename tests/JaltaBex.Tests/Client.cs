@@ -54,7 +54,7 @@ namespace JaltaBex.Tests
             while (!done())
             {
                 Assert.True(clock.Elapsed < TimeSpan.FromSeconds(30), "timed out");
-                Engine.Frame();
+                Start.Program.Frame();
                 System.Threading.Thread.Sleep(1);
             }
         }

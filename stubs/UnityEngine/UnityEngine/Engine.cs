@@ -433,8 +433,11 @@ namespace UnityEngine
         /// </summary>
         /// <summary>
         /// A blank asset of the type. A prefab's file may name, under "components", the engine or
-        /// game types that its object carries beside the one asked for, and under "children", by
-        /// field name, what the objects that those fields hold carry in turn.
+        /// game types that its object carries beside the one asked for, under "values", field
+        /// values of its components, and under "children", by field name, what the objects that
+        /// those fields hold carry in turn: a list field gets one child object an entry, and a
+        /// name that no field has a child object of that name. Under "prefabs" go the fields that
+        /// hold a prefab of their own.
         /// </summary>
         internal static Object Placeholder(Type type, string name, string prefabFile = null)
         {
@@ -462,13 +465,50 @@ namespace UnityEngine
                 foreach (var typeName in names.EnumerateArray().Select(x => x.GetString()))
                     Fill(go.AddComponent(AppDomain.CurrentDomain.GetAssemblies().Select(x => x.GetType(typeName)).First(x => x != null)), 0);
             }
-            if (!prefab.TryGetProperty("children", out var children))
-                return;
-            foreach (var child in children.EnumerateObject())
+            if (prefab.TryGetProperty("values", out var values))
             {
-                var value = go.components.Select(x => SerializedFields(x.GetType()).FirstOrDefault(f => f.Name == child.Name)?.GetValue(x)).First(x => x != null);
-                Build(value as GameObject ?? ((Component) value).gameObject, child.Value);
+                foreach (var component in go.components)
+                    JsonUtility.Overwrite(component, values);
             }
+            foreach (var key in new[] { "children", "prefabs" })
+            {
+                if (!prefab.TryGetProperty(key, out var children))
+                    continue;
+                foreach (var child in children.EnumerateObject())
+                    BuildChild(go, child, key == "prefabs");
+            }
+        }
+
+        private static void BuildChild(GameObject go, JsonProperty child, bool isPrefab)
+        {
+            var value = go.components.Select(x => SerializedFields(x.GetType()).FirstOrDefault(f => f.Name == child.Name)?.GetValue(x)).FirstOrDefault(x => x != null);
+            if (value is IList list && value.GetType().IsGenericType)
+            {
+                foreach (var entry in child.Value.EnumerateArray())
+                {
+                    var entryObject = AssetChild(go, child.Name);
+                    Build(entryObject, entry);
+                    list.Add(entryObject.GetComponent(value.GetType().GetGenericArguments()[0]));
+                }
+                return;
+            }
+            var childObject = value as GameObject ?? (value as Component)?.gameObject ?? AssetChild(go, child.Name);
+            Build(childObject, child.Value);
+            // A prefab that a field names is an asset of its own, outside this one's tree, so an
+            // instance of this one holds no copy of it.
+            if (isPrefab)
+            {
+                go.transform.children.Remove(childObject.transform);
+                childObject.transform.parentField = null;
+            }
+        }
+
+        private static GameObject AssetChild(GameObject owner, string name)
+        {
+            var child = new GameObject(name, true);
+            child.transform.parentField = owner.transform;
+            owner.transform.children.Add(child.transform);
+            return child;
         }
 
         private const int PlaceholderDepth = 3;
@@ -494,9 +534,7 @@ namespace UnityEngine
                     type = type.IsAbstract ? type.Assembly.GetTypes().FirstOrDefault(x => !x.IsAbstract && type.IsAssignableFrom(x)) : type;
                     if (type == null)
                         continue;
-                    var child = new GameObject(field.Name, true);
-                    child.transform.parentField = owner.transform;
-                    owner.transform.children.Add(child.transform);
+                    var child = AssetChild(owner, field.Name);
                     if (type == typeof(GameObject))
                         value = child;
                     else
