@@ -19,11 +19,23 @@ public class BoosterStorageController : MonoBehaviour
 
     List<ActionBooster> _activeBoosters = new List<ActionBooster>();
     List<BoosterController> _activeBoosterControllers = new List<BoosterController>();
+    private BoosterKeeper _boosterKeeper;
 
     private void Awake() {
+        _boosterKeeper = GameManager.Instance.playerBl.BoosterKeeper;
     }
 
+    /// <summary>
+    /// Follows the keeper: a booster that ended loses its figure, one that started gets its own.
+    /// </summary>
     private void UpdateBoosters() {
+        var boosters = _boosterKeeper.Select<ActionBooster>();
+        foreach (var booster in _activeBoosters.Where(x => !boosters.Contains(x)).ToList()) {
+            RemoveBooster(booster);
+        }
+        foreach (var booster in boosters.Where(x => !_activeBoosters.Contains(x))) {
+            AddBooster(booster);
+        }
     }
 
     private void AddBooster(ActionBooster manager) {
@@ -56,9 +68,12 @@ public class BoosterStorageController : MonoBehaviour
 
 
     private void OnEnable() {
+        _boosterKeeper.OnBoostersValueChange += OnBoosterValueChangeHandler;
+        UpdateBoosters();
     }
 
     private void OnDisable() {
+        _boosterKeeper.OnBoostersValueChange -= OnBoosterValueChangeHandler;
     }
 
     private void OnBoosterValueChangeHandler(BoosterKeeper sender, BoosterValue value) {

@@ -99,6 +99,14 @@ public class CharacterSlotUi : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The feed button's handler: the feeding window for this slot's character.
+    /// </summary>
+    public void FeedClick()
+    {
+        WindowsStorage.ShowWindow<WindowFeedController>().Init(_blSlot.CurrentOption);
+    }
+
     private void Clear()
     {
         _availableFeedEmotions.Clear();

@@ -69,15 +69,23 @@ namespace JaltaBex.Client
 
         /// <summary>
         /// The rules' player over the profile, registering its commands through the command
-        /// manager, brought up to the game time.
+        /// manager, brought up to the game time and kept there by the timer's ticks.
         /// </summary>
         public void InitDynamicData(Profile profile)
         {
             playerBl = new Player(gameTimer.timeKeeper, staticStorage, profile.Player, commandManager.commandRegistrator);
             playerBl.Actualize();
+            AugmentManager.AugumentFreeTryTime = profile.AugumentFreeTryTime;
             AdManager = new AdManager(staticStorage, netManager);
             parkLocationViewer = new ParkLocationViewer(playerBl);
+            gameTimer.OnPreTick -= OnPreTickHandler;
+            gameTimer.OnPreTick += OnPreTickHandler;
             inited = true;
+        }
+
+        private void OnPreTickHandler(DateTime currentTime)
+        {
+            playerBl.Heartbeat();
         }
     }
 }

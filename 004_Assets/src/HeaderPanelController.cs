@@ -27,6 +27,7 @@ public class HeaderPanelController : MonoBehaviour
 
     public void ArClick()
     {
+        WindowsStorage.ShowWindow<WindowARController>(false).Init();
     }
 
     public void Match3BuyLivesClick()

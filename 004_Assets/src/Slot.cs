@@ -56,6 +56,8 @@ public class Slot : MonoBehaviour, IPointerClickHandler {
     }
 
     private void InstantiateSlotUi() {
+        _characterSlotUi = Instantiate(Resources.Load<CharacterSlotUi>("Hills/CharacterSlotUi"), _slotUiContainer, false);
+        _characterSlotUi.Initialize(this);
     }
 
     private void ShineSprites() {

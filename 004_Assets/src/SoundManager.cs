@@ -31,6 +31,11 @@ public static class SoundManager
     {
         PlayerPrefs.SetInt(MutedKey, muted ? 1 : 0);
         PlayerPrefs.Save();
+        // The sources that already play follow at once.
+        if (_sounds != null)
+            _sounds.mute = muted;
+        if (_music != null)
+            _music.mute = muted;
     }
 
     public static float GetSoundVolume()

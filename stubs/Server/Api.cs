@@ -99,9 +99,10 @@ namespace JaltaBex.Server
                         ? Answer(LocaleDataGetOperationState.Done, new LocaleDataGetResponse { LocaleFileUrl = $"{_baseUrl}/locale/{language}.json" })
                         : Answer(LocaleDataGetOperationState.DefaultReturned, new LocaleDataGetResponse { LocaleFileUrl = $"{_baseUrl}/locale/{JaltaBexLanguages.English}.json" });
                 case "ProfileGet":
-                    return account == null
-                        ? Answer(ProfileGetOperationState.ProfileNotFound)
-                        : Answer(ProfileGetOperationState.Done, new ProfileGetResponse { Profile = account.Profile });
+                    if (account == null)
+                        return Answer(ProfileGetOperationState.ProfileNotFound);
+                    account.Profile.AugumentFreeTryTime = ArResponse<AgumentRealityResponse>(account).TimeToFreeTry;
+                    return Answer(ProfileGetOperationState.Done, new ProfileGetResponse { Profile = account.Profile });
                 case "BulkCommand":
                     return Answer(BulkCommandOperationState.Done, new BulkCommandResponse());
                 case "AssetList":
@@ -301,11 +302,19 @@ namespace JaltaBex.Server
             return Answer(ChangeNicknameOperationState.Done, new ChangeNicknameResponse());
         }
 
+        /// <summary>
+        /// A view of a kind pays once a cooldown, counted in hours from the last view of that kind.
+        /// </summary>
         private (int, object) AdView(Account account, AdRewardType rewardType)
         {
             var now = DateTime.UtcNow;
             var history = account.Profile.Player.AdViewHistory;
-            if (rewardType == AdRewardType.Gold)
+            var ad = _storage.StaticData.Ad;
+            var gold = rewardType == AdRewardType.Gold;
+            var next = gold ? history.GoldLastSeenTime?.AddHours(ad.GoldCooldown) : history.Match3LiveLastSeenTime?.AddHours(ad.Match3LiveCooldown);
+            if (next > now)
+                return Answer(AdViewOperationState.NotAvailableYet);
+            if (gold)
                 history.GoldLastSeenTime = now;
             else if (rewardType == AdRewardType.Match3Live)
                 history.Match3LiveLastSeenTime = now;
@@ -329,8 +338,6 @@ namespace JaltaBex.Server
             var ar = player.AgumentReality ?? (player.AgumentReality = new AgumentReality());
             if (!ar.Reward.IsNullOrEmpty())
                 return Answer(AgumentRealityTryOperationState.TakeRewardFirst);
-            if (player.Match3.Level < settings.Match3Level)
-                return Answer(AgumentRealityTryOperationState.NotEnabled);
             if (ArResponse<AgumentRealityResponse>(account).TimeToFreeTry != null)
                 return Answer(AgumentRealityTryOperationState.TimeNotReady);
 

@@ -241,7 +241,7 @@ namespace UnityEngine
 
     /// <summary>
     /// Reads the public and SerializeField fields of a type from JSON; enums come as numbers or
-    /// names.
+    /// names, and a null leaves a field that holds an object empty.
     /// </summary>
     public static class JsonUtility
     {
@@ -256,7 +256,7 @@ namespace UnityEngine
         {
             foreach (var field in Engine.SerializedFields(target.GetType()))
             {
-                if (json.TryGetProperty(field.Name, out var value) && !typeof(Object).IsAssignableFrom(field.FieldType))
+                if (json.TryGetProperty(field.Name, out var value) && (value.ValueKind == JsonValueKind.Null || !typeof(Object).IsAssignableFrom(field.FieldType)))
                     field.SetValue(target, Read(value, field.FieldType));
             }
         }
