@@ -136,6 +136,45 @@ namespace JaltaBex.Tests
         }
 
         [Fact]
+        public void ABonusPackBoughtAndChosenBeforeALevelPutsItsItemsOnTheBoard()
+        {
+            var city = new City();
+            Frames(0.1f);
+            var match3 = GlobalsController.Instance.Match3Controller;
+            match3.OpenStartMatch3Window(false);
+            var pack = Object.FindObjectsOfType<BonusPackAmountController>().Single(x => x.ObjectId == "pack_dynamitBundle");
+
+            // An empty pack offers itself in the shop; bought, it is chosen.
+            pack.OnPointerClick(null);
+            Window<WindowShopItemInfoController>().BuyClick();
+            Assert.True(pack.Selected());
+            Window<WindowStartMatch3Controller>().PlayClick();
+            Client.RunUntil(() => SceneManager.GetActiveScene().name == "Match3Scene");
+            Match3Tests.LoadBoard();
+            Client.RunUntil(() => match3.Game != null);
+            Frames(3);
+
+            var board = ((Math3Bridge.Match3Game) match3.Game).level;
+            Assert.Equal(3, board.cells.Count(x => x.childItem?.id == (int) Shared.StaticData.Types.StaticSubtypes.Bomb));
+        }
+
+        [Fact]
+        public void ASecondGoldVideoInsideTheCooldownIsRefusedAndPaysNothing()
+        {
+            var ads = GlobalsController.Instance.AppodealController;
+            var gold = Player.Wallet.Gold;
+            ads.ShowRewardedVideo(AdRewardType.Gold);
+            Client.RunUntil(() => Player.Wallet.Gold > gold);
+            Assert.Equal(gold + 25, Player.Wallet.Gold);
+
+            ads.ShowRewardedVideo(AdRewardType.Gold);
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            Client.RunUntil(() => clock.Elapsed > TimeSpan.FromSeconds(0.5));
+
+            Assert.Equal(gold + 25, Player.Wallet.Gold);
+        }
+
+        [Fact]
         public void SettingsBindAFacebookAccountAndUnbindIt()
         {
             var city = new City();

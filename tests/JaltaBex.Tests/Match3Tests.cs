@@ -27,13 +27,20 @@ namespace JaltaBex.Tests
             _controller = GlobalsController.Instance.Match3Controller;
             _controller.Init();
 
-            // What the board scene holds: the stage with its level UI, and the helpers.
+            LoadBoard();
+            Client.RunUntil(() => _controller.Game != null);
+            Settle();
+        }
+
+        /// <summary>
+        /// What the board scene holds: the stage with its level UI, and the helpers.
+        /// </summary>
+        internal static void LoadBoard()
+        {
             UnityEngine.Object.Instantiate(Resources.Load<Stage>("match3/Stage"));
             UnityEngine.Object.Instantiate(Resources.Load<ResourceHelper>("match3/ResourceHelper"));
             UnityEngine.Object.Instantiate(Resources.Load<EffectsHelper>("match3/EffectsHelper"));
             UnityEngine.Object.Instantiate(Resources.Load<SoundHelper>("match3/SoundHelper"));
-            Client.RunUntil(() => _controller.Game != null);
-            Settle();
         }
 
         private Level Level => ((Match3Game) _controller.Game).level;
@@ -111,6 +118,8 @@ namespace JaltaBex.Tests
         public void ReachingTheTargetWins()
         {
             var level = Rules.Level;
+            var wallet = GameManager.Instance.playerBl.Wallet;
+            var gold = wallet.Gold;
             while (!Level.success)
             {
                 Assert.True(Level.stepsLeft > 0, "the target was not reached");
@@ -123,6 +132,8 @@ namespace JaltaBex.Tests
 
             Assert.True(WindowsStorage.IsShowing<WindowWinMatch3Controller>());
             Assert.False(Rules.InGame);
+            // Beside the level's 20 gold, what the bombs cracked pays its coins.
+            Assert.True(wallet.Gold > gold + 20, $"{wallet.Gold} after {gold}");
         }
 
         [Fact]

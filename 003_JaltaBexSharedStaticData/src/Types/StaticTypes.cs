@@ -12,7 +12,8 @@ namespace JaltaBex.Shared.StaticData.Types
     }
 
     /// <summary>
-    /// Subtypes of a static object, read from a space-separated attribute by name.
+    /// Subtypes of a static object, read from a space-separated attribute by name; the match-3
+    /// board's items that a bonus pack holds carry their item ids.
     /// </summary>
     public enum StaticSubtypes
     {
@@ -31,7 +32,10 @@ namespace JaltaBex.Shared.StaticData.Types
         ImageEmotion,
         TextEmotion,
         WINDOW_ALLEY_HILL_COMPLETE,
-        WINDOW_ALLEY_PINATA_COMPLETE
+        WINDOW_ALLEY_PINATA_COMPLETE,
+        Bomb = 130,
+        Spider = 150,
+        Shovel = 500
     }
 
     /// <summary>
