@@ -32,10 +32,13 @@ namespace JaltaBex.Tests
 
         private static T Window<T>() where T : BaseWindowController => Object.FindObjectOfType<T>();
 
-        private static void Frames(float seconds)
+        /// <summary>
+        /// Half a second of real time, for a server answer that the client does not show.
+        /// </summary>
+        private static void AwaitUnshownAnswer()
         {
-            var end = Time.time + seconds;
-            Client.RunUntil(() => Time.time >= end);
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            Client.RunUntil(() => clock.Elapsed > TimeSpan.FromSeconds(0.5));
         }
 
         [Fact]
@@ -43,13 +46,13 @@ namespace JaltaBex.Tests
         {
             var city = new City();
             Player.Steward.TakeObjectPack(new ObjectPack { Boosters = new[] { new AmountObject { ObjectId = "Metio4Booster", Amount = 1 } } });
-            Frames(1);
+            Client.RunFor(1);
             var figure = Object.FindObjectOfType<BoosterController>();
             Assert.NotNull(figure);
 
             // The booster's time runs out, and the timer's next beat ends it.
             figure.manager.Action.Duration = 1;
-            Frames(2);
+            Client.RunFor(2);
             Assert.Null(Object.FindObjectOfType<BoosterController>());
             var box = Object.FindObjectOfType<RewardController>();
             var reward = box.manager.Id;
@@ -57,7 +60,7 @@ namespace JaltaBex.Tests
 
             box.ClickHandler();
             Window<WindowBoosterRewardController>().ClaimClick();
-            Frames(0.1f);
+            Client.RunFor(0.1f);
 
             Assert.Equal(gold + 50, Player.Wallet.Gold);
             Assert.Null(Object.FindObjectOfType<RewardController>());
@@ -70,7 +73,7 @@ namespace JaltaBex.Tests
         {
             Player.ParkManager.GetHillById("hill_1").Slots[1].ChangeStage(0, Player.Steward);
             var city = new City();
-            Frames(0.1f);
+            Client.RunFor(0.1f);
             var slot = Object.FindObjectsOfType<Slot>().Single(x => x.CurrentOption == "squirrel");
             var ui = slot.GetComponentInChildren<CharacterSlotUi>();
 
@@ -85,12 +88,12 @@ namespace JaltaBex.Tests
                 Assert.True(feeds < 10, "never full");
                 ui.FeedClick();
                 Window<WindowFeedController>().GetComponentInChildren<PriceAmountObjectController>().SpendClick();
-                Frames(0.1f);
+                Client.RunFor(0.1f);
                 feeds++;
             }
             Assert.True(squirrel.Fullnessmeter.IsFullness);
             WindowsStorage.Close<WindowGardenGatherInfo>();
-            Frames(0.1f);
+            Client.RunFor(0.1f);
             Assert.False(squirrel.HasReward);
             Assert.Equal(gold - squirrel.FeedPrice.Resources[0].Amount * feeds + 20, Player.Wallet.Gold);
 
@@ -139,7 +142,7 @@ namespace JaltaBex.Tests
         public void ABonusPackBoughtAndChosenBeforeALevelPutsItsItemsOnTheBoard()
         {
             var city = new City();
-            Frames(0.1f);
+            Client.RunFor(0.1f);
             var match3 = GlobalsController.Instance.Match3Controller;
             match3.OpenStartMatch3Window(false);
             var pack = Object.FindObjectsOfType<BonusPackAmountController>().Single(x => x.ObjectId == "pack_dynamitBundle");
@@ -152,7 +155,7 @@ namespace JaltaBex.Tests
             Client.RunUntil(() => SceneManager.GetActiveScene().name == "Match3Scene");
             Match3Tests.LoadBoard();
             Client.RunUntil(() => match3.Game != null);
-            Frames(3);
+            Client.RunFor(3);
 
             var board = ((Math3Bridge.Match3Game) match3.Game).level;
             Assert.Equal(3, board.cells.Count(x => x.childItem?.id == (int) Shared.StaticData.Types.StaticSubtypes.Bomb));
@@ -168,8 +171,7 @@ namespace JaltaBex.Tests
             Assert.Equal(gold + 25, Player.Wallet.Gold);
 
             ads.ShowRewardedVideo(AdRewardType.Gold);
-            var clock = System.Diagnostics.Stopwatch.StartNew();
-            Client.RunUntil(() => clock.Elapsed > TimeSpan.FromSeconds(0.5));
+            AwaitUnshownAnswer();
 
             Assert.Equal(gold + 25, Player.Wallet.Gold);
         }
@@ -186,8 +188,7 @@ namespace JaltaBex.Tests
             Client.RunUntil(() => local.GetSocialDataAuth(SocialType.Facebook) != null);
             var social = local.GetSocialDataAuth(SocialType.Facebook);
             // The bind that the login sent has its answer by then.
-            var clock = System.Diagnostics.Stopwatch.StartNew();
-            Client.RunUntil(() => clock.Elapsed > TimeSpan.FromSeconds(0.5));
+            AwaitUnshownAnswer();
             Assert.Equal(SocialBindOperationState.AllreadyBinded, Bind(social).OperationState);
 
             settings.UnbindClick();

@@ -59,6 +59,15 @@ namespace JaltaBex.Tests
             }
         }
 
+        /// <summary>
+        /// Ticks frames until that much game time has passed.
+        /// </summary>
+        public static void RunFor(float seconds)
+        {
+            var end = Time.time + seconds;
+            RunUntil(() => Time.time >= end);
+        }
+
         private static string Temp()
         {
             var path = Path.Combine(Path.GetTempPath(), "JaltaBex.Tests", Guid.NewGuid().ToString("N"));

@@ -51,8 +51,7 @@ namespace JaltaBex.Tests
 
         private static void Settle()
         {
-            var end = Time.time + 5;
-            Client.RunUntil(() => Time.time >= end);
+            Client.RunFor(5);
         }
 
         private int Id(int x, int y) => Level.getCell(x, y)?.childItem?.id ?? -1;
