@@ -15,7 +15,7 @@ namespace JaltaBex.Start
     /// </summary>
     public static class Program
     {
-        private const float GateClipTime = 0.5f;
+        private const float ClipTime = 0.5f;
 
         public static int Main(string[] args)
         {
@@ -88,11 +88,13 @@ namespace JaltaBex.Start
         }
 
         /// <summary>
-        /// One frame, with the gate's clips played as the engine would play them.
+        /// One frame, with the gate's and the watering cans' clips played as the engine would play
+        /// them.
         /// </summary>
         public static void Frame()
         {
             PlayGateClips();
+            PlayCanClips();
             Engine.Frame();
         }
 
@@ -107,19 +109,41 @@ namespace JaltaBex.Start
                 var animator = gate.Animator.gameObject;
                 if (animator.GetComponent<WGateAnimatorController>() == null)
                     animator.AddComponent<WGateAnimatorController>().WindowGateController = gate;
-                if (!gate.isOpening && !gate.isClosing)
-                    GateClipStarts.Remove(gate);
-                else if (!GateClipStarts.TryGetValue(gate, out var start))
-                    GateClipStarts[gate] = Time.time;
-                else if (Time.time - start >= GateClipTime)
-                {
-                    GateClipStarts.Remove(gate);
+                if (ClipEnded(gate, gate.isOpening || gate.isClosing))
                     animator.SendMessage(gate.isClosing ? "CloseComplete" : "OpenComplete");
-                }
             }
         }
 
-        private static readonly System.Collections.Generic.Dictionary<WindowGateController, float> GateClipStarts =
-            new System.Collections.Generic.Dictionary<WindowGateController, float>();
+        /// <summary>
+        /// A watering can's clip runs while its animator is enabled, and its event ends the can.
+        /// </summary>
+        private static void PlayCanClips()
+        {
+            foreach (var can in UnityEngine.Object.FindObjectsOfType<GardenWateringCan>())
+            {
+                if (ClipEnded(can, can.GetComponent<Animator>().enabled))
+                    can.gameObject.SendMessage("OnAnimationComplete");
+            }
+        }
+
+        /// <summary>
+        /// True once a clip's time has passed since the owner began to play.
+        /// </summary>
+        private static bool ClipEnded(Component owner, bool playing)
+        {
+            if (!playing)
+                ClipStarts.Remove(owner);
+            else if (!ClipStarts.TryGetValue(owner, out var start))
+                ClipStarts[owner] = Time.time;
+            else if (Time.time - start >= ClipTime)
+            {
+                ClipStarts.Remove(owner);
+                return true;
+            }
+            return false;
+        }
+
+        private static readonly System.Collections.Generic.Dictionary<Component, float> ClipStarts =
+            new System.Collections.Generic.Dictionary<Component, float>();
     }
 }

@@ -1,5 +1,6 @@
 using JaltaBex.Client;
 using JaltaBex.Shared.Bl.Extensions;
+using JaltaBex.Shared.Dto.Entity;
 using TMPro;
 using UnityEngine;
 
@@ -9,6 +10,7 @@ using UnityEngine;
 public class WindowNoLivesMatch3Controller : AnimWindowController
 {
     [SerializeField] private TextMeshProUGUI _timeText;
+    [SerializeField] private GameObject _adButton;
 
     private Match3Controller _match3Controller;
     private bool _inMatch3Scene;
@@ -21,6 +23,15 @@ public class WindowNoLivesMatch3Controller : AnimWindowController
         _timeText.text = timeToFullLives.HasValue
             ? (timeToFullLives.Value - GameManager.Instance.gameTimer.currentDateTime).ToString(@"hh\:mm\:ss")
             : "";
+        _adButton.SetActive(GameManager.Instance.AdManager.IsAllowToLive());
+    }
+
+    /// <summary>
+    /// A video that, watched, gives a life.
+    /// </summary>
+    public void ShowAdClick()
+    {
+        GlobalsController.Instance.AppodealController.ShowRewardedVideo(AdRewardType.Match3Live);
     }
 
     public void RefillClick()

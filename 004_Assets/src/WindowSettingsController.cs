@@ -22,7 +22,7 @@ public class WindowSettingsController : AnimWindowController
 
     /// <summary>
     /// Logs in with Facebook, which keeps the account for the next sign-in, and binds it to this
-    /// player.
+    /// player. A refused bind drops the kept account, so the next start signs in as this player.
     /// </summary>
     public void BindClick()
     {
@@ -31,7 +31,11 @@ public class WindowSettingsController : AnimWindowController
         {
             if (data != null)
                 GameManager.Instance.netManager.BindSocial(SocialType.Facebook, data.socialId, data.socialToken, null,
-                    response => Debug.LogError("BindSocial failed: " + response.OperationState));
+                    response =>
+                    {
+                        Debug.LogError("BindSocial failed: " + response.OperationState);
+                        LocalManager.instance.localStaticDataManager.SetSocialDataAuth(SocialType.Facebook, null);
+                    });
         }));
     }
 

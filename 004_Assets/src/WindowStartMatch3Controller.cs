@@ -1,5 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using Assets.Match3.Scripts.Constants;
+using JaltaBex.Client;
+using JaltaBex.Shared.StaticData;
+using JaltaBex.Shared.StaticData.Types;
 using Math3Bridge.DataManagers;
 using TMPro;
 using UnityEngine;
@@ -15,6 +20,7 @@ public class WindowStartMatch3Controller : AnimWindowController
     [SerializeField] private RectTransform _bonusPacksContent;
     [SerializeField] private GameObject _taskPrefab;
     [SerializeField] private RectTransform _tasksContent;
+    [SerializeField] private GameObject _adButton;
 
     private readonly List<BonusPackAmountController> _bonusPacks = new List<BonusPackAmountController>();
     private Match3Controller _match3Controller;
@@ -25,14 +31,33 @@ public class WindowStartMatch3Controller : AnimWindowController
         _match3Controller = controller;
         _inMatch3Scene = inMatch3Scene;
         _levelText.text = controller.GameLevel.ToString();
+        _adButton.SetActive(controller.GameLevel >= GameManager.Instance.AdManager.Match3MinBonusLevel());
         foreach (var target in levelData.targets)
             Instantiate(_taskPrefab, _tasksContent, false).GetComponent<TaskAmountProgressController>().Init(target);
-        foreach (var bonusPack in bonusPacks)
+        foreach (var bonusPack in bonusPacks.Where(IsPlacedOnBoard))
         {
             var pack = Instantiate(_bonusPackPrefab, _bonusPacksContent, false);
             pack.Init(bonusPack);
             _bonusPacks.Add(pack);
         }
+    }
+
+    /// <summary>
+    /// Only a pack whose objects the board places goes into the level; the shovel keeps its own
+    /// button there.
+    /// </summary>
+    private static bool IsPlacedOnBoard(AmountObject bonusPack)
+    {
+        return GameManager.Instance.staticStorage.Get<Pack>(bonusPack.ObjectId).Objects.All(x =>
+            new GameItemData { id = (int) Enum.Parse(typeof(StaticSubtypes), x.ObjectId) }.staticObject.type == ItemType.ADD_TO_FIELD);
+    }
+
+    /// <summary>
+    /// A video that, watched, adds a pack from the ad's table to the level.
+    /// </summary>
+    public void ShowAdClick()
+    {
+        GlobalsController.Instance.AppodealController.ShowRewardedVideoBonusM3(_match3Controller.AddBonusPackByAdView);
     }
 
     /// <summary>

@@ -138,6 +138,25 @@ namespace JaltaBex.Tests
             Assert.InRange(_game.AugmentManager.AugumentFreeTryTime.Value, DateTime.UtcNow.AddMinutes(59), DateTime.UtcNow.AddMinutes(60));
         }
 
+        private static GameObject AdButton(Component window) =>
+            (GameObject) window.GetType().GetField("_adButton", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(window);
+
+        /// <summary>
+        /// The start window's play button, up to the board with the level's items settled.
+        /// </summary>
+        private static Assets.Match3.Scripts.Managers.Level PlayToBoard(Match3Controller match3)
+        {
+            Window<WindowStartMatch3Controller>().PlayClick();
+            Client.RunUntil(() => SceneManager.GetActiveScene().name == "Match3Scene");
+            Match3Tests.LoadBoard();
+            Client.RunUntil(() => match3.Game != null);
+            Client.RunFor(3);
+            return ((Math3Bridge.Match3Game) match3.Game).level;
+        }
+
+        private static int OnBoard(Assets.Match3.Scripts.Managers.Level board, string subtype) =>
+            board.cells.Count(x => x.childItem?.id == (int) Enum.Parse<Shared.StaticData.Types.StaticSubtypes>(subtype));
+
         [Fact]
         public void ABonusPackBoughtAndChosenBeforeALevelPutsItsItemsOnTheBoard()
         {
@@ -145,71 +164,153 @@ namespace JaltaBex.Tests
             Client.RunFor(0.1f);
             var match3 = GlobalsController.Instance.Match3Controller;
             match3.OpenStartMatch3Window(false);
+            // The shovel is not among the packs to take: the board does not place it.
+            Assert.DoesNotContain(Object.FindObjectsOfType<BonusPackAmountController>(), x => x.ObjectId == "pack_shovel");
             var pack = Object.FindObjectsOfType<BonusPackAmountController>().Single(x => x.ObjectId == "pack_dynamitBundle");
 
             // An empty pack offers itself in the shop; bought, it is chosen.
             pack.OnPointerClick(null);
             Window<WindowShopItemInfoController>().BuyClick();
             Assert.True(pack.Selected());
-            Window<WindowStartMatch3Controller>().PlayClick();
-            Client.RunUntil(() => SceneManager.GetActiveScene().name == "Match3Scene");
-            Match3Tests.LoadBoard();
-            Client.RunUntil(() => match3.Game != null);
-            Client.RunFor(3);
 
-            var board = ((Math3Bridge.Match3Game) match3.Game).level;
-            Assert.Equal(3, board.cells.Count(x => x.childItem?.id == (int) Shared.StaticData.Types.StaticSubtypes.Bomb));
+            Assert.Equal(3, OnBoard(PlayToBoard(match3), "Bomb"));
         }
 
         [Fact]
-        public void ASecondGoldVideoInsideTheCooldownIsRefusedAndPaysNothing()
+        public void TheStartWindowsVideoPutsTheWonPacksItemsOnTheBoard()
         {
-            var ads = GlobalsController.Instance.AppodealController;
+            var city = new City();
+            Client.RunFor(0.1f);
+            var match3 = GlobalsController.Instance.Match3Controller;
+            match3.OpenStartMatch3Window(false);
+            Assert.False(AdButton(Window<WindowStartMatch3Controller>()).activeSelf);
+            WindowsStorage.Close<WindowStartMatch3Controller>();
+            Client.RunFor(0.1f);
+            // The video is offered from the second level.
+            Player.Match3.StartGame();
+            Player.Match3.Win(Player.Steward, new AmountObject { ObjectId = "Gold", Amount = 0 });
+            match3.OpenStartMatch3Window(false);
+            Assert.True(AdButton(Window<WindowStartMatch3Controller>()).activeSelf);
+
+            Window<WindowStartMatch3Controller>().ShowAdClick();
+            Client.RunUntil(() => match3.AdViewBonusPacks.Any());
+            var won = _game.staticStorage.Get<Shared.StaticData.Pack>(match3.AdViewBonusPacks[0].ObjectId).Objects;
+
+            var board = PlayToBoard(match3);
+            Assert.All(won, x => Assert.Equal((int) x.Amount, OnBoard(board, x.ObjectId)));
+        }
+
+        [Fact]
+        public void TheNoLivesWindowsVideoGivesALife()
+        {
+            var city = new City();
+            Client.RunFor(0.1f);
+            while (Player.Match3.Lives > 0)
+            {
+                Player.Match3.StartGame();
+                Player.Match3.WasteLive();
+            }
+            city.Header.Match3BuyLivesClick();
+            var window = Window<WindowNoLivesMatch3Controller>();
+            Assert.True(AdButton(window).activeSelf);
+
+            window.ShowAdClick();
+            Client.RunUntil(() => Player.Match3.Lives == 1);
+        }
+
+        [Fact]
+        public void TheShopsGoldVideoPaysAndASecondInsideTheCooldownIsRefused()
+        {
+            var city = new City();
             var gold = Player.Wallet.Gold;
-            ads.ShowRewardedVideo(AdRewardType.Gold);
+            city.Header.ShopClick();
+            var shop = Window<WindowShopController>();
+            Assert.True(AdButton(shop).activeSelf);
+            shop.ShowAdClick();
             Client.RunUntil(() => Player.Wallet.Gold > gold);
             Assert.Equal(gold + 25, Player.Wallet.Gold);
 
-            ads.ShowRewardedVideo(AdRewardType.Gold);
+            // Inside the cooldown the shop offers no video, and the server pays none.
+            shop.Init();
+            Assert.False(AdButton(shop).activeSelf);
+            shop.ShowAdClick();
             AwaitUnshownAnswer();
-
             Assert.Equal(gold + 25, Player.Wallet.Gold);
         }
 
         [Fact]
-        public void SettingsBindAFacebookAccountAndUnbindIt()
+        public void AGatheredGardenSlotShowsItsNewPhaseOnceTheCanIsDone()
         {
-            var city = new City();
-            var local = LocalManager.instance.localStaticDataManager;
-            city.Settings.SettingsClick();
-            var settings = Window<WindowSettingsController>();
+            // The garden scene's controller, with its UI controller joined to it in place of the
+            // blank one that the placeholder holds.
+            var garden = Object.Instantiate(Resources.Load<GardenController>("GardenScene/Garden"));
+            var field = typeof(GardenUiController).GetField("_gardenController", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            var ui = garden.GetComponentInChildren<GardenUiController>();
+            ((GardenController) field.GetValue(ui)).gameObject.SetActive(false);
+            field.SetValue(ui, garden);
+            Client.RunFor(0.1f);
+            var slot = Object.FindObjectsOfType<GardenSlotController>().First();
+            Transform Art() => slot.gameObject.GetComponentsInChildren<Transform>().Single(x => x.parent?.name == "_flowerContainer");
 
-            settings.BindClick();
-            Client.RunUntil(() => local.GetSocialDataAuth(SocialType.Facebook) != null);
-            var social = local.GetSocialDataAuth(SocialType.Facebook);
-            // The bind that the login sent has its answer by then.
-            AwaitUnshownAnswer();
-            Assert.Equal(SocialBindOperationState.AllreadyBinded, Bind(social).OperationState);
+            slot.OnPointerClick(null);
+            Client.RunFor(2);
+            Assert.Equal(GardenSlotPhases.Plotlet, slot.Phase);
+            Assert.StartsWith("Plotlet", Art().name);
 
-            settings.UnbindClick();
-            Client.RunUntil(() => local.GetSocialDataAuth(SocialType.Facebook) == null);
-            // The server let the account go, and the next start signs in as a guest.
-            NetManager.UnbindSocialNetResponse unbound = null;
-            _game.netManager.UnbindSocial(SocialType.Facebook, null, null, null, x => unbound = x);
-            Client.RunUntil(() => unbound != null);
-            Assert.Equal(SocialUnbindOperationState.NotBinded, unbound.OperationState);
+            slot.OnPointerClick(null);
+            WindowsStorage.Close<WindowGardenGatherInfo>();
+            Client.RunFor(1);
+            Assert.Equal(GardenSlotPhases.Plant, slot.Phase);
+            Assert.StartsWith(slot.BlSlot.PlotId, Art().name);
         }
 
         /// <summary>
-        /// Binds the account again: the refusal, or null when the server took it.
+        /// Starts again from the saved data in that folder, or as a new guest.
         /// </summary>
-        private NetManager.BindSocialNetResponse Bind(SocialAuthData social)
+        private static void Restart(string persistentDataPath = null)
         {
-            NetManager.BindSocialNetResponse refused = null;
-            var done = false;
-            _game.netManager.BindSocial(SocialType.Facebook, social.socialId, social.socialToken, x => done = true, x => refused = x);
-            Client.RunUntil(() => done || refused != null);
-            return refused;
+            Client.Reset();
+            Engine.PersistentDataPath = persistentDataPath ?? Engine.PersistentDataPath;
+            Assert.Equal(0, Program.Run(TimeSpan.FromSeconds(30)));
+        }
+
+        private static WindowSettingsController OpenSettings()
+        {
+            new City().Settings.SettingsClick();
+            return Window<WindowSettingsController>();
+        }
+
+        private static SocialAuthData StoredFacebook => LocalManager.instance.localStaticDataManager.GetSocialDataAuth(SocialType.Facebook);
+
+        [Fact]
+        public void SettingsBindAFacebookAccountRefuseItToAnotherPlayerAndUnbindIt()
+        {
+            var first = Engine.PersistentDataPath;
+            OpenSettings().BindClick();
+            Client.RunUntil(() => StoredFacebook != null);
+            // The bind that the login sent was taken: the login stays stored.
+            AwaitUnshownAnswer();
+            Assert.NotNull(StoredFacebook);
+
+            // Another guest is refused the account, and the login it stored is dropped, so its
+            // next start signs in as the same guest.
+            Restart();
+            var second = Engine.PersistentDataPath;
+            var guest = GameManager.Instance.playerBl.Id;
+            OpenSettings().BindClick();
+            Client.RunUntil(() => StoredFacebook != null);
+            Client.RunUntil(() => StoredFacebook == null);
+            Restart(second);
+            Assert.Equal(guest, GameManager.Instance.playerBl.Id);
+
+            Restart(first);
+            OpenSettings().UnbindClick();
+            Client.RunUntil(() => StoredFacebook == null);
+            // The server let the account go, and the next start signs in as a guest.
+            NetManager.UnbindSocialNetResponse unbound = null;
+            GameManager.Instance.netManager.UnbindSocial(SocialType.Facebook, null, null, null, x => unbound = x);
+            Client.RunUntil(() => unbound != null);
+            Assert.Equal(SocialUnbindOperationState.NotBinded, unbound.OperationState);
         }
 
         [Fact]
