@@ -6,8 +6,8 @@ namespace JaltaBex.Tests
     /// <summary>
     /// What the city scene holds for the jobs, created and joined as the scene joins them once the
     /// start has reached the city: the camera, the city's globals, the alley with its scroller,
-    /// hills and piñata, the header panel, the booster figures with their reward boxes, and the
-    /// settings button.
+    /// hills and piñata, the header panel, the booster figures with their reward boxes, the
+    /// settings button and the buttons that the tutorial marks.
     /// </summary>
     internal class City
     {
@@ -43,6 +43,9 @@ namespace JaltaBex.Tests
             Rewards.reward1Prefab = Resources.Load<RewardController>("CityScene/Reward").gameObject;
             Rewards.container = Rewards.transform;
             Settings = Add<SettingsController>(root);
+            // The buttons that the tutorial marks: the match-3 play button and the hill's slots.
+            Add<TutorialUiButton>(root).Type = TutorialButtonTypes.OpenStartMatch3Window;
+            Add<TutorialUiButton>(root).Type = TutorialButtonTypes.OpenHillSlotsWindow;
             Add<CitySceneController>(root);
             root.SetActive(true);
         }

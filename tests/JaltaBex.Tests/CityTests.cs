@@ -173,7 +173,11 @@ namespace JaltaBex.Tests
             Window<WindowShopItemInfoController>().BuyClick();
             Assert.True(pack.Selected());
 
-            Assert.Equal(3, OnBoard(PlayToBoard(match3), "Bomb"));
+            var board = PlayToBoard(match3);
+            // Level 1's tutorial holds the items until its swap is made.
+            board.swap(board.getCell(4, 3), board.getCell(4, 4));
+            Client.RunFor(5);
+            Assert.Equal(3, OnBoard(board, "Bomb"));
         }
 
         [Fact]

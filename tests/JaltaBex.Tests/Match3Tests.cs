@@ -54,8 +54,6 @@ namespace JaltaBex.Tests
             Client.RunFor(5);
         }
 
-        private int Id(int x, int y) => Level.getCell(x, y)?.childItem?.id ?? -1;
-
         private static bool Lined(Func<int, int, int> id, int x, int y)
         {
             int Run(int dx, int dy)
@@ -68,21 +66,24 @@ namespace JaltaBex.Tests
             return id(x, y) >= 0 && (Run(1, 0) + Run(-1, 0) >= 2 || Run(0, 1) + Run(0, -1) >= 2);
         }
 
+        private IEnumerable<(Cell a, Cell b, int lined)> Swaps() => Swaps(Level);
+
         /// <summary>
         /// Each pair of neighbours with different items, and the item that swapping them lines
         /// up three of, or -1.
         /// </summary>
-        private IEnumerable<(Cell a, Cell b, int lined)> Swaps()
+        internal static IEnumerable<(Cell a, Cell b, int lined)> Swaps(Level level)
         {
-            for (var x = 0; x < Level.sizeX; x++)
-            for (var y = 0; y < Level.sizeY; y++)
+            int Id(int x, int y) => level.getCell(x, y)?.childItem?.id ?? -1;
+            for (var x = 0; x < level.sizeX; x++)
+            for (var y = 0; y < level.sizeY; y++)
             foreach (var (x2, y2) in new[] { (x + 1, y), (x, y + 1) })
             {
                 if (Id(x, y) < 0 || Id(x2, y2) < 0 || Id(x, y) == Id(x2, y2))
                     continue;
                 int Swapped(int i, int j) => i == x && j == y ? Id(x2, y2) : i == x2 && j == y2 ? Id(x, y) : Id(i, j);
                 var lined = Lined(Swapped, x, y) ? Swapped(x, y) : Lined(Swapped, x2, y2) ? Swapped(x2, y2) : -1;
-                yield return (Level.getCell(x, y), Level.getCell(x2, y2), lined);
+                yield return (level.getCell(x, y), level.getCell(x2, y2), lined);
             }
         }
 
@@ -98,6 +99,23 @@ namespace JaltaBex.Tests
             Assert.Equal(19, Level.stepsLeft);
             Assert.InRange(Target.complete, 3, Target.amount - 1);
             Assert.All(Level.cells.Where(x => !x.spawn), x => Assert.NotNull(x.childItem));
+        }
+
+        [Fact]
+        public void LevelOnesTutorialHoldsQueuedItemsUntilItsShownSwap()
+        {
+            var bomb = (int) Shared.StaticData.Types.StaticSubtypes.Bomb;
+            Assert.True(Level.UI.tutorial);
+            Assert.True(Level.UI.tutorialWindow.gameObject.activeSelf);
+            Level.addToField(new Math3Bridge.DataManagers.GameItemData { id = bomb });
+            Settle();
+            Assert.DoesNotContain(Level.cells, x => x.childItem?.id == bomb);
+
+            Assert.True(Level.swap(Level.getCell(4, 3), Level.getCell(4, 4)));
+            Settle();
+
+            Assert.False(Level.UI.tutorial);
+            Assert.Contains(Level.cells, x => x.childItem?.id == bomb);
         }
 
         [Fact]

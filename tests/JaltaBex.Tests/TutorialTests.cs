@@ -1,10 +1,13 @@
 using System;
 using System.IO;
+using System.Linq;
 using JaltaBex.Client;
 using JaltaBex.Start;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace JaltaBex.Tests
 {
@@ -60,6 +63,61 @@ namespace JaltaBex.Tests
             Assert.True(TutorialController.IsComplete);
             Assert.False(WindowsStorage.IsShowing<WindowIntro>());
             Assert.True((bool) Saved()["CompleteSteps"][TutorialStepNames.PreStartMatch3FirstTime]);
+        }
+
+        /// <summary>
+        /// The marked button that the tutorial shows, pressed once it is drawn on top.
+        /// </summary>
+        private static TutorialUiButton Press(TutorialButtonTypes type)
+        {
+            Client.RunFor(0.1f);
+            var button = (TutorialUiButton) TutorialController.RegisteredButtons.Last(x => x != null && x.Type == type);
+            button.OnPointerClick(null);
+            return button;
+        }
+
+        [Fact]
+        public void TheFourRoundsOfPlayAndBuildRunToTheirEnd()
+        {
+            var city = new City();
+            Client.RunFor(0.1f);
+            WindowsStorage.Close<WindowIntro>();
+            var match3 = GlobalsController.Instance.Match3Controller;
+            foreach (var round in new[] { "FirstTime", "SecondTime", "ThirdTime", "FourthTime" })
+            {
+                Press(TutorialButtonTypes.OpenStartMatch3Window);
+                match3.OpenStartMatch3Window(false);
+                Press(TutorialButtonTypes.PlayMatch3);
+                var played = match3.Game;
+                Object.FindObjectOfType<WindowStartMatch3Controller>().PlayClick();
+                Client.RunUntil(() => SceneManager.GetActiveScene().name == "Match3Scene");
+                Match3Tests.LoadBoard();
+                Client.RunUntil(() => match3.Game != null && match3.Game != played);
+                Client.RunFor(3);
+                // A move starts the level, and the debug win ends it as the target would.
+                var board = ((Math3Bridge.Match3Game) match3.Game).level;
+                var swap = Match3Tests.Swaps(board).First(x => x.lined >= 0);
+                board.swap(swap.a, swap.b);
+                Client.RunFor(3);
+                match3.WinHack();
+                Object.FindObjectOfType<WindowWinMatch3Controller>().ContinueClick();
+                Client.RunUntil(() => SceneManager.GetActiveScene().name == "CityScene" && Object.FindObjectOfType<WindowGateController>() == null);
+
+                city = new City();
+                Client.RunFor(1);
+                Press(TutorialButtonTypes.OpenHillSlotsWindow);
+                city.Alley.ScrollToCurrentHill(null);
+                Client.RunUntil(() => WindowsStorage.IsShowing<WindowUpgradeSlotController>());
+                Press(TutorialButtonTypes.ChooseHillSlot).GetComponent<SlotStageItem>().ToggleButton.isOn = true;
+                Press(TutorialButtonTypes.BuildHillSlot).GetComponent<PriceAmountObjectController>().SpendClick();
+                Client.RunFor(0.5f);
+                Assert.True(TutorialController.IsStepComplete("TutorialStepBuildSlot" + round), round);
+            }
+
+            var hill = GameManager.Instance.playerBl.ParkManager.GetHillById("hill_1");
+            Assert.Equal(3, hill.Slots[0].CurrentStageIndex);
+            Assert.Equal(1, hill.Slots[1].CurrentStageIndex);
+            Assert.Equal(4, GameManager.Instance.playerBl.Match3.GameLevel);
         }
     }
 }

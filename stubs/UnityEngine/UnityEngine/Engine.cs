@@ -119,8 +119,11 @@ namespace UnityEngine
         /// </summary>
         public static void Reset()
         {
-            foreach (var go in Objects.Where(x => x.transform.parent == null).ToList())
-                DestroyNow(go);
+            // An object that a teardown handler makes, such as a singleton asked for again, goes
+            // down with the rest.
+            List<GameObject> roots;
+            while ((roots = Objects.Where(x => x.transform.parent == null).ToList()).Count > 0)
+                roots.ForEach(DestroyNow);
             Objects.Clear();
             Coroutines.Clear();
             Timers.Clear();
@@ -467,8 +470,16 @@ namespace UnityEngine
             }
             if (prefab.TryGetProperty("values", out var values))
             {
-                foreach (var component in go.components)
+                foreach (var component in go.components.ToList())
+                {
+                    // A field that the values clear takes its blank placeholder out of the tree.
+                    var cleared = SerializedFields(component.GetType())
+                        .Where(f => values.TryGetProperty(f.Name, out var v) && v.ValueKind == JsonValueKind.Null)
+                        .Select(f => (f.GetValue(component) as Component)?.gameObject ?? f.GetValue(component) as GameObject)
+                        .Where(x => x != null && x.transform.parentField == go.transform).ToList();
                     JsonUtility.Overwrite(component, values);
+                    cleared.ForEach(Detach);
+                }
             }
             foreach (var key in new[] { "children", "prefabs" })
             {
@@ -497,10 +508,13 @@ namespace UnityEngine
             // A prefab that a field names is an asset of its own, outside this one's tree, so an
             // instance of this one holds no copy of it.
             if (isPrefab)
-            {
-                go.transform.children.Remove(childObject.transform);
-                childObject.transform.parentField = null;
-            }
+                Detach(childObject);
+        }
+
+        private static void Detach(GameObject child)
+        {
+            child.transform.parentField.children.Remove(child.transform);
+            child.transform.parentField = null;
         }
 
         private static GameObject AssetChild(GameObject owner, string name)

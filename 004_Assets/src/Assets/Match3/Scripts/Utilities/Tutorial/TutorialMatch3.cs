@@ -121,10 +121,8 @@ namespace Assets.Match3.Scripts.Utilities.Tutorial
 		public TutorialStepMatch3 getTutorial (int level, int step, int number, bool force = false)
         {
 			TutorialStepMatch3 result = null;
-			// Calling getLevel still drops an empty level from the dictionary as a side effect.
+			// Calling getLevel drops an empty level from the dictionary as a side effect.
 			LevelTutorial levelTutorial = getLevel(level);
-			// The lookup result is discarded, so without force this always returns null.
-			levelTutorial = null;
 			if (levelTutorial == null && force)
             {
 				// With force, an existing level is reused and a missing one is created and
