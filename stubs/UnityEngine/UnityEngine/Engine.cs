@@ -470,7 +470,7 @@ namespace UnityEngine
             }
             if (prefab.TryGetProperty("values", out var values))
             {
-                foreach (var component in go.components.ToList())
+                foreach (var component in go.components)
                 {
                     // A field that the values clear takes its blank placeholder out of the tree.
                     var cleared = SerializedFields(component.GetType())
