@@ -141,19 +141,6 @@ namespace JaltaBex.Tests
         private static GameObject AdButton(Component window) =>
             (GameObject) window.GetType().GetField("_adButton", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(window);
 
-        /// <summary>
-        /// The start window's play button, up to the board with the level's items settled.
-        /// </summary>
-        private static Assets.Match3.Scripts.Managers.Level PlayToBoard(Match3Controller match3)
-        {
-            Window<WindowStartMatch3Controller>().PlayClick();
-            Client.RunUntil(() => SceneManager.GetActiveScene().name == "Match3Scene");
-            Match3Tests.LoadBoard();
-            Client.RunUntil(() => match3.Game != null);
-            Client.RunFor(3);
-            return ((Math3Bridge.Match3Game) match3.Game).level;
-        }
-
         private static int OnBoard(Assets.Match3.Scripts.Managers.Level board, string subtype) =>
             board.cells.Count(x => x.childItem?.id == (int) Enum.Parse<Shared.StaticData.Types.StaticSubtypes>(subtype));
 
@@ -173,7 +160,7 @@ namespace JaltaBex.Tests
             Window<WindowShopItemInfoController>().BuyClick();
             Assert.True(pack.Selected());
 
-            var board = PlayToBoard(match3);
+            var board = Match3Tests.PlayToBoard(match3);
             // Level 1's tutorial holds the items until its swap is made.
             board.swap(board.getCell(4, 3), board.getCell(4, 4));
             Client.RunFor(5);
@@ -200,7 +187,7 @@ namespace JaltaBex.Tests
             Client.RunUntil(() => match3.AdViewBonusPacks.Any());
             var won = _game.staticStorage.Get<Shared.StaticData.Pack>(match3.AdViewBonusPacks[0].ObjectId).Objects;
 
-            var board = PlayToBoard(match3);
+            var board = Match3Tests.PlayToBoard(match3);
             Assert.All(won, x => Assert.Equal((int) x.Amount, OnBoard(board, x.ObjectId)));
         }
 

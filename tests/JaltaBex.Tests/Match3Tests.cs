@@ -7,6 +7,7 @@ using JaltaBex.Client;
 using JaltaBex.Start;
 using Math3Bridge;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace JaltaBex.Tests
@@ -41,6 +42,20 @@ namespace JaltaBex.Tests
             UnityEngine.Object.Instantiate(Resources.Load<ResourceHelper>("match3/ResourceHelper"));
             UnityEngine.Object.Instantiate(Resources.Load<EffectsHelper>("match3/EffectsHelper"));
             UnityEngine.Object.Instantiate(Resources.Load<SoundHelper>("match3/SoundHelper"));
+        }
+
+        /// <summary>
+        /// The start window's play button, up to the new level's board with its items settled.
+        /// </summary>
+        internal static Level PlayToBoard(Match3Controller match3)
+        {
+            var played = match3.Game;
+            UnityEngine.Object.FindObjectOfType<WindowStartMatch3Controller>().PlayClick();
+            Client.RunUntil(() => SceneManager.GetActiveScene().name == "Match3Scene");
+            LoadBoard();
+            Client.RunUntil(() => match3.Game != null && match3.Game != played);
+            Client.RunFor(3);
+            return ((Match3Game) match3.Game).level;
         }
 
         private Level Level => ((Match3Game) _controller.Game).level;

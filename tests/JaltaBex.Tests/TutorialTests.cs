@@ -88,14 +88,8 @@ namespace JaltaBex.Tests
                 Press(TutorialButtonTypes.OpenStartMatch3Window);
                 match3.OpenStartMatch3Window(false);
                 Press(TutorialButtonTypes.PlayMatch3);
-                var played = match3.Game;
-                Object.FindObjectOfType<WindowStartMatch3Controller>().PlayClick();
-                Client.RunUntil(() => SceneManager.GetActiveScene().name == "Match3Scene");
-                Match3Tests.LoadBoard();
-                Client.RunUntil(() => match3.Game != null && match3.Game != played);
-                Client.RunFor(3);
+                var board = Match3Tests.PlayToBoard(match3);
                 // A move starts the level, and the debug win ends it as the target would.
-                var board = ((Math3Bridge.Match3Game) match3.Game).level;
                 var swap = Match3Tests.Swaps(board).First(x => x.lined >= 0);
                 board.swap(swap.a, swap.b);
                 Client.RunFor(3);
