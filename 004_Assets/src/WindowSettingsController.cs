@@ -22,10 +22,11 @@ public class WindowSettingsController : AnimWindowController
 
     /// <summary>
     /// Logs in with Facebook, which keeps the account for the next sign-in, and binds it to this
-    /// player. A refused bind drops the kept account, so the next start signs in as this player.
+    /// player. A refused bind puts back the account kept before the click and shows the error.
     /// </summary>
     public void BindClick()
     {
+        var stored = LocalManager.instance.localStaticDataManager.GetSocialDataAuth(SocialType.Facebook);
         var signer = new FacebookSigner(LocalManager.instance.localStaticDataManager);
         StartCoroutine(signer.SignIn(data =>
         {
@@ -34,7 +35,8 @@ public class WindowSettingsController : AnimWindowController
                     response =>
                     {
                         Debug.LogError("BindSocial failed: " + response.OperationState);
-                        LocalManager.instance.localStaticDataManager.SetSocialDataAuth(SocialType.Facebook, null);
+                        LocalManager.instance.localStaticDataManager.SetSocialDataAuth(SocialType.Facebook, stored);
+                        WindowsStorage.OpenWindowError(WindowErrorController.ErrorText.BindProblem);
                     });
         }));
     }

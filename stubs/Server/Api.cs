@@ -172,7 +172,8 @@ namespace JaltaBex.Server
 
         /// <summary>
         /// A new player starts with the static data's start pack, its match-3 lives and level, its
-        /// first album, and the parks and gardens that the rules build from static data.
+        /// first album, and the parks and gardens that the rules build from static data. Its nickname
+        /// is made from its id and is not counted as set, so the player's first own name stays free.
         /// </summary>
         private Account NewAccount()
         {
@@ -181,6 +182,7 @@ namespace JaltaBex.Server
             var data = new Shared.Dto.Entity.Player
             {
                 Id = guestId,
+                Nickname = "Player" + guestId.Substring(0, 6),
                 Resources = new List<Shared.Dto.Entity.AmountObject>(),
                 Match3 = new Shared.Dto.Entity.Match3 { Lives = match3.InitialLivesCount, Level = match3.InitialLevel },
                 AgumentReality = new AgumentReality(),

@@ -78,7 +78,10 @@ namespace JaltaBex.Tests
             var ui = slot.GetComponentInChildren<CharacterSlotUi>();
 
             slot.OnPointerClick(null);
-            Assert.NotEmpty(ui.gameObject.GetComponentsInChildren<TMPro.TextMeshProUGUI>().Single(x => x.name == "_emotionText").text);
+            // A fresh player is greeted with the name that the account came with.
+            Assert.False(Player.IsNicknameSetted);
+            Assert.NotEmpty(Player.Nickname);
+            Assert.Equal($"Hello, {Player.Nickname}!", ui.gameObject.GetComponentsInChildren<TMPro.TextMeshProUGUI>().Single(x => x.name == "_emotionText").text);
 
             var squirrel = Player.Zoo["squirrel"];
             var gold = Player.Wallet.Gold;
@@ -117,6 +120,7 @@ namespace JaltaBex.Tests
             Window<WindowARController>().GoToAr();
             Client.RunUntil(() => SceneManager.GetActiveScene().name == "ARScene" && Object.FindObjectOfType<WindowGateController>() == null);
             new GameObject("AR").AddComponent<AugmentedRealityMain>().Catch();
+            Assert.Equal("You caught gold!", Window<WindowCatchAllController>().gameObject.GetComponentsInChildren<TMPro.TextMeshProUGUI>().Single(x => x.name == "_windowCatchDesc").text);
             Window<WindowCatchAllController>().ClickTake();
             Client.RunUntil(() => SceneManager.GetActiveScene().name == "CityScene");
 
@@ -282,6 +286,11 @@ namespace JaltaBex.Tests
             // The bind that the login sent was taken: the login stays stored.
             AwaitUnshownAnswer();
             Assert.NotNull(StoredFacebook);
+            // A second bind is refused, shows the error and keeps the player's own login.
+            Window<WindowSettingsController>().BindClick();
+            Client.RunUntil(() => WindowsStorage.IsShowing<WindowErrorController>());
+            Assert.Equal("Bind problem", Window<WindowErrorController>().descTF.text);
+            Assert.NotNull(StoredFacebook);
 
             // Another guest is refused the account, and the login it stored is dropped, so its
             // next start signs in as the same guest.
@@ -290,7 +299,8 @@ namespace JaltaBex.Tests
             var guest = GameManager.Instance.playerBl.Id;
             OpenSettings().BindClick();
             Client.RunUntil(() => StoredFacebook != null);
-            Client.RunUntil(() => StoredFacebook == null);
+            Client.RunUntil(() => WindowsStorage.IsShowing<WindowErrorController>());
+            Assert.Null(StoredFacebook);
             Restart(second);
             Assert.Equal(guest, GameManager.Instance.playerBl.Id);
 
