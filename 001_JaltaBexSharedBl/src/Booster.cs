@@ -149,11 +149,19 @@ namespace JaltaBex.Shared.Bl
         }
     }
 
-    public class Match3LifeBooster : ActionBooster
+    public class Match3LifeBooster : ActionBooster, IComparable<Match3LifeBooster>
     {
         public Match3LifeBooster(string id, string boosterId, Action action)
             : base(id, boosterId, action)
         {
+        }
+
+        /// <summary>
+        /// Lets Select&lt;Match3LifeBooster&gt; sort, as GrowBooster's does.
+        /// </summary>
+        public int CompareTo(Match3LifeBooster other)
+        {
+            return base.CompareTo(other);
         }
     }
 

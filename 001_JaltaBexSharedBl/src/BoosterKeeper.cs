@@ -124,9 +124,7 @@ namespace JaltaBex.Shared.Bl
 
         public bool HasUnlimitedMatch3LifeBooster
         {
-            // SingleOrDefault throws if two Match3LifeBooster entries exist, so this assumes at
-            // most one is ever active.
-            get { return SingleOrDefault<Match3LifeBooster>() != null; }
+            get { return Select<Match3LifeBooster>().Any(); }
         }
 
         /// <summary>
@@ -159,17 +157,20 @@ namespace JaltaBex.Shared.Bl
             else
             {
                 actionBooster = Action.Create(guid, ActionType.ActionBooster, serverTime, staticBooster.Duration, boosterId);
-                _actionContainer.Add(actionBooster);
 
                 Dto.Entity.Booster boosterEntity = new Dto.Entity.Booster
                 {
                     Id = guid,
                     ObjectId = boosterId,
                 };
+                // Created before anything is stored, so a booster kind that is not supported
+                // throws with the containers untouched.
+                Booster booster = CreateBooster(boosterEntity, actionBooster);
+                _actionContainer.Add(actionBooster);
                 // Assumes Boosters is not null here, although Init tolerates a null list.
                 _boosterContainer.Boosters.Add(boosterEntity);
 
-                _currentBoosters.Add(CreateBooster(boosterEntity, actionBooster));
+                _currentBoosters.Add(booster);
             }
 
             // Assigning through the setter raises OnBoostersValueChange before OnBoostersChange.

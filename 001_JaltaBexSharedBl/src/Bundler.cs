@@ -51,7 +51,7 @@ namespace JaltaBex.Shared.Bl
                         // Path separators become '`' so the stored name does not depend on the
                         // platform separator. For example, "data\\a.txt" is stored as
                         // "data`a.txt".
-                        string getName = file.FullName.Substring(rootDirectory.Length + 1).Replace(Path.DirectorySeparatorChar, '`');
+                        string getName = file.FullName.Substring(rootDirectory.TrimEnd(Path.DirectorySeparatorChar).Length + 1).Replace(Path.DirectorySeparatorChar, '`');
                         byte[] nameBytes = Encoding.ASCII.GetBytes(getName);
                         writer.Write(nameBytes.Length);
                         writer.Write(nameBytes);

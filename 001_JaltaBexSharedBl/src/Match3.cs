@@ -253,8 +253,8 @@ namespace JaltaBex.Shared.Bl
                 throw new Exception("Can't start the new game. All levels completed");
 
             _movesPackPriceCounter = 0;
-            _data.InGame = true;
             PrepareBonusesForStartGame(bonusPacks);
+            _data.InGame = true;
             _commandRegistrator.RegisterCommand(CommandNames.Match3StartGame, new Match3StartGameArgs{BonusPacks = bonusPacks});
             OnStart(new OnStartGameEventArgs{Bonuses = bonusPacks, EventTime = _timeReader.Time, Level = Level});
         }
@@ -319,6 +319,10 @@ namespace JaltaBex.Shared.Bl
         {
             if (bonusPacks == null || !bonusPacks.Any()) return;
 
+            // Every pack is checked before any is taken, so a refusal leaves them all.
+            if (bonusPacks.Any(p => !BonusPacks.Any(x => x.ObjectId == p && x.Amount >= bonusPacks.Count(y => y == p))))
+                throw new Exception("Bonus pack not found or not enought items");
+
             foreach (var bonusPack in bonusPacks)
             {
                 var bonus = BonusPacks.FirstOrDefault(x => x.ObjectId == bonusPack && x.Amount >= 1);
@@ -350,7 +354,8 @@ namespace JaltaBex.Shared.Bl
             {
                 if (bonusPack.ObjectId == StaticObjects.Match3.ToString())
                 {
-                    TakeLife();
+                    for (int i = 0; i < bonusPack.Amount; i++)
+                        TakeLife();
                     continue;
                 }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using DG.Tweening;
 using JaltaBex.Shared.Bl;
 using TMPro;
@@ -118,7 +119,7 @@ public class Match3LivesController : MonoBehaviour
     {
         get
         {
-            var match3LifeBooster = _player.BoosterKeeper.SingleOrDefault<Match3LifeBooster>();
+            var match3LifeBooster = _player.BoosterKeeper.Select<Match3LifeBooster>().LastOrDefault();
             // Returns 0 when the player has no life booster.
             if (match3LifeBooster == null) return 0;
             return (float) (Instance.gameTimer.currentDateTime -
@@ -130,7 +131,7 @@ public class Match3LivesController : MonoBehaviour
     {
         get
         {
-            var match3LifeBooster = _player.BoosterKeeper.SingleOrDefault<Match3LifeBooster>();
+            var match3LifeBooster = _player.BoosterKeeper.Select<Match3LifeBooster>().LastOrDefault();
             if (match3LifeBooster == null) return 0;
             return match3LifeBooster.Action.Duration - TotalSeconds;
         }

@@ -115,6 +115,14 @@ namespace JaltaBex.Tests
             Assert.Equal(match3.MaxLivesCount, match3.Lives);
             Assert.Equal(gold - 200, game.Player.Wallet.Gold);
             Assert.Equal(CommandNames.Match3RefilLives, game.Last.Name);
+
+            // A pack of two lives gives both.
+            match3.StartGame();
+            match3.WasteLive();
+            match3.StartGame();
+            match3.WasteLive();
+            game.Player.Steward.TakeObjectPack(new ObjectPack { Packs = new[] { new AmountObject { ObjectId = "Match3", Amount = 2 } } });
+            Assert.Equal(match3.MaxLivesCount, match3.Lives);
         }
 
         [Fact]
