@@ -103,8 +103,8 @@ public class AlleyController : MonoBehaviour
     }
 
     /// <summary>
-    /// `hills` must have at least as many slots as the alley has hills. Each OnComplete
-    /// subscription made here is removed in OnDisable.
+    /// `hills` must have at least as many slots as the alley has hills. The OnComplete
+    /// subscriptions are made in OnEnable and removed in OnDisable.
     /// </summary>
     private void InitHills()
     {
@@ -117,8 +117,6 @@ public class AlleyController : MonoBehaviour
         int localIndex = countHills - 1;
         foreach (JaltaBex.Shared.Bl.Hill hill in _alleyManager.Hills)
         {
-            hill.OnComplete += HillCompleteHandler;
-
             hills[localIndex].Init(hill, localIndex + 1);
             if (_alleyManager.CurrentHill == hill)
             {
@@ -212,6 +210,11 @@ public class AlleyController : MonoBehaviour
     {
         scroller.OnProgressStageChange += OnScrollerProgressChange;
         scroller.OnStageChange += OnScrollerStageChange;
+
+        foreach (JaltaBex.Shared.Bl.Hill alleyHill in _alleyManager.Hills)
+        {
+            alleyHill.OnComplete += HillCompleteHandler;
+        }
     }
 
     private void OnDisable()
@@ -219,7 +222,7 @@ public class AlleyController : MonoBehaviour
         scroller.OnProgressStageChange -= OnScrollerProgressChange;
         scroller.OnStageChange -= OnScrollerStageChange;
 
-        // Matches the subscriptions made in InitHills.
+        // Matches the subscriptions made in OnEnable.
         foreach (JaltaBex.Shared.Bl.Hill alleyHill in _alleyManager.Hills)
         {
             alleyHill.OnComplete -= HillCompleteHandler;

@@ -36,6 +36,15 @@ public class AnimateMaterialOffset : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        // The copy made in Start goes with this component.
+        if (_material != null)
+        {
+            Destroy(_material);
+        }
+    }
+
     void Update()
     {
         if(_material == null)

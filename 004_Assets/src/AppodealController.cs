@@ -91,10 +91,14 @@ public class AppodealController : MonoBehaviour, IRewardedVideoAdListener
 
     /// <summary>
     /// Fires whether or not the video was watched to the end; reward handling lives only in
-    /// onRewardedVideoFinished.
+    /// onRewardedVideoFinished. A video closed before its end clears the per-video flags.
     /// </summary>
     public void onRewardedVideoClosed(bool isFinished) {
         Debug.Log("Rewarded Video closed, finished:" + isFinished);
+        if (!isFinished) {
+            _isBonusM3Video = false;
+            _isFeedCharVideo = false;
+        }
     }
 
     public void onRewardedVideoLoaded(bool precache) {

@@ -48,9 +48,9 @@ public class AsyncOperationData
 	public void Update()
 	{
 		float progress = _operation.progress;
-		// Handlers fire only when progress rises above the last reported value. The completion
-		// check sits inside this branch.
-		if (_progress < progress)
+		// Handlers fire when progress rises above the last reported value, or once the operation
+		// is done, so completion is reported even without a last rise.
+		if (_progress < progress || _operation.isDone)
 		{
 			_progress = progress;
 			if (_updateHandler != null)

@@ -62,7 +62,7 @@ public class BundleRequirer : MonoBehaviour
 			var needToUnload = true; 
 			if (wholeBundle != null)
 			{
-				needToUnload = wholeBundle.FirstOrDefault(x => !x.needToUnload) != null;
+				needToUnload = wholeBundle.FirstOrDefault(x => !x.needToUnload) == null;
 				if (wholeBundle.Any())
 				{
 					wholeBundleFist = wholeBundle.ElementAt(0);

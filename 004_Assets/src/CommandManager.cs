@@ -98,9 +98,21 @@ public class CommandManager {
         _isSending = false;
         Debug.LogFormat("<color=red>BulkCommandErrorHandler: [{0}] [{1}]</color>", response.OperationState,
             response.ResponseData);
-        // Errors are handled like success, so the local batch is dropped and the force success
-        // callback runs, not the error callback.
-        BulkCommandSuccessHandler(response);
+        // The force error callback runs, not the success one. A network or server failure keeps
+        // the batch, with the commands that came in meanwhile, for a later send; a batch that the
+        // server refused is dropped as if sent.
+        var errorHandler = _bulkCommandForceErrorHandler;
+        _bulkCommandForceSuccessHandler = null;
+        _bulkCommandForceErrorHandler = null;
+        if (response.IsError || response.OperationState == BulkCommandOperationState.ServerException) {
+            _localManager.TempToMain();
+            _localManager.ClearTemp();
+        } else {
+            BulkCommandSuccessHandler(response);
+        }
+        if (errorHandler != null) {
+            errorHandler(response);
+        }
     }
 
     private void BulkCommandSuccessHandler(NetManager.BulkCommandNetResponse response) {
@@ -111,6 +123,8 @@ public class CommandManager {
         _localManager.TempToMain();
         _localManager.ClearTemp();
         _commandCount -= _sendCommandAmount;
+        // Lowered so that the next command over the threshold starts the next send.
+        _isReadyToSend = false;
 
         if (_bulkCommandForceSuccessHandler != null) {
             _bulkCommandForceSuccessHandler(response);

@@ -61,11 +61,11 @@ public class DialogItem : MonoBehaviour
             Debug.LogError("No prefab AnimatedIcons/" + dialog.Character);
         }
 
-        // This runs even when the prefab failed to load and was only logged above.
-        var characterObj = Instantiate(characterPrefab, CharacterCont);
-        _animatorController = characterObj.GetComponent<Animator>();
+        // With no prefab the dialog runs without a character.
+        var characterObj = characterPrefab != null ? Instantiate(characterPrefab, CharacterCont) : null;
+        _animatorController = characterObj != null ? characterObj.GetComponent<Animator>() : null;
 
-        if (rendererSortingData != null)
+        if (rendererSortingData != null && characterObj != null)
         {
             SpriteSortingController rendererCont = characterObj.GetComponent<SpriteSortingController>();
             if (rendererCont != null)
@@ -74,10 +74,9 @@ public class DialogItem : MonoBehaviour
             }
         }
 
-        // The typer is started before the flag is raised, so the first frame already counts as in
-        // progress.
-        StartCoroutine(StartTyper());
+        // The flag is raised before the typer starts, so a typer that ends at once lowers it.
         InProgress = true;
+        StartCoroutine(StartTyper());
     }
 
     public void EndDialogCoroutine()

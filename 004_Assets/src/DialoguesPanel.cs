@@ -129,6 +129,7 @@ public class DialoguesPanel : MonoBehaviour
         Disable();
         SkipButtonContainer.gameObject.SetActive(false);
         _currentDialogIndex = 0;
+        _isLastDialog = false;
         _currentDialog = null;
         _taskDialogs = null;
         _rendererSortingData = null;

@@ -627,11 +627,11 @@ public class DisplayCell : DisplayObject {
 
         // Only the first column and first row draw their outer edge; inner edges come from the
         // neighbour's bottom and right borders, so shared edges are drawn once.
-        if (cell.posX == 0) {
+        if (cell.posY == 0) {
             checkBorder(cell.borderTop, 0, -0.5f, Catalogue.resourceHelper.BorderBottom);
         }
 
-        if (cell.posY == 0) {
+        if (cell.posX == 0) {
             checkBorder(cell.borderLeft, -0.5f, 0, Catalogue.resourceHelper.BorderRight);
         }
 

@@ -270,6 +270,12 @@ public class DisplayGrid : DisplayObject
         }
 
         fieldBack.removeAllChildren();
+        // The stroke's sprite went with the children, so its texture is made again.
+        if (_fieldStroke != null)
+        {
+            Destroy(_fieldStroke);
+            _fieldStroke = null;
+        }
 
         //Проверяет, есть ли плитки фона на позиции с заданными координатами
         System.Func<Cell, bool> checkCell = cell =>
@@ -354,7 +360,7 @@ public class DisplayGrid : DisplayObject
         System.Action<Cell> drawBorders = cell =>
         {
             var posX = cell.posX;
-            var tileBackSprite = ((cell.posY * level.sizeX + posX) % 2 > 0 ? tileBackSprite0 : tileBackSprite1);
+            var tileBackSprite = ((cell.posY + posX) % 2 > 0 ? tileBackSprite0 : tileBackSprite1);
 
             cell.setBack(true, tileBackSprite == tileBackSprite0);
         };

@@ -34,7 +34,7 @@ public class GameTimer {
     /// Before Init the offset is zero, so time counts from application start; after Init it counts
     /// from the Init call.
     /// </summary>
-    public float currentTime => Time.realtimeSinceStartup * _timeSpeed - _initTimeSinceStartup;
+    public float currentTime => (Time.realtimeSinceStartup - _initTimeSinceStartup) * _timeSpeed;
     /// <summary>
     /// With speed 2 and 10 real seconds since Init, the date is 20 seconds after the initial date.
     /// </summary>
@@ -57,8 +57,7 @@ public class GameTimer {
     public void Init(DateTime initDateTime, float timeSpeed) {
         _initDateTime = initDateTime;
         _timeSpeed = timeSpeed;
-        // This is a real-time value, but currentTime subtracts it from scaled time, so it acts as
-        // an unscaled offset.
+        // Real time at Init; currentTime scales only the real time elapsed since then.
         _initTimeSinceStartup = Time.realtimeSinceStartup;
     }
 

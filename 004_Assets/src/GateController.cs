@@ -88,12 +88,12 @@ public class GateController : MonoBehaviour {
     {
         if (_closeGateCoroutine != null)
         {
-            Coroutiner.StopCoroutine(_closeGateCoroutine);
+            StopCoroutine(_closeGateCoroutine);
             _closeGateCoroutine = null;
         }
         if (_openGateCoroutine != null)
         {
-            Coroutiner.StopCoroutine(_openGateCoroutine);
+            StopCoroutine(_openGateCoroutine);
             _openGateCoroutine = null;
         }
     }

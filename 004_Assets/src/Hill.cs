@@ -40,6 +40,8 @@ public class Hill : MonoBehaviour, IPointerClickHandler
         if (_blHill != null)
         {
             _blHill.OnAvailable -= OnBlHillAvailable;
+            // The old hill's slots are let go while _blHill still names it.
+            ClearSlots();
         }
 
         if (_alleyHillController != null)
@@ -154,9 +156,9 @@ public class Hill : MonoBehaviour, IPointerClickHandler
 
         AssetsLoader.LoadAsset(GetPrefabPath(), option, slotPrefab =>
         {
-            // Loading is asynchronous. Clearing again here keeps a single preview when several
-            // loads finish out of order.
-            DestroyPreview();
+            // Loading is asynchronous. Clearing the previews again here keeps a single preview when
+            // several loads finish out of order; the real slot stays hidden.
+            _previewSlotContainer.ClearChildren();
             var slotTform = Instantiate(slotPrefab, _previewSlotContainer, false);
             slotTform.GetComponent<Slot>().ForceColorize();
         });
@@ -261,6 +263,8 @@ public class Hill : MonoBehaviour, IPointerClickHandler
             return;
         }
 
+        // A slot whose view is still loading is subscribed already, so it is let go first.
+        blSlot.OnChange -= OnBlSlotChange;
         blSlot.OnChange += OnBlSlotChange;
 
         var option = blSlot.CurrentOption;
@@ -280,6 +284,13 @@ public class Hill : MonoBehaviour, IPointerClickHandler
             var slotTform = Instantiate(slotPrefab, _transform, false);
             var slot = slotTform.GetComponent<Slot>();
             slot.Initialize(blSlot, isNew);
+            // A view that an earlier load added for this number is replaced.
+            var loaded = _slots.FirstOrDefault(s => s.Number == slotNumber);
+            if (loaded)
+            {
+                _slots.Remove(loaded);
+                Destroy(loaded.gameObject);
+            }
             _slots.Add(slot);
         });
     }

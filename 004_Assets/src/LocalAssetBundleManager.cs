@@ -67,6 +67,9 @@ public class LocalAssetBundleManager
         {
             StreamReader sr = File.OpenText(_assetListFilePath);
             string readed = sr.ReadToEnd();
+            // Closed before the file may be deleted below.
+            sr.Close();
+            sr.Dispose();
 
             try
             {
@@ -85,11 +88,6 @@ public class LocalAssetBundleManager
                 Debug.LogError("GetAssetList | AssetList DeserializeObject failed");
                 _localManager.DeleteFile(_assetListFilePath);
             }
-
-            // The reader is closed only here, so an exception thrown before this line leaves the
-            // file open.
-            sr.Close();
-            sr.Dispose();
         }
 
         return assets;
@@ -191,6 +189,9 @@ public class LocalAssetBundleManager
         {
             StreamReader sr = File.OpenText(_zipListFilePath);
             string readed = sr.ReadToEnd();
+            // Closed before the file may be deleted below.
+            sr.Close();
+            sr.Dispose();
 
             try
             {
@@ -209,9 +210,6 @@ public class LocalAssetBundleManager
                 Debug.LogError("GetZipList | ZipList DeserializeObject failed");
                 _localManager.DeleteFile(_zipListFilePath);
             }
-
-            sr.Close();
-            sr.Dispose();
         }
 
         return assets;

@@ -27,8 +27,7 @@ public class LocalSliderController : MonoBehaviour
     {
         _numberList = new List<int>(){1,2,3,4};
         ShuffleTips();
-        // Start and the loop's first step both call ShowTip, so the first slide is skipped at
-        // once.
+        // The first slide shows here, and the loop shows the next one after each wait.
         ShowTip();
         StartCoroutine(ShowTips());
     }
@@ -37,8 +36,8 @@ public class LocalSliderController : MonoBehaviour
     {
         while (true)
         {
-            ShowTip();
             yield return new WaitForSeconds(Duration);
+            ShowTip();
         }
     }
 

@@ -157,8 +157,8 @@ public class LocalStaticDataManager
     }
 
     /// <summary>
-    /// The first call with no file saves an empty LocalUserData. If the file exists but cannot be
-    /// parsed, or holds a JSON null, this returns null and the field setters below will throw.
+    /// The first call with no file, or with a file that cannot be parsed or holds a JSON null,
+    /// saves an empty LocalUserData.
     /// </summary>
     public LocalUserData GetUserData()
     {
@@ -177,7 +177,7 @@ public class LocalStaticDataManager
                     UnityEngine.Debug.LogError($"LocalUserData DeserializeObject failed");
                 }
             }
-            else
+            if (_localUserData == null)
             {
                 SetUserData(new LocalUserData());
             }
@@ -261,7 +261,7 @@ public class LocalStaticDataManager
                     UnityEngine.Debug.LogError($"LocalSocialData DeserializeObject failed");
                 }
             }
-            else
+            if (_localSocialData == null)
             {
                 SetSocialData(new LocalSocialData()
                 {

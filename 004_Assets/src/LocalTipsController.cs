@@ -31,7 +31,7 @@ public class LocalTipsController : MonoBehaviour
             if(localeKey.Contains("eco_slogan")) _tips.Add(localeKey);
         }
         ShuffleTips();
-        // The coroutine shows a second tip straight away, so the first one is barely seen.
+        // The first tip shows here, and the loop shows the next one after each wait.
         ShowTip();
         StartCoroutine(ShowTips());
     }
@@ -40,8 +40,8 @@ public class LocalTipsController : MonoBehaviour
     {
         while (true)
         {
-            ShowTip();
             yield return new WaitForSeconds(Duration);
+            ShowTip();
         }
     }
 

@@ -14,7 +14,8 @@ public class MainUICanvas : MonoBehaviour
                 MainUICanvas instance = FindObjectOfType<MainUICanvas>();
                 if (instance == null)
                 {
-                    instance = Resources.Load<MainUICanvas>("Canvas");
+                    MainUICanvas prefab = Resources.Load<MainUICanvas>("Canvas");
+                    instance = prefab != null ? Instantiate(prefab) : null;
                 }
                 if (instance != null)
                 {

@@ -356,11 +356,12 @@ public class NetBundleManager
 		LoadFile();
 	}
 	/// <summary>
-	/// No handler is called here, so a failed bundle leaves the sync waiting.
+	/// A failed bundle ends the sync through the error handler.
 	/// </summary>
 	private void OnDownloadBundleError()
 	{
 		Debug.Log("Error loading Bundle!!!");
+		ErrorLoad();
 	}
 
 	private void OnDownloadFileSuccess(byte[] data)
@@ -413,7 +414,7 @@ public class NetBundleManager
 		{
 			float progressNormalized = 1;
 			float currentFilesSize = _currentFilesSize + (_currentFileSize * progress);
-			if (currentFilesSize <= _totalFilesSize)
+			if (currentFilesSize < _totalFilesSize)
 			{
 				progressNormalized = currentFilesSize / (float)_totalFilesSize;
 			}

@@ -159,7 +159,7 @@ public class NetController : MonoBehaviour
             // Retries have no limit.
             if (downloadManager.IsDownloadError)
             {
-                StartCoroutine(RetryDownloadFile(url, destination, fileName, onComplete, onProgressChange));
+                _downloadFileCoroutine = StartCoroutine(RetryDownloadFile(url, destination, fileName, onComplete, onProgressChange));
                 yield break;
             }
 
@@ -170,7 +170,7 @@ public class NetController : MonoBehaviour
         // 100.
         if (downloadManager.IsDownloadError)
         {
-            StartCoroutine(RetryDownloadFile(url, destination, fileName, onComplete, onProgressChange));
+            _downloadFileCoroutine = StartCoroutine(RetryDownloadFile(url, destination, fileName, onComplete, onProgressChange));
             yield break;
         }
 

@@ -99,10 +99,13 @@ public class NetManager
                 // waiting for a probe.
                 IsInternetAvailable = false;
                 // _isChecking stays true during the wait, and RestartAutoCheck clears it before
-                // retrying, so no other StartAutoCheck can slip in meanwhile. If auto check is off
-                // here, _isChecking stays true, and a later StartAutoCheck does nothing until
-                // RestartAutoCheck or PingCompleteHandler clears it.
+                // retrying, so no other StartAutoCheck can slip in meanwhile.
                 _netController.WaitAutoCheckInternet(RestartAutoCheck);
+            }
+            else
+            {
+                // With auto check off no probe or wait is queued to clear it.
+                _isChecking = false;
             }
         }
     }

@@ -46,9 +46,9 @@ public class NotificationController : MonoBehaviour
     private int GetSecondByDate(System.DateTime date)
     {
         var localTime = GameManager.Instance.gameTimer.currentDateTime;
-        // The absolute value means a time already in the past gives a positive delay, not a
-        // negative one; a date 90 seconds ago gives 90.
-        return (int) System.Math.Abs((date - localTime).TotalSeconds);
+        // A time already in the past gives no delay, not a negative one; a date 90 seconds ago
+        // gives 0.
+        return (int) System.Math.Max((date - localTime).TotalSeconds, 0);
     }
 
     private void ScheduleLocalNotification(string title, string message, int delayInSeconds)

@@ -28,6 +28,11 @@ public class NumericTweenTextController : TextController
 
 	public void SetTextForce(int value)
 	{
+		// A running count is stopped, so it does not overwrite the forced value.
+		if (_valueTweener != null)
+		{
+			_valueTweener.Kill(false);
+		}
 		_value = value;
 		base.setText(value.ToString());
 	}

@@ -149,7 +149,11 @@ public class QuestManagerController : MonoBehaviour
 
         CheckIconNotification();
 
-        // This handle lets Hide stop the pending ready animation.
+        // This handle lets Hide stop the pending ready animation; an earlier one is stopped first.
+        if (_readyCoroutine != null)
+        {
+            StopCoroutine(_readyCoroutine);
+        }
         _readyCoroutine = StartCoroutine(GoToReadyCarutine());
     }
 

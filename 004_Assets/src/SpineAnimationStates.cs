@@ -94,16 +94,19 @@ public class SpineAnimationStates : StatesController
     protected override void OnUpdate()
     {
         base.OnUpdate();
+        // Past the last event the cursor rests until a looping state's time falls back below that
+        // event's, at its next cycle; a state that does not loop stays at its end.
+        if ((_currEvent == null) && (_currEventIndex > 0) && (_normalizedTime < _currState.Events[_currEventIndex - 1].NormalizedTime))
+        {
+            _currEventIndex = 0;
+            _currEvent = _currState.Events[0];
+        }
         // Only the next event in array order is tested, so Events need ascending NormalizedTime.
         // At most one event fires per frame.
         if ((_currEvent != null) && (_normalizedTime >= _currEvent.NormalizedTime))
         {
             UnityEvent eventToCall = _currEvent.Event;
-            if (++_currEventIndex >= _currState.Events.Length)
-            {
-                // Wraps to the first event so a looping state can fire its events again.
-                _currEventIndex = 0;
-            }
+            ++_currEventIndex;
             _currEvent = _currEventIndex < _currState.Events.Length ? _currState.Events[_currEventIndex] : null;
             // Invoked after the cursor moves, so a listener reacting synchronously sees the next
             // event already armed.

@@ -99,7 +99,8 @@ public class SpriteColorController : ColorController, IShiningGraphic, IUnlockin
 
             _tweenerBrightness = DOTween.To(() => _matPropBlock.GetFloat("_Brightness"),
                                             x => _matPropBlock.SetFloat("_Brightness", x), 0.4f, ShineDuration)
-                                        .SetEase(Ease.InOutQuad);
+                                        .SetEase(Ease.InOutQuad)
+                                        .OnUpdate(() => _renderer.SetPropertyBlock(_matPropBlock));
 
             _tweenerBrightness = DOTween.To(() => _matPropBlock.GetFloat("_Brightness"),
                                             x => _matPropBlock.SetFloat("_Brightness", x), 0f, ShineDuration)
@@ -108,7 +109,8 @@ public class SpriteColorController : ColorController, IShiningGraphic, IUnlockin
 
             _tweenerSaturation = DOTween.To(() => _matPropBlock.GetFloat("_Saturation"),
                                             x => _matPropBlock.SetFloat("_Saturation", x), 0.2f, ShineDuration)
-                                        .SetEase(Ease.InOutQuad);
+                                        .SetEase(Ease.InOutQuad)
+                                        .OnUpdate(() => _renderer.SetPropertyBlock(_matPropBlock));
 
             _tweenerSaturation = DOTween.To(() => _matPropBlock.GetFloat("_Saturation"),
                                             x => _matPropBlock.SetFloat("_Saturation", x), 0, ShineDuration)

@@ -13,7 +13,8 @@ public class TutorUICanvas : MonoBehaviour
 
                 if (instance == null)
                 {
-                    instance = UnityEngine.Resources.Load<TutorUICanvas>("TutCanvas");
+                    TutorUICanvas prefab = UnityEngine.Resources.Load<TutorUICanvas>("TutCanvas");
+                    instance = prefab != null ? Instantiate(prefab) : null;
                 }
 
                 if (instance != null)

@@ -216,7 +216,7 @@ public class TutorialController : Singleton<TutorialController>
         if (IsComplete) return;
         if (_isShowing)
         {
-            if (button == null) return;
+            if (button == null || _window == null) return;
             // Extra buttons join only for the same step, when that step allows them and the button
             // is not already the main one.
             if (_window.Step != step || !_window.Step.IsAdditionalButtonsAvailable || _window.Button == button) return;

@@ -120,15 +120,12 @@ public abstract class TutorialStep
         SceneManager.activeSceneChanged += OnSceneChange;
     }
 
-    /// <summary>
-    /// OnWindowClick is not removed here, so a completed step still gets window clicks;
-    /// IsNowShowing, now false, keeps them from passing it.
-    /// </summary>
     protected virtual void Unsubscribe()
     {
         TutorialController.OnButtonClick -= OnAnyButtonClickCallback;
         TutorialController.OnStepPassed -= OnAnyStepPassedCallback;
         TutorialController.OnStepComplete -= OnAnyStepCompleteCallback;
+        TutorialController.OnWindowClick -= OnTutorialWindowClick;
 
         SceneManager.activeSceneChanged -= OnSceneChange;
     }

@@ -26,8 +26,8 @@ public class TutorialStepChooseSlotSecondTime : TutorialStep
     protected override void CheckComplete()
     {
         base.CheckComplete();
-        // _blSlot is dereferenced without a null check, so this assumes GetHillSlot found a slot.
-        if (this._blSlot.CurrentStageIndex > 1)
+        // A missing slot counts as complete, as in TutorialStepOpenWindowSlotsSecondTime.
+        if (this._blSlot == null || this._blSlot.CurrentStageIndex > 1)
         {
             Complete();
         }

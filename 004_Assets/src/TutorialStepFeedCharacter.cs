@@ -26,8 +26,8 @@ public class TutorialStepFeedCharacter : TutorialStep
     protected override void CheckComplete()
     {
         base.CheckComplete();
-        // _blSlot is dereferenced without a null check here and in CheckReady.
-        if (this._blSlot.CurrentStageIndex > 0)
+        // A missing slot counts as complete, so CheckReady is never reached without one.
+        if (this._blSlot == null || this._blSlot.CurrentStageIndex > 0)
         {
             Complete();
         }
@@ -74,10 +74,9 @@ public class TutorialStepFeedCharacter : TutorialStep
             return;
         }
 
-        // Only a count of zero is rejected, yet index 1 is read below, so a hill with one slot
-        // throws.
+        // Index 1 is read below, so a hill needs two slots.
         var hill = alley.Hills[0];
-        if (hill.Slots.Count <= 0)
+        if (hill.Slots.Count <= 1)
         {
             return;
         }

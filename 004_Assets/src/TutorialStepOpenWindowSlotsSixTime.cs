@@ -1,6 +1,6 @@
 /// <summary>
-/// Ready after TutorialStepSwipeToFirstHill completes, yet Initialize completes it on the same
-/// condition, so a restored session skips it.
+/// Ready after TutorialStepSwipeToFirstHill completes, and in a restored session that has it
+/// complete.
 /// </summary>
 public class TutorialStepOpenWindowSlotsSixTime: TutorialStep
 {
@@ -14,7 +14,7 @@ public class TutorialStepOpenWindowSlotsSixTime: TutorialStep
         base.Initialize();
         if (TutorialController.IsStepComplete("TutorialStepSwipeToFirstHill"))
         {
-            Complete();
+            Ready();
         }
     }
 

@@ -122,10 +122,10 @@ public class TutorialWindow : MonoBehaviour
 
         var hasDialogs = Step.StaticStep != null && Step.StaticStep.Dialogs.Count > 0;
 
-        // Both shadows are gated by ForceOffShadowOnTop; the shadow sits opposite the button so
+        // Each shadow is gated by its own ForceOffShadow flag; the shadow sits opposite the button so
         // the dialog does not cover it.
         var showShadowTop = !_isButtonAtTheTop && hasDialogs && !Step.ForceOffShadowOnTop;
-        var showShadowBottom = _isButtonAtTheTop && hasDialogs && !Step.ForceOffShadowOnTop;
+        var showShadowBottom = _isButtonAtTheTop && hasDialogs && !Step.ForceOffShadowOnBottom;
         
         _shadowTop.SetActive(showShadowTop);
         _shadowBottom.SetActive(showShadowBottom);
@@ -189,9 +189,9 @@ public class TutorialWindow : MonoBehaviour
         if (_showArrowCoroutine != null)
             StopCoroutine(_showArrowCoroutine);
 
-        // Unblocked buttons are rendered up again here, while additional buttons are rendered down
-        // and lose the click handler.
-        foreach (var btn in _unblockedButtons) btn.RenderUp();
+        // Unblocked and additional buttons are rendered down; additional buttons also lose the
+        // click handler.
+        foreach (var btn in _unblockedButtons) btn.RenderDown();
         foreach (var btn in _additionalButtons) btn.RenderDown(); _additionalButtons.ForEach(button => button.OnClick -= OnTutorialButtonClick);
         _unblockedButtons.Clear();
         _additionalButtons.Clear();

@@ -22,6 +22,7 @@ public class WindowCityController : AnimWindowController
 
 	Dictionary<string, string> _countryesDictionary;
 	Dictionary<string, string> _cityesDictionary;
+	string _sentCityID;
 	private System.Action _onComplete;
 	private System.Action _onError;
 
@@ -137,6 +138,7 @@ public class WindowCityController : AnimWindowController
             return;
 
 		string cityID = _cityesDictionary[CityesDropdown.captionText.text];
+		_sentCityID = cityID;
         NetManager.instance.ChangeCity(cityID, CompleteChaneHandler, errorChangeHandler);
 	}
 
@@ -148,9 +150,8 @@ public class WindowCityController : AnimWindowController
 
 	private void CompleteChaneHandler(NetManager.ChangeCityResponseNetResponse obj)
 	{
-		// The key is read again from the caption when the reply arrives, so changing the selection
-		// while the request runs stores the newly shown city.
-		string cityID = _cityesDictionary[CityesDropdown.captionText.text];
+		// The city sent is stored, whatever the selection shows when the reply arrives.
+		string cityID = _sentCityID;
         GameManager.Instance.playerBl.SetCity(cityID);
 		Close(false);
 
@@ -205,8 +206,10 @@ public class WindowCityController : AnimWindowController
 		foreach ( City city in sorted )
 		{
 			// Labels must stay unique because they are the dictionary keys; two same-named cities
-			// in one province would throw on Add.
+			// in one province also get their Id.
 			string city_name = (diplicates.Contains(city)) ? city.Name + ", " + city.Province : city.Name;
+			if (_cityesDictionary.ContainsKey(city_name))
+				city_name += " (" + city.Id + ")";
 			_cityesDictionary.Add(city_name, city.Id );
 			CityesDropdown.options.Add(new TMP_Dropdown.OptionData(city_name));
 		}

@@ -28,9 +28,8 @@ public class WindowIntro : BaseWindowController {
 
     public void SkipTutorial() {
         TutorialController.Skip();
-        // Calls the base close directly, so the override below is skipped: the scaler is not
-        // restored and the close callback does not run.
-        base.Close();
+        // The override below restores the scaler and runs the close callback.
+        Close();
     }
 
     public override void Dispose() {

@@ -110,6 +110,35 @@ namespace JaltaBex.Tests
         }
 
         [Fact]
+        public void AnAlleyBuiltWholeAfterItsScreenWasHiddenAndShownAgainOffersThePinata()
+        {
+            var city = new City();
+            Client.RunFor(0.1f);
+            city.Alley.gameObject.SetActive(false);
+            city.Alley.gameObject.SetActive(true);
+
+            RulesTests.BuildWholeAlley(Player, Player.ParkManager.Current.CurrentAlley);
+
+            Assert.True(WindowsStorage.IsShowing<WindowAlleyCompleteAnimController>());
+        }
+
+        [Fact]
+        public void AnOptionPreviewedInTheUpgradeWindowStandsInPlaceOfTheSlot()
+        {
+            var city = new City();
+            Client.RunFor(0.1f);
+            city.Alley.ScrollToCurrentHill(null);
+            Client.RunUntil(() => WindowsStorage.IsShowing<WindowUpgradeSlotController>());
+            var number = Player.ParkManager.GetHillById("hill_1").CurrentSlot.Number;
+            var built = Object.FindObjectsOfType<Slot>().Single(x => x.Number == number && x.GetComponentInParent<Hill>().StaticId == "hill_1");
+
+            Object.FindObjectsOfType<SlotStageItem>().First().ValueChange(true);
+            Client.RunFor(0.1f);
+
+            Assert.False(built.gameObject.activeSelf);
+        }
+
+        [Fact]
         public void TheArButtonATryTheCatchAndTheClaimGiveTheReward()
         {
             var city = new City();
@@ -319,6 +348,8 @@ namespace JaltaBex.Tests
         {
             var city = new City();
             city.Settings.SettingsClick();
+            // The window stands on a canvas of the scene.
+            Assert.Same(Object.FindObjectOfType<MainUICanvas>(), MainUICanvas.Instance);
             var toggle = Window<WindowSettingsController>().gameObject.GetComponentsInChildren<UnityEngine.UI.Toggle>().Single(x => x.name == "_soundToggle");
 
             toggle.isOn = false;

@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
 using JaltaBex.Client;
 using JaltaBex.Shared.Dto.Commands;
 using JaltaBex.Shared.Dto.Request;
@@ -61,6 +64,41 @@ namespace JaltaBex.Tests
 
             Assert.InRange(time.ResponseData.ServerTime, DateTime.UtcNow.AddMinutes(-1), DateTime.UtcNow);
             Assert.Equal(game.staticStorage.StaticData.Match3.InitialLevel, game.playerBl.Match3.Level);
+
+            // A server time that runs twice as fast counts from the moment it came.
+            Client.RunFor(5);
+            game.InitTimer(time.ResponseData.ServerTime, 2);
+            Client.RunFor(1);
+            Assert.InRange(game.gameTimer.currentDateTime, time.ResponseData.ServerTime.AddSeconds(1.9), time.ResponseData.ServerTime.AddSeconds(2.1));
+        }
+
+        [Fact]
+        public void AStartWithUnreadableSavedLoginsSignsInAsANewGuest()
+        {
+            Assert.Equal(0, Program.Run(TimeSpan.FromSeconds(30)));
+            var first = GameManager.Instance.playerBl.Id;
+            var folder = Path.GetDirectoryName(Directory.GetFiles(Engine.PersistentDataPath, "user_data.etgd", SearchOption.AllDirectories).Single());
+            File.WriteAllText(Path.Combine(folder, "user_data.etgd"), "{oops");
+            File.WriteAllText(Path.Combine(folder, "social_data.etgd"), "{oops");
+
+            var persistent = Engine.PersistentDataPath;
+            Client.Reset();
+            Engine.PersistentDataPath = persistent;
+            Assert.Equal(0, Program.Run(TimeSpan.FromSeconds(30)));
+
+            Assert.NotEqual(first, GameManager.Instance.playerBl.Id);
+            Assert.Null(LocalManager.instance.localStaticDataManager.GetSocialDataAuth(Shared.Dto.Entity.SocialType.Facebook));
+        }
+
+        [Fact]
+        public void AScenesWholeBundleIsUnloadedUnlessAnEntryKeepsIt()
+        {
+            var requirer = new GameObject("Scene").AddComponent<BundleRequirer>();
+            requirer.AddPreloadAsset(new AssetInBundle { bundle = "icons", needToUnload = true });
+            Assert.True(requirer.GetPreloadAssets().Single().needToUnload);
+
+            requirer.AddPreloadAsset(new AssetInBundle { bundle = "icons", needToUnload = false });
+            Assert.False(requirer.GetPreloadAssets().Single().needToUnload);
         }
 
         [Fact]
@@ -84,6 +122,34 @@ namespace JaltaBex.Tests
 
             Client.RunUntil(() => Lines("command_bulk_temp.etgd") == 0);
             Assert.Equal(1, Lines("command_bulk.etgd"));
+
+            // Ten that come in while a bulk goes make the next bulk with the next command.
+            for (var i = 0; i < 19; i++)
+                Register();
+            Client.RunUntil(() => Lines("command_bulk_temp.etgd") == 0);
+            Register();
+            Client.RunUntil(() => Lines("command_bulk.etgd") == 0);
+
+            // A bulk that can't reach the server stays queued.
+            var settings = typeof(GeneralSettings).GetField("_asset", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            var url = typeof(GeneralSettings).GetField("_baseUrl", BindingFlags.NonPublic | BindingFlags.Instance);
+            var server = url.GetValue(settings);
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            url.SetValue(settings, "http://127.0.0.1:" + ((IPEndPoint) listener.LocalEndpoint).Port);
+            listener.Stop();
+            try
+            {
+                for (var i = 0; i < 10; i++)
+                    Register();
+                var clock = System.Diagnostics.Stopwatch.StartNew();
+                Client.RunUntil(() => clock.Elapsed > TimeSpan.FromSeconds(1));
+                Assert.Equal(10, Lines("command_bulk.etgd") + Lines("command_bulk_temp.etgd"));
+            }
+            finally
+            {
+                url.SetValue(settings, server);
+            }
         }
     }
 }

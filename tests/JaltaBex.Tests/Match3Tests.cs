@@ -131,6 +131,29 @@ namespace JaltaBex.Tests
 
             Assert.False(Level.UI.tutorial);
             Assert.Contains(Level.cells, x => x.childItem?.id == bomb);
+
+            // A step recorded with the cell anchor and no area shows with the area where it stands.
+            Level.UI.tutorialWindow.setTutorialStep(Level, new Assets.Match3.Scripts.Utilities.Tutorial.TutorialStepMatch3
+            {
+                reference = "match3_tutorial_swap",
+                arrowPosition = new Math3Bridge.Utilities.Point(0.6f, 0.45f),
+                popupPosition = new Math3Bridge.Utilities.Point(0.5f, 0.8f),
+                maskAnchor = DisplayLevelUI.ANCHOR_CELL
+            }, false, null);
+            Client.RunFor(1);
+            Assert.True(Level.UI.tutorialWindow.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void ABoardsOuterEdgesAreDrawnOnItsFirstRowAndColumn()
+        {
+            Transform Borders(Cell cell) => cell.renderer.gameObject.GetComponentsInChildren<Transform>().Single(x => x.name == "bordersContainer");
+
+            var left = new Cell(Level, new Math3Bridge.DataManagers.CellData { id = 100, x = 0, y = 1, borderLeft = true });
+            var top = new Cell(Level, new Math3Bridge.DataManagers.CellData { id = 100, x = 1, y = 0, borderTop = true });
+
+            Assert.Equal(new Vector3(-0.5f, 0, -0.4f), Borders(left).GetChild(0).localPosition);
+            Assert.Equal(new Vector3(0, 0.5f, -0.4f), Borders(top).GetChild(0).localPosition);
         }
 
         [Fact]

@@ -209,12 +209,12 @@ namespace JaltaBex.Tests
             Assert.Contains("\"OptionIndex\":1", game.Last.Data);
         }
 
-        internal static void BuildWholeAlley(Game game, Shared.Bl.Alley alley)
+        internal static void BuildWholeAlley(Shared.Bl.Player player, Shared.Bl.Alley alley)
         {
-            game.Player.Wallet.Add(new AmountObject { ObjectId = "Stars", Amount = 100 });
+            player.Wallet.Add(new AmountObject { ObjectId = "Stars", Amount = 100 });
             foreach (var hill in alley.Hills)
                 while (!hill.IsCompleted)
-                    hill.CurrentSlot.ChangeStage(0, game.Player.Steward);
+                    hill.CurrentSlot.ChangeStage(0, player.Steward);
         }
 
         [Fact]
@@ -224,7 +224,7 @@ namespace JaltaBex.Tests
             var alley = game.Player.ParkManager.GetAlleyById("alley_1");
             Assert.False(alley.Hills[1].IsAvailable);
 
-            BuildWholeAlley(game, alley);
+            BuildWholeAlley(game.Player, alley);
             var gold = game.Player.Wallet.Gold;
             alley.TakeReward(game.Player.Steward);
 
@@ -238,7 +238,7 @@ namespace JaltaBex.Tests
         public void CharacterFeedAndReward()
         {
             var game = new Game();
-            BuildWholeAlley(game, game.Player.ParkManager.GetAlleyById("alley_1"));
+            BuildWholeAlley(game.Player, game.Player.ParkManager.GetAlleyById("alley_1"));
             var squirrel = game.Player.Zoo["squirrel"];
             var gold = game.Player.Wallet.Gold;
             var price = squirrel.FeedPrice.Resources.Single().Amount;
@@ -329,7 +329,7 @@ namespace JaltaBex.Tests
             game.Player.Gardener.TakeReward(garden.Id, 0);
             var alley = game.Player.ParkManager.GetAlleyById("alley_1");
             Assert.Throws<InvalidOperationException>(() => alley.TakeReward(game.Player.Steward));
-            RulesTests.BuildWholeAlley(game, alley);
+            RulesTests.BuildWholeAlley(game.Player, alley);
             alley.TakeReward(game.Player.Steward);
             var gold = game.Player.Wallet.Gold;
 

@@ -54,6 +54,22 @@ namespace JaltaBex.Tests
         }
 
         [Fact]
+        public void TheIntrosSkipButtonSkipsTheTutorialAndGivesTheCanvasItsScalingBack()
+        {
+            var scaler = MainUICanvas.Instance.gameObject.AddComponent<UnityEngine.UI.CanvasScaler>();
+            scaler.matchWidthOrHeight = 0.5f;
+            JoinCity();
+            Assert.Equal(1, scaler.matchWidthOrHeight);
+
+            Object.FindObjectOfType<WindowIntro>().SkipTutorial();
+            Engine.Frame();
+
+            Assert.True(TutorialController.IsComplete);
+            Assert.False(WindowsStorage.IsShowing<WindowIntro>());
+            Assert.Equal(0.5f, scaler.matchWidthOrHeight);
+        }
+
+        [Fact]
         public void APlayerAtTheSkipLevelHasTheTutorialSkipped()
         {
             GameManager.Instance.playerBl.Match3.Data.Level = 39;
@@ -86,6 +102,8 @@ namespace JaltaBex.Tests
             foreach (var round in new[] { "FirstTime", "SecondTime", "ThirdTime", "FourthTime" })
             {
                 Press(TutorialButtonTypes.OpenStartMatch3Window);
+                // The tutorial's window stands on a canvas of the scene.
+                Assert.Same(Object.FindObjectOfType<TutorUICanvas>(), TutorUICanvas.Instance);
                 match3.OpenStartMatch3Window(false);
                 Press(TutorialButtonTypes.PlayMatch3);
                 var board = Match3Tests.PlayToBoard(match3);

@@ -365,6 +365,9 @@ namespace Assets.Match3.Scripts.Graphic
 			tutorialWindow.recording = false;
 			StaticSingleton.tutorial.removeTutorial( _level.number, _level.stepsNumber, _tutorialStepNumber );
 			StaticSingleton.saveTutorial();
+			// The removed step is let go, and its number is free again for the next step.
+			_tutorialStep = null;
+			_tutorialStepNumber--;
 		}
 
 		/// <summary>

@@ -96,7 +96,7 @@ namespace Assets.Match3.Scripts.Graphic
 		public void move( GameItem item )
 		{
 			// Completed goals spawn no more flying pieces.
-			if( _item.complete >= _item.amount )
+			if( !_item.residue ? _item.complete >= _item.amount : _item.complete <= _item.amount )
 			{
 				return;
 			}

@@ -21,11 +21,12 @@ namespace Assets.Match3.Scripts.Graphic
             Skeleton.enabled = true;
             Follower.enabled = true;
             
-            // Deferred to the next fixed update; the complete handler is added on every enable and
-            // never removed.
+            // Deferred to the next fixed update; the complete handler is added once, whatever the
+            // number of enables.
             this.NextFixedUpdate(() =>
             {
                 Skeleton.AnimationState.SetAnimation (0, Skeleton.startingAnimation, false);
+                Skeleton.AnimationState.Complete -= AnimationStateOnComplete;
                 Skeleton.AnimationState.Complete += AnimationStateOnComplete;
             });
         }

@@ -1296,8 +1296,8 @@ namespace Assets.Match3.Scripts.Managers
                     return matchCells;
                 }
                 
-                // Five or more cells in total (four neighbours plus this one) turn this cell into
-                // the source of a bomb.
+                // Four or more cells in total (three neighbours plus this one) turn this cell into
+                // the source of a bomb, as Level's swap counts for its bomb event.
                 var finisher = matchCells.Count > 3;
                 
                 foreach(var resultCell in matchCells) {
@@ -1512,9 +1512,13 @@ namespace Assets.Match3.Scripts.Managers
                     return false;
                 }
                 // A spawner only fills on every second call. The first call flips the flag and
-                // goes on to spawn, and the next call just reports true without spawning.
-                _waitNextSpawn = !_waitNextSpawn;
-                if (!_waitNextSpawn) {
+                // goes on to spawn, and the next call just reports true without spawning; a test
+                // call reads the flip without making it.
+                var waitNextSpawn = !_waitNextSpawn;
+                if (!test) {
+                    _waitNextSpawn = waitNextSpawn;
+                }
+                if (!waitNextSpawn) {
                     return true;
                 }
                 if (!test) {

@@ -32,9 +32,9 @@ namespace Assets.Match3.Scripts.Managers
 			}
 			set
 			{
-				// A position change clears the cached world point; gridPosition keeps its first
-				// cached value.
+				// A position change clears the cached world point and grid point.
 				_position = null;
+				_gridPosition = null;
 				_posX = value;
 			}
 		}
@@ -47,6 +47,7 @@ namespace Assets.Match3.Scripts.Managers
 			set
 			{
 				_position = null;
+				_gridPosition = null;
 				_posY = value;
 			}
 		}

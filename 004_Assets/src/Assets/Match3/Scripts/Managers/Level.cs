@@ -333,6 +333,7 @@ namespace Assets.Match3.Scripts.Managers
       _disposed = true;
 
       clear();
+      removeHintTimer();
       if (renderer != null)
       {
         renderer.dispose();
@@ -3039,7 +3040,7 @@ namespace Assets.Match3.Scripts.Managers
       var target = getTarget(item);
       if (target != null)
       {
-        if (target.complete < target.amount) result = true;
+        if (!target.residue ? target.complete < target.amount : target.complete > target.amount) result = true;
 
         if (!test)
         {

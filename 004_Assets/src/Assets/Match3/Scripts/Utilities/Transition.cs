@@ -1226,11 +1226,12 @@ namespace Assets.Match3.Scripts.Utilities
                 tween.execute(startAction, completeAction);
             }
 
-            // With no timed tween in the group no completion will ever call back, so the final
-            // handler fires now and false tells the caller that no sequence is pending; later
-            // groups stay queued until execute is called again.
+            // With no timed tween in the group no completion will ever call back, so the next
+            // group starts now; with none left the final handler fires and false tells the caller
+            // that no sequence is pending.
             if (delayCounter <= 0)
             {
+                if (_tweens.Count > 0) return execute(completeHandler, finalHandler);
                 finish();
                 return false;
             }

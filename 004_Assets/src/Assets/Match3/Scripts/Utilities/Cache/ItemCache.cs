@@ -9,7 +9,8 @@ namespace Assets.Match3.Scripts.Utilities.Cache
 {
     /// <summary>
     /// Pool for one static object, with one level cache per item level from 1 to level. A negative
-    /// cache value in the static data still preloads its absolute count.
+    /// cache value in the static data still preloads its absolute count, and marks the pool as not
+    /// temporary.
     /// </summary>
     class ItemCache
     {
@@ -23,7 +24,7 @@ namespace Assets.Match3.Scripts.Utilities.Cache
             // Pre-creation count; zero when createDefault is false.
             _amount = createDefault ? Math.Abs(staticObject.cache) : 0;
             _staticObject = staticObject;
-            _temporary = _amount >= 0;
+            _temporary = staticObject.cache >= 0;
             for (int i = 1, n = _staticObject.level; i <= n; i++) addLevel(i);
         }
         /// <summary>

@@ -109,7 +109,7 @@ namespace Assets.Match3.Scripts.Utilities.Cache
         {
             foreach (var resource in _cache)
             {
-                UnityEngine.Object.Destroy(resource);
+                UnityEngine.Object.Destroy(resource.gameObject);
             }
             _cache = new List<CacheIndex>();
         }

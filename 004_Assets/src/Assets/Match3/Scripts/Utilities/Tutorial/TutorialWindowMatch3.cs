@@ -221,8 +221,8 @@ namespace Assets.Match3.Scripts.Utilities.Tutorial
         /// <summary>
         /// Places every element from the cached values computed in update. The area position
         /// prefers a UI anchor, then the cell from maskPos for the cell anchor, then the stored
-        /// default. With the cell anchor this reads _tutorialStep.maskPos, so a step with no mask
-        /// position must not reach that branch.
+        /// default. The cell branch reads _tutorialStep.maskPos, so a step with no mask position
+        /// takes the stored default.
         /// </summary>
         private void applyTransform()
         {
@@ -235,7 +235,7 @@ namespace Assets.Match3.Scripts.Utilities.Tutorial
             {
                 _areaMask.gameObject.transform.position = (Vector3)position;
             }
-            else if (_maskAanchor == "ANCHOR_CELL")
+            else if (_maskAanchor == "ANCHOR_CELL" && _tutorialStep.maskPos != null)
             {
                 _areaMask.gameObject.transform.position = _level.renderer.getCellPos(_tutorialStep.maskPos, _areaMask.transform.position.z);              
             }
@@ -391,14 +391,14 @@ namespace Assets.Match3.Scripts.Utilities.Tutorial
         /// </summary>
         public void setTutorialStep(Level level, TutorialStepMatch3 step, bool recording, TutorialStepHandler finishHandler)
         {
+            // Set before the step changes, so leaving recording saves the previous step data, and
+            // before update and show, so masks are created with the right recording flag.
+            if (step != null) this.recording = recording;
             _tutorialStep = step;
             _level = level;
             if (_tutorialStep != null)
             {
                 _finisHandler = finishHandler;
-                // Set before update and show, so masks are created with the right recording flag
-                // and leaving recording saves the previous step data.
-                this.recording = recording;
                 update();
                 show();
             }
