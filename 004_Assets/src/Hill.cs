@@ -115,9 +115,6 @@ public class Hill : MonoBehaviour, IPointerClickHandler
                     continue;
                 }
 
-                // CreateSlot subscribes again, so the handler is removed first to keep one
-                // subscription per slot.
-                blSlot.OnChange -= OnBlSlotChange;
                 toDestroy.Add(tSlot);
             }
 
@@ -263,7 +260,8 @@ public class Hill : MonoBehaviour, IPointerClickHandler
             return;
         }
 
-        // A slot whose view is still loading is subscribed already, so it is let go first.
+        // A slot being redrawn, or whose view is still loading, is subscribed already, so it is
+        // let go first to keep one subscription per slot.
         blSlot.OnChange -= OnBlSlotChange;
         blSlot.OnChange += OnBlSlotChange;
 

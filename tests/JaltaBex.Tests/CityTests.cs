@@ -32,15 +32,6 @@ namespace JaltaBex.Tests
 
         private static T Window<T>() where T : BaseWindowController => Object.FindObjectOfType<T>();
 
-        /// <summary>
-        /// Half a second of real time, for a server answer that the client does not show.
-        /// </summary>
-        private static void AwaitUnshownAnswer()
-        {
-            var clock = System.Diagnostics.Stopwatch.StartNew();
-            Client.RunUntil(() => clock.Elapsed > TimeSpan.FromSeconds(0.5));
-        }
-
         [Fact]
         public void ABoosterThatEndsLeavesARewardBoxThatIsClaimed()
         {
@@ -258,7 +249,7 @@ namespace JaltaBex.Tests
             shop.Init();
             Assert.False(AdButton(shop).activeSelf);
             shop.ShowAdClick();
-            AwaitUnshownAnswer();
+            Client.AwaitUnshownAnswer();
             Assert.Equal(gold + 25, Player.Wallet.Gold);
         }
 
@@ -313,7 +304,7 @@ namespace JaltaBex.Tests
             OpenSettings().BindClick();
             Client.RunUntil(() => StoredFacebook != null);
             // The bind that the login sent was taken: the login stays stored.
-            AwaitUnshownAnswer();
+            Client.AwaitUnshownAnswer();
             Assert.NotNull(StoredFacebook);
             // A second bind is refused, shows the error and keeps the player's own login.
             Window<WindowSettingsController>().BindClick();

@@ -22,10 +22,7 @@ namespace JaltaBex.Tests
         /// </summary>
         private static readonly Lazy<string> DataPath = new Lazy<string>(() =>
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint) listener.LocalEndpoint).Port;
-            listener.Stop();
+            var port = FreePort();
 
             var data = Temp();
             var resources = Path.Combine(Root, "004_Assets", "Resources");
@@ -57,6 +54,27 @@ namespace JaltaBex.Tests
                 Start.Program.Frame();
                 System.Threading.Thread.Sleep(1);
             }
+        }
+
+        /// <summary>
+        /// Half a second of real time, for a server answer that the client does not show.
+        /// </summary>
+        public static void AwaitUnshownAnswer()
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            RunUntil(() => clock.Elapsed > TimeSpan.FromSeconds(0.5));
+        }
+
+        /// <summary>
+        /// A local port that nothing listens on.
+        /// </summary>
+        public static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint) listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
         }
 
         /// <summary>

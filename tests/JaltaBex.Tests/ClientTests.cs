@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using JaltaBex.Client;
 using JaltaBex.Shared.Dto.Commands;
@@ -134,16 +132,12 @@ namespace JaltaBex.Tests
             var settings = typeof(GeneralSettings).GetField("_asset", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             var url = typeof(GeneralSettings).GetField("_baseUrl", BindingFlags.NonPublic | BindingFlags.Instance);
             var server = url.GetValue(settings);
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            url.SetValue(settings, "http://127.0.0.1:" + ((IPEndPoint) listener.LocalEndpoint).Port);
-            listener.Stop();
+            url.SetValue(settings, "http://127.0.0.1:" + Client.FreePort());
             try
             {
                 for (var i = 0; i < 10; i++)
                     Register();
-                var clock = System.Diagnostics.Stopwatch.StartNew();
-                Client.RunUntil(() => clock.Elapsed > TimeSpan.FromSeconds(1));
+                Client.AwaitUnshownAnswer();
                 Assert.Equal(10, Lines("command_bulk.etgd") + Lines("command_bulk_temp.etgd"));
             }
             finally
