@@ -62,7 +62,7 @@ namespace JaltaBex.Shared.Bl
 		private void InitHills()
 		{
 			Hill prev = null;
-			var islands = new List<Hill>();
+			var hills = new List<Hill>();
 			foreach (var staticDataHill in _staticData.Hills)
 			{
 				var hillData = _data.Hills.FirstOrDefault(x => x.Id == staticDataHill.Id);
@@ -74,14 +74,14 @@ namespace JaltaBex.Shared.Bl
 					_data.Hills.Add(hillData);
 				}
 				// Each hill is linked to the one before it, in static-data order.
-				var island = new Hill(staticDataHill, hillData, prev, this, _staticStorage, _commandRegistrator, _timeReader);
+				var hill = new Hill(staticDataHill, hillData, prev, this, _staticStorage, _commandRegistrator, _timeReader);
 				// Only slots present at construction are subscribed; progress is recomputed on
 				// each slot change.
-				island.Slots.ToList().ForEach(x => x.OnChange += OnAnySlotChange);
-				islands.Add(island);
-				prev = island;
+				hill.Slots.ToList().ForEach(x => x.OnChange += OnAnySlotChange);
+				hills.Add(hill);
+				prev = hill;
 			}
-			Hills = islands.AsReadOnly();
+			Hills = hills.AsReadOnly();
 		}
 
 		private void OnAnySlotChange(object sender, EventArgs eventArgs)

@@ -112,15 +112,15 @@ namespace JaltaBex.Shared.Bl
                 return 1;
             }
 
-            DateTime getMyActionEndTime = StartTime.AddSeconds(Duration);
-            DateTime getOtherActionEndTime = other.StartTime.AddSeconds(other.Duration);
+            DateTime endTime = StartTime.AddSeconds(Duration);
+            DateTime otherEndTime = other.StartTime.AddSeconds(other.Duration);
 
-            if (getMyActionEndTime == getOtherActionEndTime)
+            if (endTime == otherEndTime)
             {
                 return 0;
             }
 
-            if (getMyActionEndTime < getOtherActionEndTime)
+            if (endTime < otherEndTime)
             {
                 return -1;
             }

@@ -30,10 +30,10 @@ namespace JaltaBex.Shared.Bl
             // Names are taken relative to the source folder's parent, so the folder's own name
             // leads every entry; unpacking recreates it under the output directory.
             byte[] bytes = PackFilesToByteArray(GetDirectoryFiles(new DirectoryInfo(sourceDirectory)), Directory.GetParent(sourceDirectory).FullName);
-            string getOutputDir = Path.GetDirectoryName(outputFile);
-            if (!string.IsNullOrEmpty(getOutputDir) && !Directory.Exists(getOutputDir))
+            string outputDir = Path.GetDirectoryName(outputFile);
+            if (!string.IsNullOrEmpty(outputDir) && !Directory.Exists(outputDir))
             {
-                Directory.CreateDirectory(getOutputDir);
+                Directory.CreateDirectory(outputDir);
             }
 
             File.WriteAllBytes(outputFile, bytes);
@@ -51,8 +51,8 @@ namespace JaltaBex.Shared.Bl
                         // Path separators become '`' so the stored name does not depend on the
                         // platform separator. For example, "data\\a.txt" is stored as
                         // "data`a.txt".
-                        string getName = file.FullName.Substring(rootDirectory.TrimEnd(Path.DirectorySeparatorChar).Length + 1).Replace(Path.DirectorySeparatorChar, '`');
-                        byte[] nameBytes = Encoding.ASCII.GetBytes(getName);
+                        string name = file.FullName.Substring(rootDirectory.TrimEnd(Path.DirectorySeparatorChar).Length + 1).Replace(Path.DirectorySeparatorChar, '`');
+                        byte[] nameBytes = Encoding.ASCII.GetBytes(name);
                         writer.Write(nameBytes.Length);
                         writer.Write(nameBytes);
                         writer.Write((int) file.Length);
@@ -124,26 +124,26 @@ namespace JaltaBex.Shared.Bl
                     {
                         int nameLenght = reader.ReadInt32();
                         byte[] nameBytes = reader.ReadBytes(nameLenght);
-                        string getSubPath = Encoding.ASCII.GetString(nameBytes).Replace('`', Path.DirectorySeparatorChar);
+                        string subPath = Encoding.ASCII.GetString(nameBytes).Replace('`', Path.DirectorySeparatorChar);
 
                         int fileLenght = reader.ReadInt32();
                         // A truncated bundle yields a shorter array rather than an error, and the
                         // next ReadInt32 then fails at end of stream.
-                        byte[] minedBytesFile = reader.ReadBytes(fileLenght);
+                        byte[] fileBytes = reader.ReadBytes(fileLenght);
                         // Resolving ".." segments before the prefix test keeps every entry inside
                         // the output directory.
-                        string getFilePath = Path.GetFullPath(Path.Combine(outputRoot, getSubPath));
-                        if (!getFilePath.StartsWith(outputRoot, StringComparison.OrdinalIgnoreCase))
+                        string filePath = Path.GetFullPath(Path.Combine(outputRoot, subPath));
+                        if (!filePath.StartsWith(outputRoot, StringComparison.OrdinalIgnoreCase))
                         {
-                            throw new InvalidDataException("Entry " + getSubPath + " is outside of the output directory");
+                            throw new InvalidDataException("Entry " + subPath + " is outside of the output directory");
                         }
-                        string getDirectoryPath = Path.GetDirectoryName(getFilePath);
-                        if (!Directory.Exists(getDirectoryPath))
+                        string directoryPath = Path.GetDirectoryName(filePath);
+                        if (!Directory.Exists(directoryPath))
                         {
-                            Directory.CreateDirectory(getDirectoryPath);
+                            Directory.CreateDirectory(directoryPath);
                         }
 
-                        File.WriteAllBytes(getFilePath, minedBytesFile);
+                        File.WriteAllBytes(filePath, fileBytes);
                     }
                 }
             }

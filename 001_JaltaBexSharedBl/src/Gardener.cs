@@ -48,7 +48,7 @@ namespace JaltaBex.Shared.Bl
         private void InitGardens(Dto.Entity.Player dtoPlayer)
         {
             Garden previusGarden = null;
-            var garden = new List<Garden>();
+            var gardens = new List<Garden>();
             // Static data sets both the order and the set of gardens; stored gardens with no
             // static entry get no wrapper.
             foreach (var staticGarden in _staticStorage.StaticData.Gardens)
@@ -60,10 +60,10 @@ namespace JaltaBex.Shared.Bl
                     dtoPlayer.Gardens.Add(dtoGarden);
                 }
                 Garden currentGarden = new Garden(dtoGarden, _staticStorage, previusGarden, _timeReader, _commandRegistrator);
-                garden.Add(currentGarden);
+                gardens.Add(currentGarden);
                 previusGarden = currentGarden;
             }
-            Gardens = garden.AsReadOnly();
+            Gardens = gardens.AsReadOnly();
         }
 
         /// <summary>

@@ -23,10 +23,10 @@ namespace JaltaBex.Shared.Bl
             Target = target;
         }
 
-        internal static ObjectLevel CreateInstance(SL.ObjectLevel requestedLevel, ILevel _target)
+        internal static ObjectLevel CreateInstance(SL.ObjectLevel requestedLevel, ILevel target)
         {
             if (requestedLevel is SL.Match3Level)
-                return new Match3Level(requestedLevel, _target);
+                return new Match3Level(requestedLevel, target);
 
             throw new NotSupportedException($"type of requestedlevel {requestedLevel.GetType()} is not supported");
         }
