@@ -35,12 +35,12 @@ namespace JaltaBex.Shared.Bl.Characters
         {
             // Price is drawn in [MinAmount, Amount) and truncated, so the top amount itself is
             // never charged.
-            var amount = Extensions.RandomExtension.Rng.NextDouble(_settings.FeedPrice.MinAmount, ((StaticData.AmountObject) _settings.FeedPrice).Amount);
+            var amount = Extensions.RandomExtension.Rng.NextDouble(_settings.FeedPrice.MinAmount, _settings.FeedPrice.Amount);
 
             return Dto.Entity.PricePack.Create(new Dto.Entity.AmountObject
             {
                 Amount = (int) amount,
-                ObjectId = ((StaticData.AmountObject) _settings.FeedPrice).ObjectId
+                ObjectId = _settings.FeedPrice.ObjectId
             });
         }
 
@@ -159,9 +159,7 @@ namespace JaltaBex.Shared.Bl.Characters
             var n = PrecalculateChancesCount - length;
             
             
-            var generateBonuses = CalculateChances(chance, n);
-
-            foreach (var val in generateBonuses)
+            foreach (var val in CalculateChances(chance, n))
             {
                 chances.Add(val);
             }

@@ -32,12 +32,10 @@ namespace JaltaBex.Shared.Bl.Extensions
             if (objectPack == null)
                 return true;
 
-            var isEmpty = !objectPack.Resources.Protect().Any(x => x.Amount > 0) &&
-                          !objectPack.Boosters.Protect().Any(x => x.Amount > 0) &&
-                          !objectPack.Packs.Protect().Any(x => x.Amount > 0) &&
-                          !objectPack.Cards.Protect().Any(x => x.Amount > 0);
-
-            return isEmpty;
+            return !objectPack.Resources.Protect().Any(x => x.Amount > 0) &&
+                   !objectPack.Boosters.Protect().Any(x => x.Amount > 0) &&
+                   !objectPack.Packs.Protect().Any(x => x.Amount > 0) &&
+                   !objectPack.Cards.Protect().Any(x => x.Amount > 0);
         }
 
         /// <summary>

@@ -13,9 +13,7 @@ namespace JaltaBex.Shared.Bl.Extensions
             if (pricePack == null)
                 return true;
 
-            var isEmpty = !pricePack.Resources.Protect().Any(x => x.Amount > 0);
-
-            return isEmpty;
+            return !pricePack.Resources.Protect().Any(x => x.Amount > 0);
         }
 
         /// <summary>
