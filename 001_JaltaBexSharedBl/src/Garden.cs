@@ -80,9 +80,7 @@ namespace JaltaBex.Shared.Bl
                 // With every slot empty there is nothing to water, so MaxValue is returned as
                 // "never".
                 var result = DateTime.MaxValue;
-                // Phase 0 is compared numerically here, while the neighbouring checks use the
-                // named Empty phase.
-                if (_data.GardenSlots.Any(x => x.Phase != 0))
+                if (_data.GardenSlots.Any(x => x.Phase != GardenSlotPhases.Empty))
                     result = _data.LastWateringTime.AddSeconds(WateringPeriod);
                 return result;
             }
