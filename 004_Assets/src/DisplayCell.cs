@@ -165,7 +165,7 @@ public class DisplayCell : DisplayObject {
 
             // Only the dominant axis survives: the smaller component is zeroed, the larger divided
             // to ±1. Example: drag (5, -2) gives direction (1, 0), the cell to the right.
-            float maxDistance = (float)Math.Max(Math.Abs(direction.x), Math.Abs(direction.y));
+            float maxDistance = Math.Max(Math.Abs(direction.x), Math.Abs(direction.y));
             direction.x = Math.Abs(direction.x) < maxDistance ? 0f : direction.x;
             direction.y = Math.Abs(direction.y) < maxDistance ? 0f : direction.y;
 

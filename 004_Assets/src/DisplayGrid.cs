@@ -222,18 +222,18 @@ public class DisplayGrid : DisplayObject
         float xWindowSize = Catalogue.FIELD_SIZE_X * wPixScreen + 0.5f;
 
         float cellSize;
-        float nDefaultCell = (float) width / xWindowSize;
+        float nDefaultCell = width / xWindowSize;
         float ratio = 0.5625f;
         float requestHeight = height * ratio;
         float borderHeight = 0.2f;
-        float nCell = (float) width / requestHeight;
+        float nCell = width / requestHeight;
 
         // The board is centred, with the origin at the first cell's centre. The x extent therefore
         // counts sizeX-1 gaps between cell centres.
         xWindowSize = (level.sizeX - 1) * nDefaultCell;
-        cellSize = (float) level.sizeY * nDefaultCell;
+        cellSize = level.sizeY * nDefaultCell;
         transform.localPosition = new Vector3(0, 0, transform.localPosition.z);
-        var cellsContainerPosition = new Vector3((float) -xWindowSize / 2, (float) cellSize / 2,
+        var cellsContainerPosition = new Vector3(-xWindowSize / 2, cellSize / 2,
             cellsContainer.transform.localPosition.z);
         Vector3 cellContainerScale = new Vector3(nDefaultCell, nDefaultCell, 1.0f);
         cellsContainer.transform.localPosition = cellsContainerPosition;

@@ -67,7 +67,7 @@ public class GardenController : MonoBehaviour
     {
         AssetsLoader.LoadAsset("gardens", _blGarden.Id, prefab =>
         {
-            var go = Instantiate(prefab, _gardenContainer, false) as GameObject;
+            var go = Instantiate(prefab, _gardenContainer, false);
             _gardenSlots = go.GetComponent<GardenSlots>();
             
             _gardenScrollRect.content = _gardenSlots.GetComponent<RectTransform>();

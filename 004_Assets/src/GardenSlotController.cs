@@ -145,7 +145,7 @@ public class GardenSlotController : MonoBehaviour, IPointerClickHandler
                 {
                     if (prefab != null)
                     {
-                        _flowerGo = Instantiate(prefab, _flowerContainer, false) as GameObject;
+                        _flowerGo = Instantiate(prefab, _flowerContainer, false);
                         SetNeedWatering(true);
                     }
                 });
@@ -155,7 +155,7 @@ public class GardenSlotController : MonoBehaviour, IPointerClickHandler
                 AssetsLoader.LoadAsset("gardens", _blSlot.PlotId, prefab =>
                 {
                     if (prefab != null)
-                        _flowerGo = Instantiate(prefab, _flowerContainer, false) as GameObject;
+                        _flowerGo = Instantiate(prefab, _flowerContainer, false);
                 });
                 break;
 
@@ -184,6 +184,6 @@ public class GardenSlotController : MonoBehaviour, IPointerClickHandler
         if (prefab == null)
             return null;
 
-        return Instantiate(prefab, _flowerContainer, false) as GameObject;
+        return Instantiate(prefab, _flowerContainer, false);
     }
 }

@@ -89,7 +89,7 @@ public class LocalController : MonoBehaviour
         if (request != null)
         {
             yield return StartCoroutine(request);
-            TAsset spritePrefab = (TAsset)request.GetAsset<TAsset>();
+            TAsset spritePrefab = request.GetAsset<TAsset>();
             if (spritePrefab != null)
             {
                 handlers.SuccessHandler(spritePrefab);

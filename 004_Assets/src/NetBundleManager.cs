@@ -416,7 +416,7 @@ public class NetBundleManager
 			float currentFilesSize = _currentFilesSize + (_currentFileSize * progress);
 			if (currentFilesSize < _totalFilesSize)
 			{
-				progressNormalized = currentFilesSize / (float)_totalFilesSize;
+				progressNormalized = currentFilesSize / _totalFilesSize;
 			}
 			_progressHandler(progressNormalized, info);
 		}

@@ -215,7 +215,7 @@ public class NetManager
 
         // -1000 in the log only marks a missing body, so it is not mistaken for a real operation
         // state.
-        Debug.Log($"GetEntryPointCompleteHandler error:{ans.IsError}; status:{ans.StatusCode}; data:{ans.ResponseData}; state:{(ans.ResponseData != null ? (int)ans.ResponseData.OperationState : (int)-1000)}");
+        Debug.Log($"GetEntryPointCompleteHandler error:{ans.IsError}; status:{ans.StatusCode}; data:{ans.ResponseData}; state:{(ans.ResponseData != null ? (int)ans.ResponseData.OperationState : -1000)}");
 
         if (!ans.IsError && (int)ans.StatusCode == 200 && ans.ResponseData != null &&
             ans.ResponseData.OperationState == EntryPointOperationState.Done)

@@ -22,7 +22,7 @@ public class SpriteLoader
     public static void Init()
     {
         _bundleManager = GameManager.Instance.localManager.localBundleManager;
-        _defaultSprite = Resources.Load<Sprite>("preloader_image") as Sprite;
+        _defaultSprite = Resources.Load<Sprite>("preloader_image");
         _inited = true;
     }
 

@@ -49,7 +49,7 @@ public class TreeClanStageController : MonoBehaviour
         {
             Destroy(_stageInstance);
         }
-        _stageInstance = Object.Instantiate(stagePrefab, transform, false) as GameObject;
+        _stageInstance = Object.Instantiate(stagePrefab, transform, false);
         Debug.Log("LevelStageSuccessHandler: " + _stageInstance);
 
         // The stage is already instantiated, so the bundles it came from are released from memory.

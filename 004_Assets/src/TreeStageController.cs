@@ -50,7 +50,7 @@ public class TreeStageController : MonoBehaviour
         {
             Destroy(_stageInstance);
         }
-        _stageInstance = Object.Instantiate(stagePrefab, transform, false) as GameObject;
+        _stageInstance = Object.Instantiate(stagePrefab, transform, false);
         Debug.Log("LevelStageSuccessHandler: " + _stageInstance);
 
         // The loaded bundles are released once the prefab is instantiated. Clearing the list

@@ -114,12 +114,11 @@ public class WindowARController : AnimWindowController
             GameManager.Instance.playerBl.Steward.Spend(_pricePack);
         }
 
-        // ResponseData must be an AgumentRealityResponse, or the cast throws.
-        GameManager.Instance.AugmentManager.Reward = ((AgumentRealityResponse) response.ResponseData).Reward;
-        GameManager.Instance.AugmentManager.ArCharacterId = ((AgumentRealityResponse) response.ResponseData).Character;
+        GameManager.Instance.AugmentManager.Reward = response.ResponseData.Reward;
+        GameManager.Instance.AugmentManager.ArCharacterId = response.ResponseData.Character;
 
         // The next free-try time is stored before leaving the scene.
-        _augmentManager.AugumentFreeTryTime = ((AgumentRealityResponse) response.ResponseData).TimeToFreeTry;
+        _augmentManager.AugumentFreeTryTime = response.ResponseData.TimeToFreeTry;
         GoToArScene();
     }
 

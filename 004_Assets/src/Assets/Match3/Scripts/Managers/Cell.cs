@@ -857,7 +857,7 @@ namespace Assets.Match3.Scripts.Managers
 
             if (nextActor != null) {
                 // The sentinels are compared by reference and turned back into null before use.
-                var nextActor = (object)this.nextActor == (object)NULL_ACTOR ? null : this.nextActor;
+                var nextActor = this.nextActor == NULL_ACTOR ? null : this.nextActor;
                 if (instant) {
                     setNewActor(nextActor);
                 }
@@ -868,7 +868,7 @@ namespace Assets.Match3.Scripts.Managers
             }
  
             if (nextItem != null) {
-                var nextItem = (object)this.nextItem == (object)NULL_ITEM ? null : this.nextItem;
+                var nextItem = this.nextItem == NULL_ITEM ? null : this.nextItem;
                 if (instant) {
                     setNewItem(nextItem);
                 }
@@ -893,7 +893,7 @@ namespace Assets.Match3.Scripts.Managers
             set {
                 // The NULL sentinel is always written, even over a pending value, because it means
                 // "clear this slot".
-                if ((object)value == (object)NULL_ITEM) {
+                if (value == NULL_ITEM) {
                     _nextItem = value;
                     return;
                 }
@@ -917,7 +917,7 @@ namespace Assets.Match3.Scripts.Managers
                 return _nextActor;
             }
             set {
-                if ((object)value == (object)NULL_ACTOR) {
+                if (value == NULL_ACTOR) {
                     _nextActor = value;
                     return;
                 }
@@ -1317,11 +1317,11 @@ namespace Assets.Match3.Scripts.Managers
                     var lastItem = lastChild;
                     // A non-container piece at the end of the chain is detached before the bomb is
                     // placed. A container stays, and the bomb is nested inside it.
-                    if ((object)lastItem != (object)this && !lastItem.staticObject.isSubtype(GameSubtype.CONTAINER.INDEX)) {
+                    if (lastItem != this && !lastItem.staticObject.isSubtype(GameSubtype.CONTAINER.INDEX)) {
                         lastItem.parentItem.childItem = null;
                     }
                     lastItem = lastChild;
-                    if ((object)lastItem != (object)this) {
+                    if (lastItem != this) {
                         lastItem.childItem = new CellItem(gameLevel, this, targetData);
                         // The bomb goes into nextItem instead of straight into the child, so it
                         // only lands when updateNext runs.

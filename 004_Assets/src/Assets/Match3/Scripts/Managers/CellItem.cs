@@ -16,7 +16,7 @@ namespace Assets.Match3.Scripts.Managers
         public bool spawned;
 
         public CellItem(Level level, Cell cell, CellItemData data)
-            : base(level, cell, (GameItemData)data)
+            : base(level, cell, data)
         {
             // Resets the spawned flag and any child before the data is read.
             clear();

@@ -27,7 +27,7 @@ namespace Assets.Match3.Scripts.Managers
         private bool _autoPosition = true;
 
         public CollectableItem(Level level, Cell cell, Assets.Match3.Scripts.DataManagers.CollectableData data)
-            : base(level, cell, (GameItemData)data)
+            : base(level, cell, data)
         {
             clear();
             if (data == null)

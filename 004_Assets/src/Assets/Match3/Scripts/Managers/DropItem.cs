@@ -17,7 +17,7 @@ namespace Assets.Match3.Scripts.Managers
         protected bool rendered;
 
         public DropItem(Level level, DropItemData data)
-            : base(level, null, (GameItemData)data, false)
+            : base(level, null, data, false)
         {
             if (data == null)
             {

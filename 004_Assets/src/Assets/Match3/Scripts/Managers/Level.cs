@@ -2423,7 +2423,7 @@ namespace Assets.Match3.Scripts.Managers
 
       // With weights 3 and 1, chance in [0,4) picks the first below 3. A value equal to the sum
       // leaves the last item selected.
-      chance = UnityEngine.Random.Range(0f, (float)townSum);
+      chance = UnityEngine.Random.Range(0f, townSum);
       chanceTemp = 0;
       foreach (var drop in cleanList)
       {

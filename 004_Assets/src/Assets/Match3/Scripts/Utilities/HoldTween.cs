@@ -191,7 +191,7 @@ class HoldTween
 				{
 					Vector3[] path = new Vector3[] {
 						displayObject.transform.localPosition,
-						new Vector3((float)bezier.x, (float)bezier.y, pos.z),
+						new Vector3(bezier.x, bezier.y, pos.z),
 						pos
 					};
 					// Three points: current spot, bezier control at the target z, target;
@@ -208,7 +208,7 @@ class HoldTween
                 {
 					Vector3[] path = new Vector3[] {
 						displayObject.transform.localPosition,
-						new Vector3((float)bezier.x, (float)bezier.y, pos.z),
+						new Vector3(bezier.x, bezier.y, pos.z),
 						pos
 					};
 					tweener = displayObject.transform.DOLocalPath(path, (float)time, PathType.CatmullRom, PathMode.Ignore, 2);

@@ -572,7 +572,7 @@ namespace Assets.Match3.Scripts.Utilities
             transit(
                 true,
                 displayObject,
-                posX: (double)position.x,
+                posX: position.x,
                 posY: (double)-position.y * 1f,
                 completeHandler: completeHandler,
                 startHandler: startHandler,
@@ -591,7 +591,7 @@ namespace Assets.Match3.Scripts.Utilities
 			transit(
 				true,
                 displayObject,
-                posX: (double)position.x,
+                posX: position.x,
                 posY: (double)-position.y * 1f,
                 completeHandler: completeHandler,
                 startHandler: startHandler,
