@@ -223,7 +223,7 @@ public class DisplayGrid : DisplayObject
 
         float cellSize;
         float nDefaultCell = width / xWindowSize;
-        float ratio = 0.5625f;
+        float ratio = Catalogue.DEFAULT_RATIO;
         float requestHeight = height * ratio;
         float borderHeight = 0.2f;
         float nCell = width / requestHeight;
@@ -335,8 +335,8 @@ public class DisplayGrid : DisplayObject
 
             // The sprite is placed at x = 100 * (posX + 1.5). In y it is flipped, because texture
             // rows grow upward while grid rows grow downward.
-            fieldStroke.SetPixels((int) (100 * (posX + 0.5f)),
-                (int) (100 * (level.sizeY - posY + 1)),
+            fieldStroke.SetPixels((int) (RESOLUTION * (posX + 0.5f)),
+                (int) (RESOLUTION * (level.sizeY - posY + 1)),
                 (int) sprite.textureRect.width,
                 (int) sprite.textureRect.height,
                 newSpriteTexture);
@@ -395,7 +395,7 @@ public class DisplayGrid : DisplayObject
     /// </summary>
     public Vector3 getCellPos(Point position, float z)
     {
-        var cellPosition = new Vector3(position.x * 1, -position.y * 1, 0);
+        var cellPosition = new Vector3(position.x * Catalogue.ITEM_SIZE_X, -position.y * Catalogue.ITEM_SIZE_Y, 0);
         cellPosition = _cellsContainer.transform.TransformPoint(cellPosition);
         cellPosition.z = z;
 
@@ -408,7 +408,7 @@ public class DisplayGrid : DisplayObject
     public Point getCellCoords(Vector3 position)
     {
         position = _cellsContainer.transform.InverseTransformPoint(position);
-        return new Point(position.x / 1, -position.y / 1).round();
+        return new Point(position.x / Catalogue.ITEM_SIZE_X, -position.y / Catalogue.ITEM_SIZE_Y).round();
     }
 
 

@@ -217,7 +217,7 @@ public class NetManager
         // state.
         Debug.Log($"GetEntryPointCompleteHandler error:{ans.IsError}; status:{ans.StatusCode}; data:{ans.ResponseData}; state:{(ans.ResponseData != null ? (int)ans.ResponseData.OperationState : -1000)}");
 
-        if (!ans.IsError && (int)ans.StatusCode == 200 && ans.ResponseData != null &&
+        if (!ans.IsError && ans.StatusCode == System.Net.HttpStatusCode.OK && ans.ResponseData != null &&
             ans.ResponseData.OperationState == EntryPointOperationState.Done)
         {
             handlers.SuccessHandler(ans);
@@ -1234,7 +1234,7 @@ public class NetManager
         {
             ans = false;
         }
-        else if ((int)netResponse.StatusCode != 200)
+        else if (netResponse.StatusCode != System.Net.HttpStatusCode.OK)
         {
             ans = false;
         }

@@ -42,7 +42,7 @@ namespace Math3Bridge.DataManagers {
         }
 
         public bool transparent {
-            get { return staticObject.isSubtype(30); }
+            get { return staticObject.isSubtype(ItemSubtype.ITEM_TRANSPARENT); }
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Assets.Match3.Scripts.DataManagers;
+using Assets.Match3.Scripts.StaticData;
 
 namespace Math3Bridge.DataManagers {
     [Serializable]
@@ -36,7 +37,7 @@ namespace Math3Bridge.DataManagers {
             }
 
             foreach (var cell in cells) {
-                if (cell.isSubtype(32)) {
+                if (cell.isSubtype(ItemSubtype.ITEM_RANDOM)) {
                     temp[posAdditional] = cell;
                     posAdditional--;
                 } else {

@@ -33,8 +33,8 @@ namespace Assets.Match3.Scripts.Graphic
 		public const string ANCHOR_SETTINGS = "ANCHOR_SETTINGS";
 		public const string ANCHOR_CELL = "ANCHOR_CELL";
 		private const int DEFAULT_STEP_NUMBER = -1;
-		private int _tutorialStepNumber = -1;
-		private int _levelStep = -1;
+		private int _tutorialStepNumber = DEFAULT_STEP_NUMBER;
+		private int _levelStep = DEFAULT_STEP_NUMBER;
 		public GameObject targetItemPrefab;
 		public GameObject targetsContainer;
 		public LevelTasksContainer levelStartPanelTasks;
@@ -501,9 +501,9 @@ namespace Assets.Match3.Scripts.Graphic
 		{
 			get
 			{
-				// Item 500 is the shovel item queried from the shared item store.
+				// The shovel item is queried from the shared item store.
 				GameItemData itemData = new GameItemData();
-				itemData.id = 500;
+				itemData.id = Catalogue.SHOVEL_ID;
 				return Match3GameSingleton.itemsController.getItemsAmount( itemData );
 			}
 		}
@@ -539,7 +539,7 @@ namespace Assets.Match3.Scripts.Graphic
 				else 
 				{
 					TargetItemData targetData = new TargetItemData();
-					targetData.id = 500;
+					targetData.id = Catalogue.SHOVEL_ID;
 					targetData.amount = 5;
 					_shovelInUse = false;
 					Match3GameSingleton.itemsController.addItem(targetData, itemsChangeHandler, itemsChangeErrorHandler);

@@ -1,6 +1,7 @@
 using Assets.Match3.Scripts.Constants;
 using Assets.Match3.Scripts.Events;
 using Assets.Match3.Scripts.Managers;
+using Assets.Match3.Scripts.StaticData;
 using Assets.Match3.Scripts.Utilities;
 using UnityEngine;
 using UnityEngine.Events;
@@ -139,8 +140,8 @@ namespace Assets.Match3.Scripts.Graphic
 			onComplete.AddListener( complete );
 			UnityEvent onStart = new UnityEvent();
 			onStart.AddListener( show );
-			// Subtype 50 pieces use the collectable path instead of the plain move.
-			if( item.staticObject.isSubtype( 50 ) )
+			// Free collectable actors use the collectable path instead of the plain move.
+			if( item.staticObject.isSubtype( ItemSubtype.COLLECTABLE_FREE_ACTOR ) )
 			{
 				Transition.moveToTargetCollectable
 				( 

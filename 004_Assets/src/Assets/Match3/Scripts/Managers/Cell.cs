@@ -761,14 +761,14 @@ namespace Assets.Match3.Scripts.Managers
                     gameLevel.addMoved(this);
                 }
                 
-                // A multi-level piece just loses a level, and result 0 selects the plain hit
+                // A multi-level piece just loses a level, and the result selects the plain hit
                 // animation.
                 if (childItem.level > 1) {
                     if (!test) {
                         childItem.level--;
                     }
                     
-                    result = 0;
+                    result = EffectType.CRACK.INDEX;
                 }
                 else {
                     if (!test) {
@@ -837,7 +837,7 @@ namespace Assets.Match3.Scripts.Managers
                     if (!test) {
                         actor.level--;
                     }
-                    result = 0;
+                    result = EffectType.CRACK.INDEX;
                 }
                 else {
                     if (complete(actor, test)) {

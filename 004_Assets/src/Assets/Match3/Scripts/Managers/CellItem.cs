@@ -34,9 +34,9 @@ namespace Assets.Match3.Scripts.Managers
 
             if (data.child != null)
             {
-                // Subtype 32 children are not built from data: a random item is taken from the
+                // Random-item children are not built from data: a random item is taken from the
                 // level for this cell instead, and marked spawned.
-                if (StaticSingleton.instance.getObject(data.child.id).isSubtype(32))
+                if (StaticSingleton.instance.getObject(data.child.id).isSubtype(ItemSubtype.ITEM_RANDOM))
                 {
                     childItem = gameLevel.getRandomItem(this.cell);
                     
@@ -114,7 +114,7 @@ namespace Assets.Match3.Scripts.Managers
 
                 while (child != null)
                 {
-                    if (child.staticObject.isSubtype(30))
+                    if (child.staticObject.isSubtype(ItemSubtype.ITEM_TRANSPARENT))
                     {
                         child = child.childItem;
                     }
@@ -194,7 +194,7 @@ namespace Assets.Match3.Scripts.Managers
                 {
                     return true;
                 }
-                else if (child.staticObject.isSubtype(30) || child.staticObject.type == 3)
+                else if (child.staticObject.isSubtype(ItemSubtype.ITEM_TRANSPARENT) || child.staticObject.type == ObjectType.CELL)
                 {
                     child = child.childItem;
                 }

@@ -1390,7 +1390,7 @@ namespace Assets.Match3.Scripts.Managers
         var spawnCells = new List<Cell>();
         foreach (var cell in cells)
         {
-          if (cell.spawn && cell.actor.staticObject.direction!=0)
+          if (cell.spawn && cell.actor.staticObject.direction!=DirectionType.NONE)
           {
             spawnCells.Add(cell);
           }
@@ -2144,8 +2144,8 @@ namespace Assets.Match3.Scripts.Managers
     private void updateHintTimer()
     {
       removeHintTimer();
-      _hintTimer = Timers.addTimer(new EndlessTimer(5, showHint), this);
-      _idleTimer = Timers.addTimer(new EndlessTimer(3, showIdleEffect), this);
+      _hintTimer = Timers.addTimer(new EndlessTimer(Catalogue.HINT_TIME, showHint), this);
+      _idleTimer = Timers.addTimer(new EndlessTimer(Catalogue.IDLE_TIME, showIdleEffect), this);
     }
 
     private void removeHintTimer()
@@ -2244,7 +2244,7 @@ namespace Assets.Match3.Scripts.Managers
       {
         _shovelInProcess = true;
         var shovelIt = new CellItemData();
-        shovelIt.id = 500;
+        shovelIt.id = Catalogue.SHOVEL_ID;
         shovelIt.level = 1;
         var cellItem = new CellItem(this, cell, shovelIt);
         icon = cellItem.getRenderer(cell.renderer);

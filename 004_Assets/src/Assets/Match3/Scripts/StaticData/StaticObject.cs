@@ -238,31 +238,31 @@ namespace Assets.Match3.Scripts.StaticData
                     {
                         // Codes give (x, y) steps: 1 up (0,-1), 2 right, 3 down (0,1), 4 left; 10
                         // to 13 are the diagonals and 0 means no move.
-                        case 0:
+                        case DirectionType.NONE:
                             _directionPoint = new Point(0, 0);
                             break;
-                        case 3:
+                        case DirectionType.BOTTOM:
                             _directionPoint = new Point(0, 1);
                             break;
-                        case 13:
+                        case DirectionType.BOTTOM_LEFT:
                             _directionPoint = new Point(-1, 1);
                             break;
-                        case 12:
+                        case DirectionType.BOTTOM_RIGHT:
                             _directionPoint = new Point(1, 1);
                             break;
-                        case 1:
+                        case DirectionType.TOP:
                             _directionPoint = new Point(0, -1);
                             break;
-                        case 11:
+                        case DirectionType.TOP_LEFT:
                             _directionPoint = new Point(-1, -1);
                             break;
-                        case 10:
+                        case DirectionType.TOP_RIGHT:
                             _directionPoint = new Point(1, -1);
                             break;
-                        case 4:
+                        case DirectionType.LEFT:
                             _directionPoint = new Point(-1, 0);
                             break;
-                        case 2:
+                        case DirectionType.RIGHT:
                             _directionPoint = new Point(1, 0);
                             break;
                     }

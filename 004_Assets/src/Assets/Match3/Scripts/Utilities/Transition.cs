@@ -257,7 +257,7 @@ namespace Assets.Match3.Scripts.Utilities
                 completeHandler: completeHandler,
                 startHandler: startHandler,
                 time: POPUP_TIME,
-                delay: 0,
+                delay: POPUP_DELAY,
                 queue: false,
                 @global: true,
                 effect: effect
@@ -399,7 +399,7 @@ namespace Assets.Match3.Scripts.Utilities
                 posX: posX,
                 posY: posY,
                 time: COLLECT_LINE_TIME,
-                delay: 0,
+                delay: COLLECT_LINE_DELAY,
                 parameter: new AParameter<bool>("CollectLine", true),
                 effect: effect
             );
@@ -654,8 +654,8 @@ namespace Assets.Match3.Scripts.Utilities
                 displayObject,
                 completeHandler: completeHandler,
                 startHandler: startHandler,
-                time: 1f,
-                delay: 0,
+                time: EXPLODE_TIME,
+                delay: EXPLODE_DELAY,
                 parameter: new AParameter("Explode"),
                 effect: effect);
         }
@@ -878,8 +878,8 @@ namespace Assets.Match3.Scripts.Utilities
             var completeEvent = new UnityEvent();
             completeEvent.AddListener(completeAction);
 
-            posX *= 1;
-            posY *= 1;
+            posX *= Catalogue.ITEM_SIZE_X;
+            posY *= Catalogue.ITEM_SIZE_Y;
             
             var start = new Point(displayObject.transform.localPosition.x, displayObject.transform.localPosition.y);
             // The control point sits halfway between start and target and is then shifted sideways

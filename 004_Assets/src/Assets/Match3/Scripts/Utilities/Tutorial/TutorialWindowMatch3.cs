@@ -98,8 +98,8 @@ namespace Assets.Match3.Scripts.Utilities.Tutorial
             result.x /= scale.x;
             result.y /= scale.y;
 
-            result.x /= 1f;
-            result.y /= 1f;
+            result.x /= Catalogue.ITEM_SIZE_X;
+            result.y /= Catalogue.ITEM_SIZE_Y;
 
             result.x = Mathf.Floor(result.x + 0.5f);
             result.y = -Mathf.Floor(result.y + 0.5f);
