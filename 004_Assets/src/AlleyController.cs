@@ -78,25 +78,25 @@ public class AlleyController : MonoBehaviour
     public void ScrollToCurrentHill(Action callback)
     {
         int countHills = _alleyManager.Hills.Count;
-        int currentHillIndex = 1;
-        int progress = countHills - 1;
+        int currentHillProgress = 1;
+        int localIndex = countHills - 1;
         foreach (JaltaBex.Shared.Bl.Hill hillManager in _alleyManager.Hills)
         {
             if (_alleyManager.CurrentHill == hillManager)
             {
-                currentHillIndex = progress + 1;
+                currentHillProgress = localIndex + 1;
 
                 break;
             }
 
-            --progress;
+            --localIndex;
         }
 
         // The scroll takes 0.7 s per hill step. The upgrade window opens for the hill at the
         // target progress once the scroll completes.
-        scroller.GoToState(currentHillIndex, 0.7f, 0, _ =>
+        scroller.GoToState(currentHillProgress, 0.7f, 0, _ =>
                                                       {
-                                                          Hill hill = GetHillByProgress(currentHillIndex).HillController;
+                                                          Hill hill = GetHillByProgress(currentHillProgress).HillController;
                                                           WindowsStorage.ShowWindow<WindowUpgradeSlotController>().
                                                                          Init(hill, callback);
                                                       });

@@ -28,17 +28,17 @@ public class BoosterItemController : MonoBehaviour
     {
         // Clear runs before Destroy so no later tick reaches a null booster. The second Clear in
         // OnDestroy only removes an absent handler, which does nothing.
-        if (ElapsedTime <= 0)
+        if (RemainingSeconds <= 0)
         {
             Clear();
             Destroy(gameObject);
             return;
         }
 
-        var timeSpan = TimeSpan.FromSeconds(ElapsedTime);
+        var timeSpan = TimeSpan.FromSeconds(RemainingSeconds);
         TimeText.text = new DateTime(timeSpan.Ticks).ToString("mm\\:ss");
         ValueText.text = "+" + _booster.Value.ToStringMin();
-        ProgressLine.setPercValue(ElapsedTime / _booster.Duration);
+        ProgressLine.setPercValue(RemainingSeconds / _booster.Duration);
     }
 
     private void Clear()
@@ -47,14 +47,14 @@ public class BoosterItemController : MonoBehaviour
         _booster = null;
     }
 
-    private float TotalSeconds =>
+    private float ElapsedSeconds =>
         (Single) (GameManager.Instance.gameTimer.currentDateTime - _booster.Action.StartTime).TotalSeconds;
 
     /// <summary>
     /// This is the number of seconds left. Duration 600 started 150 s ago gives 450, and a bar of
     /// 0.75 when _booster.Duration is also 600.
     /// </summary>
-    private float ElapsedTime => _booster.Action.Duration - TotalSeconds;
+    private float RemainingSeconds => _booster.Action.Duration - ElapsedSeconds;
 
     private void OnDestroy()
     {

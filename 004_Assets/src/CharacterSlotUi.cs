@@ -61,8 +61,7 @@ public class CharacterSlotUi : MonoBehaviour
 
         GameTimerOnOnTick(GameManager.Instance.gameTimer.currentDateTime);
 
-        var emotions = GameManager.Instance.staticStorage.StaticData.Emotions;
-        foreach (var emotion in emotions)
+        foreach (var emotion in GameManager.Instance.staticStorage.StaticData.Emotions)
         {
             if (emotion.IsSubtypeOf(StaticSubtypes.Slot | StaticSubtypes.InteractiveEmotion))
             {

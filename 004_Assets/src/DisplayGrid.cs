@@ -221,7 +221,7 @@ public class DisplayGrid : DisplayObject
         float wPixScreen = height / 20;
         float xWindowSize = Catalogue.FIELD_SIZE_X * wPixScreen + 0.5f;
 
-        float cellSize;
+        float yWindowSize;
         float nDefaultCell = width / xWindowSize;
         float ratio = Catalogue.DEFAULT_RATIO;
         float requestHeight = height * ratio;
@@ -231,9 +231,9 @@ public class DisplayGrid : DisplayObject
         // The board is centred, with the origin at the first cell's centre. The x extent therefore
         // counts sizeX-1 gaps between cell centres.
         xWindowSize = (level.sizeX - 1) * nDefaultCell;
-        cellSize = level.sizeY * nDefaultCell;
+        yWindowSize = level.sizeY * nDefaultCell;
         transform.localPosition = new Vector3(0, 0, transform.localPosition.z);
-        var cellsContainerPosition = new Vector3(-xWindowSize / 2, cellSize / 2,
+        var cellsContainerPosition = new Vector3(-xWindowSize / 2, yWindowSize / 2,
             cellsContainer.transform.localPosition.z);
         Vector3 cellContainerScale = new Vector3(nDefaultCell, nDefaultCell, 1.0f);
         cellsContainer.transform.localPosition = cellsContainerPosition;
@@ -311,8 +311,7 @@ public class DisplayGrid : DisplayObject
         System.Func<int, int, bool> checkNext = (posX, posY) =>
         {
             var cell = level.getCell(posX, posY);
-            var ret = checkCell(cell);
-            return ret;
+            return checkCell(cell);
         };
 
         System.Action<Sprite, double, double> draw = (sprite, posX, posY) =>
@@ -326,7 +325,7 @@ public class DisplayGrid : DisplayObject
             posX += 1;
             posY += 1;
 
-            var newSpriteTexture = sprite.texture.GetPixels(
+            var spritePixels = sprite.texture.GetPixels(
                 (int) sprite.textureRect.x,
                 (int) sprite.textureRect.y,
                 (int) sprite.textureRect.width,
@@ -339,7 +338,7 @@ public class DisplayGrid : DisplayObject
                 (int) (RESOLUTION * (level.sizeY - posY + 1)),
                 (int) sprite.textureRect.width,
                 (int) sprite.textureRect.height,
-                newSpriteTexture);
+                spritePixels);
             return;
         };
 
@@ -347,13 +346,13 @@ public class DisplayGrid : DisplayObject
         // neighbours.
         System.Action<bool, int, int> drawStrokePiece = (checking, posX, posY) =>
         {
-            var fieldStroke = Catalogue.resourceHelper.getFieldStrokePiece(
+            var strokePiece = Catalogue.resourceHelper.getFieldStrokePiece(
                 checking,
                 checkNext(posX + 1, posY),
                 checkNext(posX + 1, posY + 1),
                 checkNext(posX, posY + 1));
 
-            draw(fieldStroke, posX, posY);
+            draw(strokePiece, posX, posY);
             return;
         };
 

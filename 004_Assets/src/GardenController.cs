@@ -104,9 +104,7 @@ public class GardenController : MonoBehaviour
 
     private void OnSlotClick(GardenSlotController gardenSlot)
     {
-        var phase = gardenSlot.Phase;
-
-        switch (phase)
+        switch (gardenSlot.Phase)
         {
             case GardenSlotPhases.Empty:
                 Plant(gardenSlot);
@@ -157,8 +155,8 @@ public class GardenController : MonoBehaviour
     private void Plant(GardenSlotController gardenSlot)
     {
         // Planting costs GrowPrice. Without enough resources the click silently does nothing.
-        PricePack planted = GameManager.Instance.staticStorage.StaticData.Gardener.GrowPrice.ToDto();
-        if (!GameManager.Instance.playerBl.Steward.EnoughtTo(planted))
+        PricePack growPrice = GameManager.Instance.staticStorage.StaticData.Gardener.GrowPrice.ToDto();
+        if (!GameManager.Instance.playerBl.Steward.EnoughtTo(growPrice))
             return;
 
         _blGardener.Plant(_blGarden, gardenSlot.Number);

@@ -32,12 +32,12 @@ public class HeaderPanelController : MonoBehaviour
 
     public void Match3BuyLivesClick()
     {
-        var alleyController = GlobalsController.Instance.Match3Controller;
+        var match3Controller = GlobalsController.Instance.Match3Controller;
         var playerBl = GameManager.Instance.playerBl;
         // The no-lives window opens only when lives are used up and no unlimited-life booster is
         // active; otherwise the click does nothing.
-        if (alleyController.Match3.Lives <= 0 && !playerBl.BoosterKeeper.HasUnlimitedMatch3LifeBooster) {
-            WindowsStorage.ShowWindow<WindowNoLivesMatch3Controller>(false).Init(alleyController, false);
+        if (match3Controller.Match3.Lives <= 0 && !playerBl.BoosterKeeper.HasUnlimitedMatch3LifeBooster) {
+            WindowsStorage.ShowWindow<WindowNoLivesMatch3Controller>(false).Init(match3Controller, false);
         }
     }
 

@@ -83,7 +83,7 @@ public class Hill : MonoBehaviour, IPointerClickHandler
     {
         var slot = _slots.FirstOrDefault(s => s.Number == number);
 
-        return slot != null ? slot.GetCloudTransform : null;
+        return slot != null ? slot.CloudTransform : null;
     }
 
     /// <summary>
@@ -156,8 +156,8 @@ public class Hill : MonoBehaviour, IPointerClickHandler
             // Loading is asynchronous. Clearing the previews again here keeps a single preview when
             // several loads finish out of order; the real slot stays hidden.
             _previewSlotContainer.ClearChildren();
-            var slotTform = Instantiate(slotPrefab, _previewSlotContainer, false);
-            slotTform.GetComponent<Slot>().ForceColorize();
+            var slotObject = Instantiate(slotPrefab, _previewSlotContainer, false);
+            slotObject.GetComponent<Slot>().ForceColorize();
         });
     }
 
@@ -279,8 +279,8 @@ public class Hill : MonoBehaviour, IPointerClickHandler
         // _slots grows only when the asset arrives, so it can lag behind _blHill.Slots.
         AssetsLoader.LoadAsset(path, option, slotPrefab =>
         {
-            var slotTform = Instantiate(slotPrefab, _transform, false);
-            var slot = slotTform.GetComponent<Slot>();
+            var slotObject = Instantiate(slotPrefab, _transform, false);
+            var slot = slotObject.GetComponent<Slot>();
             slot.Initialize(blSlot, isNew);
             // A view that an earlier load added for this number is replaced.
             var loaded = _slots.FirstOrDefault(s => s.Number == slotNumber);

@@ -99,10 +99,8 @@ public class HillCharacterMovementController: MonoBehaviour {
             _animator.Play("Walk");
 
             while (Time.time - startTime < moveTime) {
-                var deltaPosition = Vector3.Lerp(startPosition,
+                _transform.localPosition = Vector3.Lerp(startPosition,
                     targetPosition, (Time.time - startTime) / moveTime);
-
-                _transform.localPosition = deltaPosition;
                 yield return null;
             }
 

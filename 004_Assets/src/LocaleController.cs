@@ -6,7 +6,7 @@ using JaltaBex.Client;
 public class LocaleController : MonoBehaviour
 {
     public BaseWindowController WindowController;
-    private LocaleFormat _localeManager;
+    private LocaleFormat _localeFormat;
 
     public string Key = "No key";
 
@@ -36,8 +36,8 @@ public class LocaleController : MonoBehaviour
         // With a window set, Key is used as a format string over the window's manager object
         // instead of as a locale key.
         if (WindowController) {
-            _localeManager = new LocaleFormat(WindowController.ManagerObject);
-            result = string.Format(Key, _localeManager);
+            _localeFormat = new LocaleFormat(WindowController.ManagerObject);
+            result = string.Format(Key, _localeFormat);
         }
         else {
             result = LocaleManager.InstanceGetString(Key);

@@ -97,14 +97,14 @@ public class Match3LivesController : MonoBehaviour
     {
         if (_player.BoosterKeeper.HasUnlimitedMatch3LifeBooster)
         {
-            // ElapsedTime is Duration minus seconds since start. For example, a 3600 s booster
-            // started 600 s ago gives 3000 s, shown as "50:00".
-            var elapsedTime = TimeSpan.FromSeconds(ElapsedTime);
+            // RemainingSeconds is Duration minus seconds since start. For example, a 3600 s
+            // booster started 600 s ago gives 3000 s, shown as "50:00".
+            var remainingTime = TimeSpan.FromSeconds(RemainingSeconds);
 
-            Debug.Log("object:" + Math.Floor(elapsedTime.TotalMinutes));
+            Debug.Log("object:" + Math.Floor(remainingTime.TotalMinutes));
             // "#00" lets minutes go past 59, so 90 minutes shows "90:00".
             _timerText.text = string.Format("{0:#00}:{1:00}",
-                Math.Floor(elapsedTime.TotalMinutes), elapsedTime.Seconds);
+                Math.Floor(remainingTime.TotalMinutes), remainingTime.Seconds);
             return;
         }
 
@@ -115,7 +115,7 @@ public class Match3LivesController : MonoBehaviour
         _timerText.text = new DateTime(timeLeft.Ticks).ToString("mm\\:ss");
     }
 
-    private float TotalSeconds
+    private float ElapsedSeconds
     {
         get
         {
@@ -127,13 +127,13 @@ public class Match3LivesController : MonoBehaviour
         }
     }
 
-    private float ElapsedTime
+    private float RemainingSeconds
     {
         get
         {
             var match3LifeBooster = _player.BoosterKeeper.Select<Match3LifeBooster>().LastOrDefault();
             if (match3LifeBooster == null) return 0;
-            return match3LifeBooster.Action.Duration - TotalSeconds;
+            return match3LifeBooster.Action.Duration - ElapsedSeconds;
         }
     }
 

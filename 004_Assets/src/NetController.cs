@@ -91,8 +91,7 @@ public class NetController : MonoBehaviour
     IEnumerator GetBytesEnumerator<TData>(string url, Action<WebResponse, TData> completeHandler, Action<float> progressHandler, TData data)
     {
         UnityWebRequest unityWebRequest = new UnityWebRequest(url);
-        DownloadHandlerBuffer downloadHandlerBuffer = new DownloadHandlerBuffer();
-        unityWebRequest.downloadHandler = downloadHandlerBuffer;
+        unityWebRequest.downloadHandler = new DownloadHandlerBuffer();
         UnityWebRequestAsyncOperation unityWebRequestAsyncOperation = unityWebRequest.SendWebRequest();
         if (progressHandler != null)
         {
@@ -231,8 +230,7 @@ public class NetController : MonoBehaviour
     {
         UnityWebRequest unityWebRequest = new UnityWebRequest(url, "GET");
         
-        DownloadHandlerBuffer downloadHandlerBuffer = new DownloadHandlerBuffer();
-        unityWebRequest.downloadHandler = downloadHandlerBuffer;
+        unityWebRequest.downloadHandler = new DownloadHandlerBuffer();
 
         yield return unityWebRequest.SendWebRequest();
 
@@ -286,15 +284,14 @@ public class NetController : MonoBehaviour
             unityWebRequest.SetRequestHeader(header.Key, header.Value);
             s += " {" + header.Key + ": " + header.Value + "}";
         }
-        string result = webRequest.requestData;
+        string requestBody = webRequest.requestData;
         // The body is requestData encoded as UTF-8 and sent as form-urlencoded, with no further
         // encoding here.
-        UploadHandlerRaw uploadHandlerRaw = new UploadHandlerRaw(System.Text.Encoding.UTF8.GetBytes(result));
+        UploadHandlerRaw uploadHandlerRaw = new UploadHandlerRaw(System.Text.Encoding.UTF8.GetBytes(requestBody));
         uploadHandlerRaw.contentType = "application/x-www-form-urlencoded";
         unityWebRequest.uploadHandler = uploadHandlerRaw;
 
-        DownloadHandlerBuffer downloadHandlerBuffer = new DownloadHandlerBuffer();
-        unityWebRequest.downloadHandler = downloadHandlerBuffer;
+        unityWebRequest.downloadHandler = new DownloadHandlerBuffer();
 
         yield return unityWebRequest.SendWebRequest();
 

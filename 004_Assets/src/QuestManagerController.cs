@@ -173,9 +173,9 @@ public class QuestManagerController : MonoBehaviour
         // stars; an empty price leaves it hidden.
         if (alley.CurrentHill.CurrentSlot.HasNextStage)
         {
-            var hasNextResult = alley.CurrentHill.CurrentSlot.NextStage.Price.ToDto().Resources.
+            var priceResource = alley.CurrentHill.CurrentSlot.NextStage.Price.ToDto().Resources.
                 FirstOrDefault();
-            if (hasNextResult != null && stars >= hasNextResult.Amount)
+            if (priceResource != null && stars >= priceResource.Amount)
             {
                 NotificationIcon.SetActive(true);
             }

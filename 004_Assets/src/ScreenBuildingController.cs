@@ -17,7 +17,7 @@ public class ScreenBuildingController : ScreenBaseController
     public ColorController filterController;
     public Animator buttonsAnimator;
 
-    private Hill _manager;
+    private Hill _hill;
 
     public UnityEvent OnScreenEnable = new UnityEvent();
     public UnityEvent OnScreenDisable = new UnityEvent();
@@ -76,7 +76,7 @@ public class ScreenBuildingController : ScreenBaseController
     }
 
     public void OnDestroy() {
-        if (_manager != null) {
+        if (_hill != null) {
         }
     }
 }

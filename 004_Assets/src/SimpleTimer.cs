@@ -9,18 +9,18 @@ public class SimpleTimer : BaseTimer
     protected float duration;
 
     /// <summary>
-    /// endDateTime is passed in as a duration in seconds and stored as an absolute game time.
+    /// duration is given in seconds and stored as an absolute game time in endDateTime.
     /// </summary>
     public SimpleTimer
     (
-        float endDateTime,
+        float duration,
         Timers.OnTimerHandler endAction = null,
         Timers.OnTimerHandler secondAction = null,
         Timers.OnTimerProgressHandler updateAction = null
     ) : base(updateAction, secondAction)
     {
-        duration = endDateTime;
-        this.endDateTime = Time.time + endDateTime;
+        this.duration = duration;
+        this.endDateTime = Time.time + duration;
         this.endAction = endAction;
     }
 

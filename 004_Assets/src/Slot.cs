@@ -30,7 +30,7 @@ public class Slot : MonoBehaviour, IPointerClickHandler {
     public string CurrentOption => _currentOption;
 
     private CharacterSlotUi _characterSlotUi;
-    public Transform GetCloudTransform => _cloudsContainers.FirstOrDefault();
+    public Transform CloudTransform => _cloudsContainers.FirstOrDefault();
 
     public virtual void Initialize(JaltaBexSlot blSlot, bool isNew = true) {
         _blSlot = blSlot;

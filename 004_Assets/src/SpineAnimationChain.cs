@@ -36,7 +36,7 @@ public class SpineAnimationChain : MonoBehaviour
         _sk = GetComponent<Spine.Unity.SkeletonAnimation>();
 
         _sk.state.ClearTracks();
-        _sk.state.Complete += State_End;
+        _sk.state.Complete += State_Complete;
 
         _current = 0;
         // The animation loops whenever the step has a limit, so it keeps repeating until Update
@@ -46,7 +46,7 @@ public class SpineAnimationChain : MonoBehaviour
         _animationStartTime = Time.time;
     }
 
-    private void State_End(Spine.TrackEntry trackEntry)
+    private void State_Complete(Spine.TrackEntry trackEntry)
     {
         // Complete fires at the end of each cycle. With Loops = 2, the second Complete lets Update
         // advance.

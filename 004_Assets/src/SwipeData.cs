@@ -14,7 +14,7 @@ public class SwipeData
 
         EndPoint = eventData.position;
 
-        SetSwapDirection();
+        SetSwipeDirection();
     }
 
     public SwipeDirectionType SwipeDirection { get; private	set; }
@@ -23,7 +23,7 @@ public class SwipeData
 
     public float SwipeAngle { get; private set; }
 
-    private void SetSwapDirection()
+    private void SetSwipeDirection()
     {
         var swipeDirection = (EndPoint - StartPoint).normalized;
         // Atan2 gives −180..180. It is shifted to 0..360 and then mirrored, so the angle grows

@@ -51,7 +51,7 @@ public class SynchServerManager : QueueManager
     public event System.Action stateChange = () => { };
 
     private NetManager _netManager;
-    private NetBundleManager _netNetBundleManager;
+    private NetBundleManager _netBundleManager;
 
     private LocalStaticDataManager _localStaticDataManager;
     private LocalCommandManager _localCommandManager;
@@ -72,7 +72,7 @@ public class SynchServerManager : QueueManager
         _localCommandManager = localManager.localCommandManager;
         _localBundleManager = localManager.localBundleManager;
 
-        _netNetBundleManager = new NetBundleManager(_netManager, _localBundleManager);
+        _netBundleManager = new NetBundleManager(_netManager, _localBundleManager);
     }
 
     /// <summary>
@@ -350,11 +350,11 @@ public class SynchServerManager : QueueManager
         if (localSocialData != null && localSocialData.socials.Count > 0)
         {
             // Only the first stored social entry is tried, in the dictionary's enumeration order.
-            var socialAuthDataK = localSocialData.socials.ElementAt(0); //берется первый
+            var firstSocial = localSocialData.socials.ElementAt(0); //берется первый
             yield return _netManager.SignInSocial(
-                socialAuthDataK.Key,
-                socialAuthDataK.Value.socialId,
-                socialAuthDataK.Value.socialToken,
+                firstSocial.Key,
+                firstSocial.Value.socialId,
+                firstSocial.Value.socialToken,
                 null,
                 response =>
                 {
@@ -691,7 +691,7 @@ public class SynchServerManager : QueueManager
     {
         SetState(SynchState.SYNCH_ASSETS, .9f);
         bool isComplete = true;
-        yield return _netNetBundleManager.SynchAssetList(null,
+        yield return _netBundleManager.SynchAssetList(null,
         ()=>
         {
             isComplete = false;

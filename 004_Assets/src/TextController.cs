@@ -22,7 +22,6 @@ public class TextController : MonoBehaviour
 	public virtual void setText(float value)
 	{
 		// "F" gives two decimals in the current culture, so 3.14159 shows "3.14".
-		var changedValue = value.ToString("F");
-		setText($"{changedValue}");
+		setText(value.ToString("F"));
 	}
 }

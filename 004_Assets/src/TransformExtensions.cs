@@ -9,15 +9,15 @@ public static class TransformExtensions
     /// </summary>
     public static double MsSince1970(this DateTime value)
     {
-        DateTime javaEpochTicks = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-        return (value - javaEpochTicks).TotalMilliseconds;
+        DateTime unixEpoch = new DateTime(1970, 1, 1, 0, 0, 0, 0);
+        return (value - unixEpoch).TotalMilliseconds;
     }
 
     public static DateTime MsToDateTime(this double ms)
     {
-        DateTime javaEpochTicks = new DateTime(1970, 1, 1, 0, 0, 0, 0);
+        DateTime unixEpoch = new DateTime(1970, 1, 1, 0, 0, 0, 0);
         // The result has Kind Unspecified.
-        return javaEpochTicks.AddMilliseconds(ms);
+        return unixEpoch.AddMilliseconds(ms);
     }
 
     public static Transform ClearChildren(this Transform transform)
@@ -69,9 +69,9 @@ public static class TransformExtensions
         gameObject.layer = layer;
         // Includes the object itself, but skips inactive children by default, so those keep their
         // old layer.
-        foreach (var childRenderer in gameObject.GetComponentsInChildren<Transform>())
+        foreach (var child in gameObject.GetComponentsInChildren<Transform>())
         {
-            childRenderer.gameObject.layer = layer;
+            child.gameObject.layer = layer;
         }
     }
 }

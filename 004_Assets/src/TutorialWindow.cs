@@ -165,10 +165,10 @@ public class TutorialWindow : MonoBehaviour
         if (Button == null)
             return;
 
-        var viewportPosition = Camera.main.WorldToScreenPoint(Button.transform.position);
+        var screenPosition = Camera.main.WorldToScreenPoint(Button.transform.position);
 
-        var normalizedY = viewportPosition.y / Camera.main.pixelHeight;
-        var normalizedX = viewportPosition.x / Camera.main.pixelWidth;
+        var normalizedY = screenPosition.y / Camera.main.pixelHeight;
+        var normalizedX = screenPosition.x / Camera.main.pixelWidth;
 
         var uiPosition = new Vector3(normalizedX * _rectTransform.sizeDelta.x, normalizedY * _rectTransform.sizeDelta.y);
         

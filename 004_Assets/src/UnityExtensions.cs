@@ -24,7 +24,7 @@ public static class UnityExtensions
     /// <summary>
     /// Runs the action on the next frame.
     /// </summary>
-    public static Coroutine NextFixedUpdate(this MonoBehaviour behaviour, Action action)
+    public static Coroutine NextFrame(this MonoBehaviour behaviour, Action action)
     {
         return behaviour.StartCoroutine(Later(null, action));
     }

@@ -85,12 +85,12 @@ public class WindowAlleyCompleteAnimController : BaseWindowController
 
     private string GetText()
     {
-        int textId = UnityEngine.Random.Range(0, _emotions.Count);
+        int emotionIndex = UnityEngine.Random.Range(0, _emotions.Count);
 
         if (_emotions.Count != 0)
         {
             // The localized string receives the player's nickname as {0}.
-            return string.Format(LocaleManager.InstanceGetString(_emotions[textId].Id),
+            return string.Format(LocaleManager.InstanceGetString(_emotions[emotionIndex].Id),
                 GameManager.Instance.playerBl.Nickname);
         }
         else

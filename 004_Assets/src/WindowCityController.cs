@@ -151,8 +151,7 @@ public class WindowCityController : AnimWindowController
 	private void CompleteChaneHandler(NetManager.ChangeCityResponseNetResponse obj)
 	{
 		// The city sent is stored, whatever the selection shows when the reply arrives.
-		string cityID = _sentCityID;
-        GameManager.Instance.playerBl.SetCity(cityID);
+        GameManager.Instance.playerBl.SetCity(_sentCityID);
 		Close(false);
 
 		if ( _onComplete != null )

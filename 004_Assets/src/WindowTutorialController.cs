@@ -8,7 +8,7 @@ public class WindowTutorialController : BaseWindowController,IPointerClickHandle
     public Image SlideImage;
     public List<Sprite> SpritesList;
 
-    private int _currentSprite;
+    private int _currentSpriteIndex;
 
     void Start()
     {
@@ -20,10 +20,10 @@ public class WindowTutorialController : BaseWindowController,IPointerClickHandle
     /// </summary>
     public void OnPointerClick(PointerEventData eventData)
     {
-        if (_currentSprite < SpritesList.Count - 1)
+        if (_currentSpriteIndex < SpritesList.Count - 1)
         {
-            _currentSprite++;
-            SlideImage.sprite = SpritesList[_currentSprite];
+            _currentSpriteIndex++;
+            SlideImage.sprite = SpritesList[_currentSpriteIndex];
             return;
         }
         Close();

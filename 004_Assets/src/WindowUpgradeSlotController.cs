@@ -53,18 +53,18 @@ public class WindowUpgradeSlotController : AnimWindowController
         TaskText.text = LocaleManager.InstanceGetString(id);
     }
 
-    private void InitSlots(List<string> slotStages)
+    private void InitSlots(List<string> options)
     {
         ContentSlots.transform.ClearChildren();
         _slotStageItems = new List<SlotStageItem>();
-        foreach (var slotStage in slotStages)
+        foreach (var option in options)
         {
-            SlotStageItem slotPriceItem = Instantiate(SlotPrefab,ContentSlots,false).GetComponent<SlotStageItem>();
+            SlotStageItem slotStageItem = Instantiate(SlotPrefab,ContentSlots,false).GetComponent<SlotStageItem>();
             // Selecting any option reveals the price button, so payment is offered only after a
             // choice.
-            slotPriceItem.Init(slotStage, _hill, _slot.Number,()=> {PriceButton.gameObject.SetActive(true);});
-            slotPriceItem.ToggleButton.group = ToggleGroup;
-            _slotStageItems.Add(slotPriceItem);
+            slotStageItem.Init(option, _hill, _slot.Number,()=> {PriceButton.gameObject.SetActive(true);});
+            slotStageItem.ToggleButton.group = ToggleGroup;
+            _slotStageItems.Add(slotStageItem);
         }
     }
 

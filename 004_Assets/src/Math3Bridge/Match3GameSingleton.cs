@@ -177,7 +177,7 @@ namespace Math3Bridge
         /// <summary>
         /// The board scene is gone; the static data stays loaded.
         /// </summary>
-        public static void disableStatic()
+        public static void disableCatalogue()
         {
             _catalogueReady = false;
             game = null;

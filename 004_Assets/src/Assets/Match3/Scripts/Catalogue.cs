@@ -109,7 +109,7 @@ namespace Assets.Match3.Scripts {
             _stage = null;
             _completeListener = null;
             _resourceHelper = null;
-            Match3GameSingleton.disableStatic();
+            Match3GameSingleton.disableCatalogue();
         }
     }
 }

@@ -568,7 +568,6 @@ namespace Assets.Match3.Scripts.Graphic
 		{
 			set
 			{
-				bool useTime = _level.useTime;
 				stepsField.text = value.ToString();
 				timeField.text = value.ToString();
 				// Every new move count resets the tutorial counters so stepStarted loads the first

@@ -21,9 +21,9 @@ namespace Assets.Match3.Scripts.Graphic
             Skeleton.enabled = true;
             Follower.enabled = true;
             
-            // Deferred to the next fixed update; the complete handler is added once, whatever the
-            // number of enables.
-            this.NextFixedUpdate(() =>
+            // Deferred to the next frame; the complete handler is added once, whatever the number
+            // of enables.
+            this.NextFrame(() =>
             {
                 Skeleton.AnimationState.SetAnimation (0, Skeleton.startingAnimation, false);
                 Skeleton.AnimationState.Complete -= AnimationStateOnComplete;

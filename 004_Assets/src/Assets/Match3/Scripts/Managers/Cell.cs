@@ -377,8 +377,7 @@ namespace Assets.Match3.Scripts.Managers
                 child.cell = this;
             }
  
-            var myChild = childItem;
-            targetCell.childItem = myChild;
+            targetCell.childItem = childItem;
             
             childItem = child;
  
@@ -789,9 +788,9 @@ namespace Assets.Match3.Scripts.Managers
                             targetData.id = childItem.staticObject.target.id;
                             targetData.level = childItem.staticObject.target.level;
                             
-                            int target = childItem.staticObject.amount;
+                            int amount = childItem.staticObject.amount;
                             
-                            for(Int32 i = 0; i < target; i++) {
+                            for(Int32 i = 0; i < amount; i++) {
                                 var newItem = new CellItem(gameLevel, this, targetData);
                                 Transition.place(newItem.icon, posX, posY);
                                 gameLevel.addToField(newItem, false, true, 0.5f);
@@ -1298,10 +1297,10 @@ namespace Assets.Match3.Scripts.Managers
                 
                 // Four or more cells in total (three neighbours plus this one) turn this cell into
                 // the source of a bomb, as Level's swap counts for its bomb event.
-                var finisher = matchCells.Count > 3;
+                var createsBomb = matchCells.Count > 3;
                 
                 foreach(var resultCell in matchCells) {
-                    resultCell.explode(EffectType.ANIMALIZE.INDEX, false, false, finisher ? this : null);
+                    resultCell.explode(EffectType.ANIMALIZE.INDEX, false, false, createsBomb ? this : null);
                     EffectType.MATCH_1.playSound();
                 }
  
@@ -1312,7 +1311,7 @@ namespace Assets.Match3.Scripts.Managers
                 if (count > StaticSingleton.instance.explosive.Count) {
                     count = StaticSingleton.instance.explosive.Count;
                 }
-                if (finisher) {
+                if (createsBomb) {
                     var targetData = new CellItemData(StaticSingleton.instance.explosive[count - 1]);
                     var lastItem = lastChild;
                     // A non-container piece at the end of the chain is detached before the bomb is

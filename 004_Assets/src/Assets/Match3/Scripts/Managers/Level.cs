@@ -852,15 +852,15 @@ namespace Assets.Match3.Scripts.Managers
     private void timeTickHandler(object sender)
     {
       var tickTime = Time.realtimeSinceStartup * 1000;
-      double timeStep1 = 0;
+      double elapsed = 0;
       if (!_pause)
       {
-        timeStep1 = tickTime - _lastTime;
+        elapsed = tickTime - _lastTime;
       }
-      double timeTemp = timeLeft - timeStep1;
+      double newTimeLeft = timeLeft - elapsed;
       if (!_complete)
       {
-        _levelUI.timeLeft = (float)timeTemp;
+        _levelUI.timeLeft = (float)newTimeLeft;
       }
 
       if (Transition.running)
@@ -872,7 +872,7 @@ namespace Assets.Match3.Scripts.Managers
 
       if (_complete) return;
 
-      timeLeft = timeTemp;
+      timeLeft = newTimeLeft;
 
       // Failure is checked only between turns, so a running cascade is never cut off.
       if (!_inProgress)
@@ -1175,7 +1175,7 @@ namespace Assets.Match3.Scripts.Managers
         {
           if (!_placingInProgress)
           {
-            Cell destroyCell = null;
+            Cell destroyerCell = null;
             List<Cell> destroyableCells = new List<Cell>();
 
             // Activates cells one by one and stops at the first that produces movement, so
@@ -1200,20 +1200,20 @@ namespace Assets.Match3.Scripts.Managers
 
                 if (cell.destroyer)
                 {
-                  destroyCell = cell;
+                  destroyerCell = cell;
                 }
               }
             }
 
-            if (destroyCell != null)
+            if (destroyerCell != null)
             {
               var index = UnityEngine.Random.Range(0, destroyableCells.Count);
               var cell2 = destroyableCells[index];
               if (cell2 != null)
               {
                 destroyed = true;
-                destroySame(cell2.childItem.data, destroyCell, cell2);
-                startDestroy(destroyCell);
+                destroySame(cell2.childItem.data, destroyerCell, cell2);
+                startDestroy(destroyerCell);
               }
             }
           }
@@ -1498,17 +1498,17 @@ namespace Assets.Match3.Scripts.Managers
 
     public void mixLevel()
     {
-      bool markup = false;
+      bool hasAvailableCell = false;
       markAvailability();
       foreach (Cell cell in _cells)
       {
         if (cell.available || cell.spawned)
         {
-          markup = true;
+          hasAvailableCell = true;
           break;
         }
       }
-      if (!markup || drop.Count == 0)
+      if (!hasAvailableCell || drop.Count == 0)
       {
         return;
       }
@@ -1876,33 +1876,33 @@ namespace Assets.Match3.Scripts.Managers
       else
       {
         //casual item
-        var checkMatch1 = cell1.checkMatch(true, true);
-        var checkMatch2 = cell2.checkMatch(true, true);
+        var matches1 = cell1.checkMatch(true, true);
+        var matches2 = cell2.checkMatch(true, true);
 
-        var moved = checkMatch1 != null || cell1.explosive ||
-                    checkMatch2 != null || cell2.explosive;
-        if (checkMatch1 == null)
-          checkMatch1 = new List<Cell>();
-        if (checkMatch2 == null)
-          checkMatch2 = new List<Cell>();
+        var moved = matches1 != null || cell1.explosive ||
+                    matches2 != null || cell2.explosive;
+        if (matches1 == null)
+          matches1 = new List<Cell>();
+        if (matches2 == null)
+          matches2 = new List<Cell>();
 
         Cell sourceCell;
         // On a tie the match through cell2 is used.
-        if (checkMatch1.Count > checkMatch2.Count)
+        if (matches1.Count > matches2.Count)
         {
           sourceCell = cell1;
         }
         else
         {
-          checkMatch1 = checkMatch2;
+          matches1 = matches2;
           sourceCell = cell2;
         }
 
         if (moved)
         {
-          if (checkMatch1.Count > 3)
+          if (matches1.Count > 3)
           {
-            Catalogue.effectsHelper.invokeBombCreationEvent(checkMatch1.Count, sourceCell.position);
+            Catalogue.effectsHelper.invokeBombCreationEvent(matches1.Count, sourceCell.position);
           }
           nextStep();
           // If cell1 is explosive, cell2 is activated first.
@@ -2366,12 +2366,12 @@ namespace Assets.Match3.Scripts.Managers
       }
 
       var cleanList = new List<DropItem>();
-      var counterList = allItems;
+      var itemCounts = allItems;
 
       TargetItem targetItem;
       int amount;
       double chance, chanceTemp;
-      var townSum = 0;
+      var weightSum = 0;
 
       int dropGroup;
       foreach (var drop in items)
@@ -2395,9 +2395,9 @@ namespace Assets.Match3.Scripts.Managers
           dropGroup = ItemSubtype.BOMB;
         }
 
-        if (counterList.ContainsKey(dropGroup))
+        if (itemCounts.ContainsKey(dropGroup))
         {
-          amount = counterList[dropGroup];
+          amount = itemCounts[dropGroup];
         }
 
         if (drop.max > 0 && amount >= drop.max)
@@ -2416,14 +2416,14 @@ namespace Assets.Match3.Scripts.Managers
         }
 
         cleanList.Add(drop);
-        townSum += drop.weight;
+        weightSum += drop.weight;
       }
 
       if (cleanList.Count == 0) return null;
 
       // With weights 3 and 1, chance in [0,4) picks the first below 3. A value equal to the sum
       // leaves the last item selected.
-      chance = UnityEngine.Random.Range(0f, townSum);
+      chance = UnityEngine.Random.Range(0f, weightSum);
       chanceTemp = 0;
       foreach (var drop in cleanList)
       {
@@ -2466,15 +2466,15 @@ namespace Assets.Match3.Scripts.Managers
 
     public CellItem spawnItem(Cell cell, CellActorData actorData)
     {
-      var L = new List<DropItem>();
+      var matchingDrops = new List<DropItem>();
       foreach (DropItem d in drop)
       {
         if (actorData.matchItemGroup(d.data))
         {
-          L.Add(d);
+          matchingDrops.Add(d);
         }
       }
-      return getItemFrom(L, cell);
+      return getItemFrom(matchingDrops, cell);
     }
 
     public CellItem getRandomItem(Cell cell)
@@ -2561,7 +2561,7 @@ namespace Assets.Match3.Scripts.Managers
       }
       var coefficient = bombs.Count == 1 ? 1f: bombs.Count/10f + 1.2f;
 
-      double temp = currentLightning;
+      double newLightning = currentLightning;
       foreach (var bomb in bombs)
       {
         if (bomb.staticObject.lightning <= 0)
@@ -2569,9 +2569,9 @@ namespace Assets.Match3.Scripts.Managers
           continue;
         }
 
-        temp += bomb.staticObject.lightning*lightning*coefficient;
-        temp = Math.Round(temp*100)/100f;
-        setLightning(temp, false);
+        newLightning += bomb.staticObject.lightning*lightning*coefficient;
+        newLightning = Math.Round(newLightning*100)/100f;
+        setLightning(newLightning, false);
       }
     }
 

@@ -256,30 +256,28 @@ namespace Assets.Match3.Scripts.StaticData
                 helper.StartCoroutine(ResourceUtill.loadAsset(name, ev));
             }
 
-            string name1;
             // Object and background assets are loaded only once each, however many objects share
             // them.
             foreach (StaticObject obj in _objects)
             {
                 if (obj.asset != null)
                 {
-                    foreach (string name2 in obj.asset)
+                    foreach (string assetName in obj.asset)
                     {
-                        name1 = name2;
-                        if (!_assetNames.Contains(name1))
+                        if (!_assetNames.Contains(assetName))
                         {
-                            _assetNames.Add(name1);
-                            helper.StartCoroutine(ResourceUtill.loadAsset(name1, ev));
+                            _assetNames.Add(assetName);
+                            helper.StartCoroutine(ResourceUtill.loadAsset(assetName, ev));
                         }
                     }
                 }
             }
-            foreach (string name3 in backgrounds)
+            foreach (string backgroundName in backgrounds)
             {
-                if (!_assetNames.Contains(name3))
+                if (!_assetNames.Contains(backgroundName))
                 {
-                    _assetNames.Add(name3);
-                    helper.StartCoroutine(ResourceUtill.loadAsset(name3, ev));
+                    _assetNames.Add(backgroundName);
+                    helper.StartCoroutine(ResourceUtill.loadAsset(backgroundName, ev));
                 }
             }
         }

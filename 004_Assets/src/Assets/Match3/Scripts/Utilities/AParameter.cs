@@ -11,10 +11,10 @@ namespace Assets.Match3.Scripts.Utilities
         {
             this.name = name;
         }
-        public virtual void exec(Animator animation)
+        public virtual void exec(Animator animator)
         {
             // Trigger stays set until an animator transition consumes it.
-            animation.SetTrigger(name);
+            animator.SetTrigger(name);
         }
     }
 }

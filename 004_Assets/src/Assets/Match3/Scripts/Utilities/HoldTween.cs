@@ -266,16 +266,16 @@ class HoldTween
 		}
 		for (int i = 0; i < displayObject.numChildren; i++)
 		{
-			DisplayObject displayObject2 = displayObject.transform.GetChild(i).gameObject.GetComponent<DisplayObject>();
-			if (displayObject2 != null)
+			DisplayObject child = displayObject.transform.GetChild(i).gameObject.GetComponent<DisplayObject>();
+			if (child != null)
 			{
-				this.runAnimation(displayObject2, parameter);
+				this.runAnimation(child, parameter);
 			}
 		}
-		Animator component = displayObject.GetComponent<Animator>();
-		if (component != null)
+		Animator animator = displayObject.GetComponent<Animator>();
+		if (animator != null)
 		{
-			parameter.exec(component);
+			parameter.exec(animator);
 		}
 	}
 }
@@ -289,21 +289,21 @@ class AParameter<T> : AParameter
 	/// <summary>
 	/// Only int, bool and float are applied; any other T is ignored silently.
 	/// </summary>
-	public override void exec(Animator animation)
+	public override void exec(Animator animator)
 	{
 		if (typeof(T) == typeof(int))
 		{
-			animation.SetInteger(this.name, (int) (object) this.value);
+			animator.SetInteger(this.name, (int) (object) this.value);
 			return;
 		}
 		if (typeof(T) == typeof(bool))
 		{
-			animation.SetBool(this.name, (bool) (object) this.value);
+			animator.SetBool(this.name, (bool) (object) this.value);
 			return;
 		}
 		if (typeof(T) == typeof(float))
 		{
-			animation.SetFloat(this.name, (float) (object) this.value);
+			animator.SetFloat(this.name, (float) (object) this.value);
 		}
 	}
 }

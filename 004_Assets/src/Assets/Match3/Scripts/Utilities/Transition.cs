@@ -123,7 +123,7 @@ namespace Assets.Match3.Scripts.Utilities
             // number 2 gives time 1.3 s and a 0.2 s offset.
             var time = (amount - number) * 0.1f + 1;
             var delay = number * 0.1f;
-            var map = new ProgressEvent();
+            var progressEvent = new ProgressEvent();
             var startPos = line.GetPosition(1);
             startPos.x = (float)posX;
             startPos.y = (float)posY;
@@ -183,7 +183,7 @@ namespace Assets.Match3.Scripts.Utilities
             };
 
             lengthenEvent.AddListener(completeAction);
-            map.AddListener(progressAction);
+            progressEvent.AddListener(progressAction);
             // The line end snaps back to the given position when the stretch starts, so each run
             // begins from the same point.
             shortenedEvent.AddListener(resetPos);
@@ -198,7 +198,7 @@ namespace Assets.Match3.Scripts.Utilities
                 delay: 1f,
                 ease: Ease.OutQuad,
                 timeOffset: delay,
-                progressHandler: map);
+                progressHandler: progressEvent);
 
             // The effect tween waits for the line's own animation and carries the same offset, so
             // the explosion follows the stretch of that line.

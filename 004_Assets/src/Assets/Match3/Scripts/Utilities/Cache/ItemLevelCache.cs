@@ -44,18 +44,18 @@ namespace Assets.Match3.Scripts.Utilities.Cache
         {
             var index = resource.GetComponent<CacheIndex>();
             if (index == null) throw new Exception("Resource does not contain a CacheIndex.");
-            ItemResourceCache tIcache;
+            ItemResourceCache resourceCache;
             string name = index.prefabName;
             if (!_cache.ContainsKey(name))
             {
-                tIcache = new ItemResourceCache(resource.item, null, 0);
-                _cache.Add(name, tIcache);
+                resourceCache = new ItemResourceCache(resource.item, null, 0);
+                _cache.Add(name, resourceCache);
             }
             else
             {
-                tIcache = _cache[name];
+                resourceCache = _cache[name];
             }
-            tIcache.addResource(resource);
+            resourceCache.addResource(resource);
         }
            
         public Type getResource<Type>(string name, Transform parent) where Type : UnityEngine.Object
@@ -84,9 +84,9 @@ namespace Assets.Match3.Scripts.Utilities.Cache
             if (prefab != null)
             {
                 string name = prefab.name;
-                ItemResourceCache tIcache = new ItemResourceCache(item, prefab, _amount);
+                ItemResourceCache resourceCache = new ItemResourceCache(item, prefab, _amount);
                 if (_cache.ContainsKey(name)) throw new Exception("The item had already been cached: " + name);
-                _cache.Add(name, tIcache);
+                _cache.Add(name, resourceCache);
             }
         }              
         public void clear()

@@ -436,8 +436,7 @@ namespace Assets.Match3.Scripts.Utilities.Tutorial
             _newTextReference = _tutorialStep.reference;
             _arrowPos = _bounds.setRelativePos(_arrow.gameObject, _tutorialStep.arrowPosition.x, _tutorialStep.arrowPosition.y, true, true);
             _bubblePos = _bounds.setRelativePos(_bubble.gameObject, _tutorialStep.popupPosition.x, _tutorialStep.popupPosition.y, true, true);
-            var scale = _level.renderer.scale;
-            _maskContainer.transform.localScale = scale;
+            _maskContainer.transform.localScale = _level.renderer.scale;
             var angle = _arrow.transform.localEulerAngles;
             angle.z = _tutorialStep.arrowRotation;
             _arrowRot = angle;
